@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EndShot : MonoBehaviour 
+{
+	public void EndCurrentShot()
+	{
+		GameData.MinigameObject.NextChance ();
+	}
+}

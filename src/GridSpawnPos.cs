@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GridSpawnPos
+{
+    public Vector2 position;
+    public bool isTaken;
+}

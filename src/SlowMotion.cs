@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SlowMotion : MonoBehaviour 
+{
+	public bool slowMotion = true;
+
+	public void EnableSlowMotionMode()
+	{
+	}
+}

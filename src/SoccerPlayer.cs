@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class SoccerPlayer : MonoBehaviour
+{
+	private void Awake()
+	{
+        GameData.CheckInstance();
+		GameData.Player = this;
+		GameData.HalfTimeRotation(base.transform);
+	}
+
+	public void Reset()
+	{
+	}
+}
