@@ -116,7 +116,7 @@ public class AudioCollection
         get {
             MINIGAME_TYPE minigame = GameData.MinigameObject.CurrentMinigame.Type;
             switch (minigame) {
-			case MINIGAME_TYPE.MINIGAME_WALL:
+			case MINIGAME_TYPE.WALL:
 				return minigameWall;
 				default: return minigameWall;
 		}

@@ -232,7 +232,7 @@ public class GameInfo
 	
 	public void SetMedal(MEDAL medal)
 	{
-		if(_currentMedal>=medal&&medal!=MEDAL.NOMEDAL) return;
+		if(_currentMedal>=medal&&medal!=MEDAL.NONE) return;
 		_currentMedal = medal;
 		PlayerManager.BroadcastGameWonMedal(this);
 		PlayerManager.SendFeedback("Hit "+ medal.ToString()+" in "+ _gameType.ToString(), string.Empty, string.Empty);

@@ -741,7 +741,7 @@ public class Minigame : MonoBehaviour
 	
 	void BlastPhaseEnabled(bool bEnabled)
 	{
-		GameData.Ball.SetEffects(bEnabled == true ? SoccerBall.BALL_EFFECTS.DRILL_SHOT_FLAMES : SoccerBall.BALL_EFFECTS.NONE);
+		GameData.Ball.SetEffects(bEnabled == true ? SoccerBall.BALL_EFFECTS.FIREBALL : SoccerBall.BALL_EFFECTS.NONE);
 	}
 	
 	private void CheckMedals()
