@@ -1,17 +1,45 @@
-// The host's reach into the game's controls: `press` taps the control on an object, `screen` lists the
-// text of every active text control.
+// The host's reach into the game's EZ GUI controls: `press` taps the control on a named object as a
+// finger would (its input delegates get a PRESS, then a TAP); `screen` lists the text of every text
+// control that is seen. A blocked UIManager, a disabled control or a hidden one takes no press.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class Controls
 {
+	static bool Seen(Component c)
+	{
+		return UIPanel.Visible(c) && (c.renderer == null || c.renderer.enabled);
+	}
+
 	public static void Press(string objectName)
 	{
-		Debug.Log("[Host] no control on " + objectName);
+		AutoSpriteControlBase[] named = PlayerLoop.Objects.Where(g => g.name == objectName && g.activeInHierarchy)
+			.Select(g => g.GetComponent<AutoSpriteControlBase>()).Where(c => c != null).ToArray();
+		AutoSpriteControlBase control = named.FirstOrDefault(Seen);
+		string refused = named.Length == 0 ? "no control" : control == null ? "hidden"
+			: !control.controlIsEnabled ? "disabled" : UIManager.instance != null && UIManager.instance.blockInput ? "input blocked" : null;
+		if (refused != null)
+		{
+			Debug.Log("[Host] press " + objectName + ": " + refused);
+			return;
+		}
+		foreach (POINTER_INFO.INPUT_EVENT evt in new[] { POINTER_INFO.INPUT_EVENT.PRESS, POINTER_INFO.INPUT_EVENT.TAP })
+		{
+			POINTER_INFO ptr = new POINTER_INFO { evt = evt, devicePos = control.transform.position };
+			if (UIManager.instance != null) UIManager.instance.Dispatch(evt, ptr.devicePos);
+			control.OnInput(ref ptr);
+		}
 	}
 
 	public static IEnumerable<string> Texts()
 	{
-		yield break;
+		foreach (GameObject go in PlayerLoop.Objects.Where(g => g.activeInHierarchy))
+		{
+			SpriteText text = go.GetComponent<SpriteText>();
+			if (text != null && text.Text.Length > 0 && Seen(text)) yield return go.name + ": " + text.Text;
+			AutoSpriteControlBase control = go.GetComponent<AutoSpriteControlBase>();
+			if (control != null && control.spriteText == null && control.Text.Length > 0 && Seen(control)) yield return go.name + ": [" + control.Text + "]";
+		}
 	}
 }

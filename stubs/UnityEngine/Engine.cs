@@ -85,6 +85,11 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int b) { return b == 0 && s_current.Any(t => t.phase == TouchPhase.Ended); }
 	}
 
+	public struct Resolution
+	{
+		public int width, height, refreshRate;
+	}
+
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }
 
 	public static class Screen
@@ -92,6 +97,7 @@ namespace UnityEngine
 		public static int width { get { return 640; } }
 		public static int height { get { return 960; } }
 		public static float dpi { get { return 326f; } }
+		public static Resolution[] resolutions { get { return new[] { new Resolution { width = width, height = height, refreshRate = 60 } }; } }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
 		public static int sleepTimeout { get; set; }
 	}
