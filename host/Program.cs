@@ -14,6 +14,8 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		TextReader script = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
+		string port = Environment.GetEnvironmentVariable("CLUB_SERVER_PORT");
+		ClubServer server = string.IsNullOrEmpty(port) ? null : new ClubServer(int.Parse(port), Application.persistentDataPath);
 		LoadScene(0);
 		string line;
 		while ((line = script.ReadLine()) != null)
@@ -23,6 +25,7 @@ public static class Program
 			Console.WriteLine("> " + line);
 			Execute(line.Split(new[] { ' ' }, 2)[0], line.Split(' ').Skip(1).ToArray(), line);
 		}
+		if (server != null) server.Dispose();
 		return 0;
 	}
 
