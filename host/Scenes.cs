@@ -9,12 +9,6 @@ public static class Scenes
 	public static void Build(int index)
 	{
 		SceneBuilder b = new SceneBuilder();
-		switch ((SCENES)index)
-		{
-			case SCENES.LOADING_LEVEL:
-				b.Add("BootHelper", typeof(BootHelper));
-				break;
-		}
 		b.FillReferences();
 	}
 }

@@ -41,7 +41,7 @@ public class AchievementIconListView : MonoBehaviour
   void HandleNewAchievementUnlocked (Achievement achievement)
   {
     //Don't display betting achievements as icons.
-    if (achievement.Type == Game.ACHIEVEMENT_TYPE.Bet)
+    if (achievement.Type == Achievement.TYPE.Bet)
     {
       return;
     }

@@ -103,7 +103,7 @@ public class EndScreenManager : MonoBehaviour
     private void HandleAchievementIconListViewIconViewInputted (Achievement achievement)
     {
         achievementDetailView.Init(achievement.Title, string.Empty, achievement.Description, achievement);
-        achievementDetailView.DisplayView();
+        achievementDetailView.DisplayView(true);
     }
 
     private void OnDisable()
@@ -336,7 +336,7 @@ public class EndScreenManager : MonoBehaviour
 
     void HandleNewAchievementUnlocked (Achievement achievement)
     {
-        if(achievement.Type == Achievement.AchievementType.Tutorial_LevelUp){
+        if(achievement.Type == Achievement.TYPE.Tutorial_LevelUp){
                 _quitGameEvent.sceneToCall = SCENES.MAP;
             }
     }

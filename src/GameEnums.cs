@@ -249,7 +249,8 @@ public enum SCENES {
 	LOADING_LEVEL,
 	MAP,
 	GAME_TYPE_MENU,
-	GAME_LEVEL
+	GAME_LEVEL,
+	WAIT_LEVEL
 }
 
 public enum SCORES {

@@ -222,6 +222,8 @@ public class GameInfo
 		_gameType = gameType;
 		_gameLocation = gameLocation;
 		PlayerManager.GameWonNewMedal += CheckUnlock;
+		for(int i = 0; i < TrophyCount; i++)
+			_trophies.Add(new Trophy(GetTrophyTypeAtIndex(i)));
 		
 		_currentMedal = (MEDAL)PlayerPrefs.GetInt(""+_name+MEDAL_KEY);
 	}

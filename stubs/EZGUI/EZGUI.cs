@@ -129,6 +129,7 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 	public void SetValueChangedDelegate(EZValueChangedDelegate del) { m_changeDelegate = del; }
 	public void RemoveValueChangedDelegate(EZValueChangedDelegate del) { m_changeDelegate -= del; }
 	protected void ValueChanged() { if (m_changeDelegate != null) m_changeDelegate(this); }
+	protected virtual void OnDisable() { }
 
 	public virtual void OnInput(ref POINTER_INFO ptr)
 	{
