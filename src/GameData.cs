@@ -77,12 +77,31 @@ public class GameData : MonoBehaviour
 	public static float PauseTimeScale = 1.0f;
 	public static string VideoToPlay = string.Empty;
 
+	// The drill's scene objects, set by each in its Awake
+	public static SoccerBall Ball;
+	public static SoccerPlayer Player;
+	public static PlayerControlSystem PlayerControl;
+	public static Minigame MinigameObject;
+	public static MinigameGUI GUIManager;
+	public static PathsController PathManager;
+	public static StadiumHandler Stadium;
+	public static StadiumManager StadiumObject;
+	public static GameCamera GameCamera;
+	public static Transform CameraTransform;
+	public static System.Action EndShotFunction;
+
+	// The stadium's assets
+	public static bool IsHomeMatch = true;
+	public static int StadiumID;
+	public static string GoalkeeperID = "GK_1_Blue";
+	public static string RpfcKitAssetName = "RiverPark_Home";
+
 	// Facebook leaderboard
 	public static string facebook_userID = string.Empty;
 	public static string m_PlayerName = string.Empty;
 	public static Texture m_MyPicture;
 	public static string Scores;
-	public static ArrayList m_Leaders = new ArrayList();
+	public static List<LeaderInfo> m_Leaders = new List<LeaderInfo>();
 	public static int m_CurrentPosition;
 	public static bool BeatFriend;
 	#endregion
@@ -312,6 +331,40 @@ public class GameData : MonoBehaviour
 	}
 	#endregion
 
+	#region Shots
+	// The shot is over: the drill goes on to its next chance, or, at its end, the end screen comes.
+	public static void EndShot(bool isGameEnded)
+	{
+		if (isGameEnded)
+		{
+			EndScreenManager.Instance.StartEndScreenEvent();
+		}
+		else if (EndShotFunction != null)
+		{
+			EndShotFunction();
+		}
+	}
+
+	public static void EndShotWithDelay(bool isGameEnded, float delay)
+	{
+		m_instance.StartCoroutine(EndShotAfter(isGameEnded, delay));
+	}
+
+	private static IEnumerator EndShotAfter(bool isGameEnded, float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		EndShot(isGameEnded);
+	}
+
+	// The drills are played in one half: nothing is turned round.
+	public static void HalfTimeRotation(Transform target) { }
+
+	public static Vector3 HalfTimeRotation(Vector3 position)
+	{
+		return position;
+	}
+	#endregion
+
 	#region Helpers
 	public static string FormatScore(int score)
 	{
@@ -341,7 +394,7 @@ public class GameData : MonoBehaviour
 	{
 		for (int i = 0; i < m_Leaders.Count; i++)
 		{
-			if (((LeaderInfo)m_Leaders[i]).m_Id == id)
+			if (m_Leaders[i].m_Id == id)
 				return i;
 		}
 		return -1;

@@ -250,7 +250,8 @@ public enum SCENES {
 	MAP,
 	GAME_TYPE_MENU,
 	GAME_LEVEL,
-	WAIT_LEVEL
+	WAIT_LEVEL,
+	Tutorial
 }
 
 public enum SCORES {

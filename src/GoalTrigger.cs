@@ -31,7 +31,7 @@ public class GoalTrigger : HitEvent
 
     private void HandleBallFirstCollision(SoccerBall.STATE newState)
     {
-        if (newState == SoccerBall.STATE.START_FALLING)
+        if (newState == SoccerBall.STATE.BOUNCING)
             Reset();
     }
 

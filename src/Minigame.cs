@@ -287,7 +287,7 @@ public class Minigame : MonoBehaviour
 				#if !NETFX_CORE
 				foreach(KeyValuePair<string, object> kvp_data in (Dictionary<string, object>)kvp.Value)
 				{
-					if (kvp_data.Value == null || ((string)kvp_data.Value) == string.Empty) continue;
+					if (kvp_data.Value == null || kvp_data.Value.ToString() == string.Empty) continue;
 					else if (kvp_data.Key.ToLower() == "minigame_type")
 				#else
 				foreach (KeyValuePair<string, object> kvp_data in (kvp.Value as Dictionary<string, object>))

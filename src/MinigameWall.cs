@@ -718,7 +718,7 @@ public class MinigameWall : MinigameChallenge{
 
 		m_difficultyManager.SetLevelList(levels.Cast<GameLevel>().ToList());
 		if(m_difficultyManager.IsDifficultyAvailable(m_current_difficulty)){
-			List<WallLevel> levelsForDifficulty = (List<WallLevel>)m_difficultyManager.GamesAvailableListForDifficulty(m_current_difficulty);
+			List<WallLevel> levelsForDifficulty = m_difficultyManager.GamesAvailableListForDifficulty(m_current_difficulty).Cast<WallLevel>().ToList();
 			levels.Clear();
 			levels = levelsForDifficulty;
 		}
@@ -929,7 +929,7 @@ public class MinigameWall : MinigameChallenge{
 	//------------------------------------------------//
     private void ComboHitCount(WallTargetTrigger target){
         switch(target.ScoreType){
-			case SCORE_TYPE.DEFAULT:
+			case SCORE_TYPE.POINTS:
 				this._comboPointsCount++;
 				this._comboPointsScore += target.Points;
 				return;

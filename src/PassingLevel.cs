@@ -130,7 +130,7 @@ public class PassingLevel : GameLevel
         List<Bucket> list = new List<Bucket>();
         foreach (Bucket current in this._bucketList)
         {
-            if (current.CurrentScoring != SCORE_TYPE.NONE)
+            if (current.CurrentScoring != BUCKET_CURRENT_SCORING.NONE)
             {
                 list.Add(current);
             }

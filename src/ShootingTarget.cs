@@ -52,7 +52,7 @@ public class ShootingTarget : SpriteTarget
     {
         switch (newState)
         {
-            case SoccerBall.STATE.START:
+            case SoccerBall.STATE.STATIC:
                 if(WasHit)
                 {
                     RemoveFromView();

@@ -171,7 +171,7 @@ public class SpriteTarget : CircularTriggerOnHit
     {
         switch(newState)
         {
-            case SoccerBall.STATE.START:
+            case SoccerBall.STATE.STATIC:
                 Reset();     
                 break;                  
         }
@@ -277,7 +277,7 @@ public class SpriteTarget : CircularTriggerOnHit
         _radius = _initialRadius * newSize;
         _sprite.SetSize(_initialWidth * newSize, _initialheight * newSize);
         
-        _boxCollider.size = new Vector3(_initialheight * newSize + 0.1f, _initialheight * newSize + 0.1f, _boxCollider.size.z);
+        _boxCollider.size = new Vector3(_initialWidth * newSize + 0.1f, _initialheight * newSize + 0.1f, _boxCollider.size.z);
         _currentSize = newSize;
     }
     

@@ -62,6 +62,7 @@ public class SpriteRoot : MonoBehaviour
 	public int CurrentFrame { get; private set; }
 	public string CurrentAnimName { get; private set; }
 	public void SetFrame(int anim, int frame) { CurrentFrame = frame; }
+	public void SetFrame(string anim, int frame) { CurrentAnimName = anim; CurrentFrame = frame; }
 	public void PlayAnim(string name) { CurrentAnimName = name; }
 	public void PlayAnim(int index) { CurrentAnimName = index.ToString(); }
 	public void PlayAnim(string name, int frame) { PlayAnim(name); CurrentFrame = frame; }
@@ -266,7 +267,8 @@ public class UIPanel : MonoBehaviour
 	public void StartTransition(UIPanelManager.SHOW_MODE mode)
 	{
 		if (m_running != null) Finish();
-		bool shows = mode != UIPanelManager.SHOW_MODE.DismissForward && mode != UIPanelManager.SHOW_MODE.DismissBack;
+		bool shows = mode != UIPanelManager.SHOW_MODE.DismissForward && mode != UIPanelManager.SHOW_MODE.DismissBack
+			&& mode != UIPanelManager.SHOW_MODE.DISSMISS && mode != UIPanelManager.SHOW_MODE.OFF;
 		if (shows) { gameObject.SetActive(true); m_shown = true; }
 		m_running = GetTransition(mode);
 		m_runningShows = shows;
@@ -302,7 +304,7 @@ public class UIPanel : MonoBehaviour
 
 public class UIPanelManager : MonoBehaviour
 {
-	public enum SHOW_MODE { BringInForward, BringInBack, DismissForward, DismissBack, BRING_IN, BRING_IN_FROM_RIGHT, SMALL_MOVE }
+	public enum SHOW_MODE { BringInForward, BringInBack, DismissForward, DismissBack, BRING_IN, BRING_IN_FROM_RIGHT, SMALL_MOVE, DISSMISS, OFF }
 	public UIPanel[] panels = new UIPanel[0];
 	public UIPanel CurrentPanel { get; private set; }
 

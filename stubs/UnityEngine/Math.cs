@@ -8,6 +8,11 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
+		public float this[int i]
+		{
+			get { return i == 0 ? x : y; }
+			set { if (i == 0) x = value; else y = value; }
+		}
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
 		public static Vector2 one { get { return new Vector2(1, 1); } }
 		public static Vector2 up { get { return new Vector2(0, 1); } }
