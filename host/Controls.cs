@@ -37,7 +37,9 @@ public static class Controls
 		foreach (GameObject go in PlayerLoop.Objects.Where(g => g.activeInHierarchy))
 		{
 			SpriteText text = go.GetComponent<SpriteText>();
-			if (text != null && text.Text.Length > 0 && Seen(text)) yield return go.name + ": " + text.Text;
+			AutoSpriteControlBase owner = go.transform.parent != null ? go.transform.parent.GetComponent<AutoSpriteControlBase>() : null;
+			string name = owner != null && owner.spriteText == text ? owner.name : go.name;
+			if (text != null && text.Text.Length > 0 && Seen(text)) yield return name + ": " + text.Text;
 			AutoSpriteControlBase control = go.GetComponent<AutoSpriteControlBase>();
 			if (control != null && control.spriteText == null && control.Text.Length > 0 && Seen(control)) yield return go.name + ": [" + control.Text + "]";
 		}

@@ -104,8 +104,9 @@ public class SpriteText : MonoBehaviour
 	public float TotalWidth { get { return text.Length * characterSize * 0.5f; } }
 }
 
-// A control: a sprite that the player can press. Its input delegates get the pointer's events; the method
-// that the scene names is invoked on a tap.
+// A control: a sprite that the player can press, with the collider that its touches meet. Its input
+// delegates get the pointer's events; the method that the scene names is invoked on a tap.
+[RequireComponent(typeof(BoxCollider))]
 public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 {
 	public bool m_controlIsEnabled = true;

@@ -213,6 +213,8 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
+		public TextAsset() { }
+		public TextAsset(string text) { this.text = text; }
 		public string text { get; internal set; }
 		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text ?? ""); } }
 	}

@@ -23,7 +23,8 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
-			Collider[] colliders = PlayerLoop.Objects.Where(g => g.activeInHierarchy)
+			// The colliders of GUI controls are for touches only: they meet nothing.
+			Collider[] colliders = PlayerLoop.Objects.Where(g => g.activeInHierarchy && g.GetComponent(typeof(IUIObject)) == null)
 				.SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled).ToArray();
 			Rigidbody[] bodies = PlayerLoop.Objects.Where(g => g.activeInHierarchy)
 				.Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null && !r.isKinematic).ToArray();

@@ -1,0 +1,28 @@
+using Xunit;
+
+public class MapTests
+{
+	// Boot shows the title; a tap brings the coach's welcome on the first boot only; an unlocked location
+	// flies the camera there and loads the game-type menu, a locked one does nothing.
+	[Fact]
+	public void BootWelcomeAndMapLocations()
+	{
+		using (HostRun host = new HostRun())
+		{
+			string first = host.Run("wait 4", "screen", "tap 320 480", "wait 2", "screen", "press SkipButton", "wait 1",
+				"press PassingDrills", "wait 2", "screen", "press ShootingDrills", "wait 2", "prefs");
+			Assert.Contains("[screen] tapToStartText: TAP TO START", first);
+			Assert.Contains("[screen] topBarTitle: Welcome to River Park FC", first);
+			Assert.Contains("[screen] SkipButton: SKIP", first);
+			Assert.DoesNotContain("HitPassingDrills", first);
+			Assert.Contains("[screen] scene MAP", first.Substring(first.IndexOf("> press PassingDrills")));
+			Assert.Contains("[Flurry] HitShootingDrills", first);
+			Assert.Contains("[Host] scene GAME_TYPE_MENU", first);
+			Assert.Contains("[prefs] int FirstTimeBoot=0", first);
+
+			string second = host.Run("wait 4", "tap 320 480", "wait 2", "screen");
+			Assert.DoesNotContain("Welcome to River Park FC", second);
+			Assert.Contains("[screen] labelTitle: Shooting Drills", second);
+		}
+	}
+}
