@@ -9,7 +9,7 @@ public static class Controls
 {
 	static bool Seen(Component c)
 	{
-		return UIPanel.Visible(c) && (c.renderer == null || c.renderer.enabled);
+		return UIPanel.Visible(c) && (c.renderer == null || c.renderer.enabled) && c.transform.lossyScale.x != 0f;
 	}
 
 	public static void Press(string objectName)
@@ -32,6 +32,12 @@ public static class Controls
 		}
 	}
 
+	// A text's colour codes (Color's own text, as EZ GUI reads it) are not shown.
+	static string Plain(string text)
+	{
+		return System.Text.RegularExpressions.Regex.Replace(text, @"RGBA\([^)]*\)", "");
+	}
+
 	public static IEnumerable<string> Texts()
 	{
 		foreach (GameObject go in PlayerLoop.Objects.Where(g => g.activeInHierarchy))
@@ -39,7 +45,7 @@ public static class Controls
 			SpriteText text = go.GetComponent<SpriteText>();
 			AutoSpriteControlBase owner = go.transform.parent != null ? go.transform.parent.GetComponent<AutoSpriteControlBase>() : null;
 			string name = owner != null && owner.spriteText == text ? owner.name : go.name;
-			if (text != null && text.Text.Length > 0 && Seen(text)) yield return name + ": " + text.Text;
+			if (text != null && text.Text.Length > 0 && Seen(text)) yield return name + ": " + Plain(text.Text);
 			AutoSpriteControlBase control = go.GetComponent<AutoSpriteControlBase>();
 			if (control != null && control.spriteText == null && control.Text.Length > 0 && Seen(control)) yield return go.name + ": [" + control.Text + "]";
 		}

@@ -19,6 +19,7 @@ public static class Scenes
 			case SCENES.MAP: Map(b); break;
 			case SCENES.GAME_TYPE_MENU: GameTypeMenu(b); break;
 			case SCENES.WAIT_LEVEL: WaitLevel(b); break;
+			case SCENES.GAME_LEVEL: GameLevel(b); break;
 			default: b.FillReferences(); break;
 		}
 	}
@@ -187,5 +188,146 @@ public static class Scenes
 		manager.customIntro = intro.GetComponent<GameTip>();
 		manager.customIntro.m_tipPanel = intro.GetComponent<UIPanel>();
 		b.FillReferences();
+	}
+
+	// A control that calls a method of the scene when tapped, as its Inspector names it.
+	static UIButton Button(SceneBuilder b, string name, GameObject parent, MonoBehaviour script, string method, string text = "")
+	{
+		UIButton button = b.Add(name, parent, typeof(UIButton)).GetComponent<UIButton>();
+		button.scriptWithMethodToInvoke = script;
+		button.methodToInvoke = method;
+		button.Text = text;
+		return button;
+	}
+
+	// The drill: the ball, the player and his controls, the camera, the stadium, the HUD, the power-up
+	// panel, pause and quit, the end screen, and the wall, targets and posts as blank prefabs.
+	static void GameLevel(SceneBuilder b)
+	{
+		b.Add("UIManager", typeof(UIManager));
+		b.Add("TouchManager", typeof(CR_TouchManager));
+		GameObject camera = b.Add("MainCamera", typeof(Camera), typeof(GameCamera), typeof(DollyEffect));
+		camera.transform.position = new Vector3(-3f, 1.6f, 0f);
+		camera.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		b.Add("GUICamera", typeof(Camera)).GetComponent<Camera>().orthographic = true;
+
+		GameObject ball = b.Add("Ball", typeof(MeshRenderer), typeof(Rigidbody), typeof(SphereCollider), typeof(ConstantForce), typeof(SoccerBall));
+		ball.tag = "ball";
+		ball.GetComponent<SphereCollider>().radius = 0.11f;
+		ball.GetComponent<SphereCollider>().material = new PhysicMaterial("Ball") { bounciness = 0.5f };
+		ball.GetComponent<Rigidbody>().mass = 0.45f;
+		b.Elements<TrailRenderer>(ball.GetComponent<SoccerBall>(), "_trailEffects", "Trail", "FireTrail");
+		b.Elements<ParticleSystem>(ball.GetComponent<SoccerBall>(), "_particleEffects", "Flames");
+		b.Add("Player", typeof(SoccerPlayer));
+		GameObject control = b.Add("PlayerControl", typeof(PlayerControlSystem));
+		PlayerControlSystem controls = control.GetComponent<PlayerControlSystem>();
+		controls.controlSystems.Add(b.Add("ShootControl", control, typeof(ShootControlSystem)).GetComponent<ShootControlSystem>());
+		controls.controlSystems.Add(b.Add("FlickControl", control, typeof(FlickShootSystem)).GetComponent<FlickShootSystem>());
+		controls.currentSystem = CONTROL_SYSTEM.FLICK_SHOOT;
+		GameObject paths = b.Add("Paths", typeof(PathsController));
+		paths.GetComponent<PathsController>().targetObject = b.Add("GestureTrail", paths, typeof(TrailRenderer));
+
+		GameObject stadium = b.Add("Stadium", typeof(StadiumHandler), typeof(StadiumManager));
+		foreach (string arena in new[] { "LiverpoolArena", "TrainingGround" })
+			stadium.GetComponent<StadiumManager>().stadiumPrefabs.Add(b.Prefab(arena, typeof(StadiumSettings)));
+		b.Add("Ground", typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+		GameObject.Find("Ground").transform.position = new Vector3(0f, -0.5f, 0f);
+
+		GameObject game = b.Add("Minigame", typeof(Minigame));
+		Minigame minigame = game.GetComponent<Minigame>();
+		minigame.gamesSourceFiles = new GamesSourceFiles { gameTextFiles = new List<TextAsset>() };
+		foreach (string file in System.IO.Directory.GetFiles(System.IO.Path.Combine(Application.dataPath, "GameSourceFiles"), "*.txt"))
+			minigame.gamesSourceFiles.gameTextFiles.Add(SceneBuilder.TextFile("GameSourceFiles/" + System.IO.Path.GetFileName(file)));
+		minigame.m_minigames_data = new MinigameData { m_wall_data = new WallMinigameData(), m_bucketData = new BucketMinigameData(), m_shootingData = new ShootingMinigameData() };
+		minigame.m_minigames_data.m_wall_data.wallPrefab = WallPrefab(b);
+		minigame.m_minigames_data.m_wall_data.postPrefab = b.Prefab("Post", typeof(BoundingPost));
+
+		GameObject hud = b.Add("HUD", typeof(MinigameGUI));
+		minigame.minigameGUI = hud.GetComponent<MinigameGUI>();
+		GameObject pause = b.Add("Pause", typeof(PauseGame));
+		pause.GetComponent<PauseGame>().pause = true;
+		GameObject resume = b.Add("Resume", typeof(PauseGame));
+		GameObject quit = b.Add("Quit", typeof(QuitGame));
+		quit.GetComponent<QuitGame>().sceneToCall = SCENES.MAP;
+
+		GameObject powerUps = b.Add("PowerUps", typeof(PowerUpManager), typeof(UIPanel));
+		PowerUpManager manager = powerUps.GetComponent<PowerUpManager>();
+		SceneBuilder.Set(manager, "_panel", powerUps.GetComponent<UIPanel>());
+		List<PowerUpCell> cells = new List<PowerUpCell>();
+		for (int i = 1; i <= 3; i++)
+		{
+			PowerUpCell cell = b.Add("PowerUp" + i, powerUps, typeof(PowerUpCell)).GetComponent<PowerUpCell>();
+			UIRadioBtn add = b.Add("PowerUp" + i + "Button", cell.gameObject, typeof(UIRadioBtn)).GetComponent<UIRadioBtn>();
+			add.scriptWithMethodToInvoke = cell;
+			add.methodToInvoke = "AddPowerUp";
+			SceneBuilder.Set(cell, "_addButton", add);
+			Button(b, "PowerUp" + i + "Info", cell.gameObject, cell, "ShowInfo", "?");
+			cells.Add(cell);
+		}
+		SceneBuilder.Set(manager, "_cells", cells);
+		Button(b, "StartButton", powerUps, manager, "PlayGame", "START");
+		GameObject info = b.Add("InfoView", typeof(InfoView), typeof(UIPanel));
+		SceneBuilder.Set(info.GetComponent<InfoView>(), "_infoPanel", info.GetComponent<UIPanel>());
+		SceneBuilder.Set(info.GetComponent<InfoView>(), "_button", Button(b, "InfoButton", info, info.GetComponent<InfoView>(), "Dismiss"));
+		SceneBuilder.Set(manager, "_infoView", info.GetComponent<InfoView>());
+		SceneBuilder.Set(hud.GetComponent<MinigameGUI>(), "_infoView", info.GetComponent<InfoView>());
+
+		GameObject store = b.Add("CoinStore", typeof(BuyController), typeof(UIPanel));
+		SceneBuilder.Set(store.GetComponent<BuyController>(), "_storePanel", store.GetComponent<UIPanel>());
+		Button(b, "BuyCoinsButton", store, store.GetComponent<BuyController>(), "BuyCoins", "BUY 1,000 COINS");
+		Button(b, "CloseStoreButton", store, store.GetComponent<BuyController>(), "Close", "CLOSE");
+
+		GameObject endScreen = b.Add("EndScreen", typeof(EndScreenManager), typeof(PlayAgainHandler), typeof(UIPanel));
+		EndScreenManager end = endScreen.GetComponent<EndScreenManager>();
+		SceneBuilder.Set(end, "_endScreenPanel", endScreen.GetComponent<UIPanel>());
+		SceneBuilder.Set(end, "_quitGameEvent", quit.GetComponent<QuitGame>());
+		SceneBuilder.Set(end, "_playAgainButton", Button(b, "PlayAgainButton", endScreen, end, "PlayAgain", "PLAY AGAIN"));
+		Button(b, "EndQuitButton", endScreen, end, "QuitGame", "QUIT");
+		GameObject progress = b.Add("DrillProgress", endScreen, typeof(DrillProgressView));
+		SceneBuilder.Set(end, "drillProgressView", progress.GetComponent<DrillProgressView>());
+		DrillProgress(b, progress.GetComponent<DrillProgressView>());
+		GameObject icons = b.Add("Achievements", endScreen, typeof(AchievementIconListView));
+		SceneBuilder.Set(icons.GetComponent<AchievementIconListView>(), "achievementIconPrefab", b.Prefab("Achievement", typeof(UIListItem), typeof(AchievementIconView)));
+		SceneBuilder.Set(end, "achievementIconListView", icons.GetComponent<AchievementIconListView>());
+
+		b.FillReferences();
+		foreach (UIPanel panel in UnityEngine.Object.FindObjectsOfType<UIPanel>())
+			panel.startHidden = true;
+		HUDElements hudElements = hud.GetComponent<MinigameGUI>().neonStyle.standardHUDElements;
+		hudElements.fadePlane.gameObject.AddComponent<MeshRenderer>();
+		hudElements.pauseButton.scriptWithMethodToInvoke = pause.GetComponent<PauseGame>();
+		hudElements.pauseButton.methodToInvoke = "PauseEvent";
+		hudElements.pauseButton.name = "PauseButton";
+		hudElements.resumePause.scriptWithMethodToInvoke = resume.GetComponent<PauseGame>();
+		hudElements.resumePause.methodToInvoke = "PauseEvent";
+		hudElements.resumePause.name = "ResumeButton";
+		hudElements.quitPause.scriptWithMethodToInvoke = quit.GetComponent<QuitGame>();
+		hudElements.quitPause.methodToInvoke = "GoToScene";
+		hudElements.quitPause.name = "QuitButton";
+		hudElements.resumePause.Text = "RESUME";
+		hudElements.quitPause.Text = "QUIT";
+	}
+
+	// The wall: its face meets the ball; its targets are prefabs by how they score, each with its trigger.
+	static GameObject WallPrefab(SceneBuilder b)
+	{
+		GameObject wall = b.Add("Wall", typeof(BoxCollider), typeof(WallDisplay));
+		wall.tag = "wall_trigger";
+		wall.transform.position = new Vector3(MinigameWall.WALL_POSITION + 0.25f, 2.5f, 0f);
+		wall.GetComponent<BoxCollider>().size = new Vector3(0.5f, 5f, 24f);
+		List<MinigameTarget> targets = new List<MinigameTarget>();
+		foreach (SCORE_TYPE type in Enum.GetValues(typeof(SCORE_TYPE)))
+		{
+			GameObject target = b.Add("Target" + type, typeof(MinigameTarget), typeof(PackedSprite));
+			SceneBuilder.Set(target.GetComponent<MinigameTarget>(), "_scoreType", type);
+			GameObject trigger = b.Add("Trigger", target, typeof(BoxCollider), typeof(WallTargetTrigger));
+			trigger.GetComponent<BoxCollider>().isTrigger = true;
+			trigger.GetComponent<BoxCollider>().size = new Vector3(0.6f, 1.2f, 1.2f);
+			PlayerLoop.MakeAsset(target);
+			targets.Add(target.GetComponent<MinigameTarget>());
+		}
+		SceneBuilder.Set(wall.GetComponent<WallDisplay>(), "_targetPrefabs", targets);
+		PlayerLoop.MakeAsset(wall);
+		return wall;
 	}
 }

@@ -50,6 +50,7 @@ namespace UnityEngine
 			s_deferred.RemoveAll(mb => mb.gameObject == go);
 			foreach (Transform child in go.transform.m_children) MakeAsset(child.gameObject);
 		}
+		public static bool IsInScene(GameObject go) { return s_objects.Contains(go.transform.root.gameObject); }
 		public static bool IsLasting(GameObject go) { return go.transform.root.gameObject.m_dontDestroyOnLoad; }
 
 		public static void UnloadScene()
