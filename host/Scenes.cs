@@ -293,7 +293,20 @@ public static class Scenes
 		b.FillReferences();
 		foreach (UIPanel panel in UnityEngine.Object.FindObjectsOfType<UIPanel>())
 			panel.startHidden = true;
-		HUDElements hudElements = hud.GetComponent<MinigameGUI>().neonStyle.standardHUDElements;
+		NeonGUIStyle neon = hud.GetComponent<MinigameGUI>().neonStyle;
+		HUDElements hudElements = neon.standardHUDElements;
+		// each text of the HUD stands in its panel
+		foreach (string[] pair in new[] {
+			new[] { "scoreText", "rightPanelScore" }, new[] { "timerText", "timerPanel" }, new[] { "shotsText", "leftPanelShots" },
+			new[] { "rushScore", "leftPanelRush" }, new[] { "addTimeText", "addTimeAnimation" }, new[] { "introText", "introTextPanel" },
+			new[] { "introCountText", "introTextPanel" }, new[] { "curlBonusText", "curlBonusPanel" }, new[] { "streakBonusText", "streakBonusPanel" },
+			new[] { "streakBonusTitle", "streakBonusPanel" }, new[] { "notificationText", "notificationPanel" }, new[] { "stampTextMessage", "stampText" } })
+			SceneBuilder.Get<SpriteText>(hudElements, pair[0]).transform.parent = SceneBuilder.Get<UIPanel>(hudElements, pair[1]).transform;
+		foreach (string[] pair in new[] {
+			new[] { "instructionsTitle", "instructionsPanel" }, new[] { "instructionsContent", "instructionsPanel" }, new[] { "scoreNotification", "scoreNotificationPanel" },
+			new[] { "comboBonusText", "comboBonusPanel" }, new[] { "tutorialMessage", "tutorialMessagePanel" }, new[] { "tutorialResult", "tutorialResultPanel" },
+			new[] { "medalScore", "medalPanel" } })
+			SceneBuilder.Get<SpriteText>(neon, pair[0]).transform.parent = SceneBuilder.Get<UIPanel>(neon, pair[1]).transform;
 		hudElements.fadePlane.gameObject.AddComponent<MeshRenderer>();
 		hudElements.pauseButton.scriptWithMethodToInvoke = pause.GetComponent<PauseGame>();
 		hudElements.pauseButton.methodToInvoke = "PauseEvent";
@@ -304,6 +317,8 @@ public static class Scenes
 		hudElements.quitPause.scriptWithMethodToInvoke = quit.GetComponent<QuitGame>();
 		hudElements.quitPause.methodToInvoke = "GoToScene";
 		hudElements.quitPause.name = "QuitButton";
+		foreach (UIButton pauseButton in new[] { hudElements.resumePause, hudElements.quitPause, hudElements.tryAgainPause })
+			pauseButton.transform.parent = hudElements.pausePanel.transform;
 		hudElements.resumePause.Text = "RESUME";
 		hudElements.quitPause.Text = "QUIT";
 	}

@@ -267,6 +267,7 @@ public class MinigameChallenge : UnityEngine.Object
 		m_current_shield = m_initial_shield;
 
 		ApplyPowerUps();
+		GameData.GUIManager.ScoreText = "0";
 		Start();
 	}
 

@@ -28,7 +28,7 @@ public class GameTypeMenuTests
 		}
 	}
 
-	static string[] Join(string[] first, params string[] then)
+	public static string[] Join(string[] first, params string[] then)
 	{
 		string[] all = new string[first.Length + then.Length];
 		first.CopyTo(all, 0);
