@@ -94,6 +94,8 @@ public static class Scenes
 
 		IntroView view = introView.GetComponent<IntroView>();
 		SceneBuilder.Text(view, "tapToStartText", "TAP TO START");
+		foreach (string title in new[] { "titleLogo", "tapToStartTextBG", "tapToStartText" })
+			SceneBuilder.Get<Component>(view, title).renderer.enabled = false;
 		SceneBuilder.Text(view, "bodyText", "Log in with Facebook to compete with your friends, or skip for now.");
 		SceneBuilder.Get<GenericButton>(view, "fbButton").Text = "LOG IN";
 		SceneBuilder.Get<GenericButton>(view, "skipSignInButton").Text = "SKIP";

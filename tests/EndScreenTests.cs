@@ -1,0 +1,43 @@
+using System.IO;
+using Xunit;
+
+public class EndScreenTests
+{
+	// The end screen tallies the score's parts and the coins earned and lists the achievement won; it opens;
+	// Play Again restarts the drill for its coins; Quit goes back to the map; all is saved.
+	[Fact]
+	public void TallyAchievementPlayAgainAndQuit()
+	{
+		using (HostRun host = WallDrillTests.LevelTwoPlayer())
+		{
+			string run = host.Run(GameTypeMenuTests.Join(WallDrillTests.ToCountdownWall, "flick 320 100 478 500 0.3", "wait 65", "screen",
+				"press Achievement(Clone)", "wait 1", "screen", "press closeButton", "wait 1", "press PlayAgainButton", "wait 2", "screen",
+				"press StartButton", "wait 70", "prefs", "press EndQuitButton", "wait 3", "screen"));
+			Assert.Contains("[screen] _scoreText: 105", run);
+			Assert.Contains("[screen] _curlText: 5", run);
+			Assert.Contains("[screen] _coinsValue: 1", run);
+			Assert.Contains("[screen] topBarTitle: Rookie", run);
+			Assert.Contains("Drill name : countdown_wall", run.Substring(run.IndexOf("> press PlayAgainButton")));
+			Assert.Contains("[prefs] int achievement_TROPHY_Rookie=1", run);
+			Assert.Contains("[prefs] int games_played=2", run);
+			// 500, then 1 earned by the first drill, 20 for playing again and none for a second drill without a hit
+			Assert.Contains("[prefs] int coins_stock=481", run);
+			Assert.Contains("[screen] labelTitle: Shooting Drills", run.Substring(run.IndexOf("> press EndQuitButton")));
+		}
+	}
+
+	// Too few coins to play again: the coin store comes, and it takes no payment.
+	[Fact]
+	public void TooFewCoinsOpensTheStore()
+	{
+		using (HostRun host = WallDrillTests.LevelTwoPlayer())
+		{
+			File.AppendAllLines(Path.Combine(host.SaveFolder, "PlayerPrefs.txt"), new[] { "int coins_stock=5" });
+			string run = host.Run(GameTypeMenuTests.Join(WallDrillTests.ToCountdownWall, "wait 65", "press PlayAgainButton", "wait 1", "screen",
+				"press BuyCoinsButton", "wait 1", "prefs"));
+			Assert.Contains("[screen] _title: OUT OF COINS", run);
+			Assert.Contains("[Store] coins_1000: payment declined", run);
+			Assert.Contains("[prefs] int coins_stock=5", run);
+		}
+	}
+}
