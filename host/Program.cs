@@ -16,7 +16,7 @@ public static class Program
 		TextReader script = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
 		string port = Environment.GetEnvironmentVariable("CLUB_SERVER_PORT");
 		ClubServer server = string.IsNullOrEmpty(port) ? null : new ClubServer(int.Parse(port), Application.persistentDataPath);
-		LoadScene(0);
+		Boot();
 		string line;
 		while ((line = script.ReadLine()) != null)
 		{
@@ -88,6 +88,8 @@ public static class Program
 			if (level.HasValue) LoadScene(level.Value);
 		}
 	}
+
+	public static void Boot() { LoadScene(0); }
 
 	static void LoadScene(int index)
 	{

@@ -20,6 +20,7 @@ public static class Scenes
 			case SCENES.GAME_TYPE_MENU: GameTypeMenu(b); break;
 			case SCENES.WAIT_LEVEL: WaitLevel(b); break;
 			case SCENES.GAME_LEVEL: GameLevel(b); break;
+			case SCENES.VIDEO_LEVEL: b.Add("PlayVideo", typeof(PlayVideoLevel)); b.FillReferences(); break;
 			default: b.FillReferences(); break;
 		}
 	}
@@ -29,7 +30,7 @@ public static class Scenes
 	{
 		GameObject data = b.Add("GameData", typeof(GameData), typeof(PlayerManager), typeof(GlobalSettings), typeof(AudioManager),
 			typeof(RIJNDAEL_encryption), typeof(FacebookHandler), typeof(WebIntegrationManager), typeof(LocalisationManager),
-			typeof(InAppPurchasing), typeof(TapjoyManager));
+			typeof(InAppPurchasing), typeof(TapjoyManager), typeof(DatedEventsController));
 		SceneBuilder.Apply(data.GetComponent<GlobalSettings>(), "Inspector/GlobalSettings.json");
 		SceneBuilder.Set(data.GetComponent<LocalisationManager>(), "localistationFile", SceneBuilder.TextFile("Text/Localisation.txt"));
 		b.Add("BootHelper", typeof(BootHelper));

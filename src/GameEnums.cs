@@ -251,7 +251,8 @@ public enum SCENES {
 	GAME_TYPE_MENU,
 	GAME_LEVEL,
 	WAIT_LEVEL,
-	Tutorial
+	Tutorial,
+	VIDEO_LEVEL
 }
 
 public enum SCORES {

@@ -11,6 +11,7 @@ public class MapTests
 		{
 			string first = host.Run("wait 4", "screen", "tap 320 480", "wait 2", "screen", "press SkipButton", "wait 1",
 				"press PassingDrills", "wait 2", "screen", "press ShootingDrills", "wait 2", "prefs");
+			Assert.Contains("Christmas Expired", first);
 			Assert.Contains("[screen] tapToStartText: TAP TO START", first);
 			Assert.Contains("[screen] topBarTitle: Welcome to River Park FC", first);
 			Assert.Contains("[screen] SkipButton: SKIP", first);
