@@ -244,6 +244,7 @@ public static class Scenes
 		minigame.m_minigames_data = new MinigameData { m_wall_data = new WallMinigameData(), m_bucketData = new BucketMinigameData(), m_shootingData = new ShootingMinigameData() };
 		minigame.m_minigames_data.m_wall_data.wallPrefab = WallPrefab(b);
 		minigame.m_minigames_data.m_wall_data.postPrefab = b.Prefab("Post", typeof(BoundingPost));
+		PassingPrefabs(b, minigame.m_minigames_data.m_bucketData);
 
 		GameObject hud = b.Add("HUD", typeof(MinigameGUI));
 		minigame.minigameGUI = hud.GetComponent<MinigameGUI>();
@@ -347,5 +348,37 @@ public static class Scenes
 		SceneBuilder.Set(wall.GetComponent<WallDisplay>(), "_targetPrefabs", targets);
 		PlayerLoop.MakeAsset(wall);
 		return wall;
+	}
+
+	// The passing drill's targets lie flat on the pitch, each scoring by where the ball lands in it; its
+	// power-ups float between the player and the targets.
+	static void PassingPrefabs(SceneBuilder b, BucketMinigameData data)
+	{
+		GameObject target = b.Add("PassingTarget", typeof(PackedSprite), typeof(BoxCollider), typeof(PassingTarget));
+		target.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		target.GetComponent<BoxCollider>().isTrigger = true;
+		target.GetComponent<BoxCollider>().size = new Vector3(6f, 6f, 0.6f);
+		SceneBuilder.Set(target.GetComponent<PassingTarget>(), "_radius", 3f);
+		SceneBuilder.Set(target.GetComponent<PassingTarget>(), "_hitMark", b.Add("HitMark", target, typeof(MeshRenderer)));
+		SceneBuilder.Set(target.GetComponent<PassingTarget>(), "_nukePrefab", b.Prefab("Nuke", typeof(ParticleSystem)));
+		PlayerLoop.MakeAsset(target);
+		data.targetPrefab = target.GetComponent<PassingTarget>();
+		data.multiplierHoopPrefab = FlyingPrefab(b, "MultiplierHoop", SCORE_TYPE.MULTIPLIER);
+		data.timerPrefab = FlyingPrefab(b, "TimerPowerUp", SCORE_TYPE.SECONDS);
+		data.heartPrefab = FlyingPrefab(b, "HeartPowerUp", SCORE_TYPE.LIVES);
+		data.shieldPrefab = FlyingPrefab(b, "ShieldPowerUp", SCORE_TYPE.SHIELD);
+		data.bucketPrefab = b.Prefab("Bucket", typeof(MeshRenderer), typeof(Bucket)).GetComponent<Bucket>();
+	}
+
+	static FlyingTarget FlyingPrefab(SceneBuilder b, string name, SCORE_TYPE type)
+	{
+		GameObject power = b.Add(name, typeof(SphereCollider), typeof(FlyingTarget));
+		power.transform.position = new Vector3(0f, 2f, 0f);
+		power.GetComponent<SphereCollider>().isTrigger = true;
+		power.GetComponent<SphereCollider>().radius = 1f;
+		SceneBuilder.Set(power.GetComponent<FlyingTarget>(), "_scoreType", type);
+		SceneBuilder.Set(power.GetComponent<FlyingTarget>(), "_targetSprite", b.Add("Sprite", power, typeof(PackedSprite)).GetComponent<PackedSprite>());
+		PlayerLoop.MakeAsset(power);
+		return power.GetComponent<FlyingTarget>();
 	}
 }

@@ -1,46 +1,25 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 // The rules that the drills' scores rest on, played on a wall drill built as the host builds its scene.
 public class DrillRulesTests : IDisposable
 {
-	readonly string m_folder = Path.Combine(Path.GetTempPath(), "soccer-rules-" + Guid.NewGuid().ToString("N"));
+	readonly InProcessGame m_game = new InProcessGame();
 
 	MinigameChallenge Start(GameData.GAME_TYPE type)
 	{
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_folder);
-		PlayerPrefs.Reload();
-		PlayerLoop.Reset();
-		Load(SCENES.LOADING_LEVEL);
-		GameData.SelectedGameLocation = GameData.GAME_LOCATION.ShootingDrills;
-		GameData.SelectedGameType = type;
-		Load(SCENES.GAME_LEVEL);
-		Frames(1);
-		GameData.GUIManager.ClosePowerUpScreen();
-		Frames(150);
-		return GameData.MinigameObject.CurrentMinigame;
-	}
-
-	static void Load(SCENES scene)
-	{
-		PlayerLoop.BeginLoad();
-		Scenes.Build((int)scene);
-		PlayerLoop.EndLoad();
+		return m_game.StartDrill(GameData.GAME_LOCATION.ShootingDrills, type);
 	}
 
 	static void Frames(int count)
 	{
-		for (int i = 0; i < count; i++)
-			PlayerLoop.Frame(1f / 30f);
+		InProcessGame.Frames(count);
 	}
 
 	public void Dispose()
 	{
-		PlayerLoop.Reset();
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-		try { Directory.Delete(m_folder, true); } catch (IOException) { }
+		m_game.Dispose();
 	}
 
 	// A shot that hits nothing costs the multiplier; with a shield up, the shield goes instead.
