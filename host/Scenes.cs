@@ -62,7 +62,6 @@ public static class Scenes
 			go.transform.position = new Vector3(-30f + 10f * i, 0f, 10f * (i % 3));
 			MapLocation location = go.GetComponent<MapLocation>();
 			SceneBuilder.Set(location, "gameLocation", where);
-			SceneBuilder.Set(location, "isLocked", where == GameData.GAME_LOCATION.TacticsBoard);
 			GameObject ticker = b.Add("alertTickerTapeText", go, typeof(TickerTapeText));
 			SceneBuilder.Set(ticker.GetComponent<TickerTapeText>(), "sceneItems", new[] { b.Add("alertTicker", ticker, typeof(SpriteText)) });
 			SceneBuilder.Set(location, "alertTickerTapeText", ticker.GetComponent<TickerTapeText>());
@@ -245,6 +244,28 @@ public static class Scenes
 		minigame.m_minigames_data.m_wall_data.wallPrefab = WallPrefab(b);
 		minigame.m_minigames_data.m_wall_data.postPrefab = b.Prefab("Post", typeof(BoundingPost));
 		PassingPrefabs(b, minigame.m_minigames_data.m_bucketData);
+		ShootingPrefabs(b, minigame.m_minigames_data.m_shootingData);
+		b.Add("Weather", typeof(WeatherManager));
+		GameObject obstacles = b.Add("Obstacles", typeof(ObstacleManager));
+		List<ObstacleTarget> walls = new List<ObstacleTarget>();
+		foreach (ObstacleTarget.ID id in new[] { ObstacleTarget.ID.WALL_2, ObstacleTarget.ID.WALL_3, ObstacleTarget.ID.WALL_5 })
+		{
+			GameObject wall = b.Add("DefensiveWall" + id, typeof(BoxCollider), typeof(ObstacleTarget));
+			wall.GetComponent<BoxCollider>().size = new Vector3(0.5f * (int)id + 0.5f, 1.8f, 0.4f);
+			wall.GetComponent<BoxCollider>().center = new Vector3(0f, 0.9f, 0f);
+			SceneBuilder.Set(wall.GetComponent<ObstacleTarget>(), "_id", id);
+			SceneBuilder.Set(wall.GetComponent<ObstacleTarget>(), "_type", ObstacleTarget.TYPE.BOUNCE_OFF);
+			PlayerLoop.MakeAsset(wall);
+			walls.Add(wall.GetComponent<ObstacleTarget>());
+		}
+		SceneBuilder.Set(obstacles.GetComponent<ObstacleManager>(), "_obstaclePrefabs", walls);
+		b.Add("Accuracy", typeof(AccuracyView), typeof(UIPanel));
+		GameObject goal = b.Add("Goal", typeof(BoxCollider), typeof(GoalTrigger));
+		goal.transform.position = new Vector3(MinigameShooting.MIDPOINT_TO_TARGET + 0.5f, 1.2f, 0f);
+		goal.GetComponent<BoxCollider>().isTrigger = true;
+		goal.GetComponent<BoxCollider>().size = new Vector3(1f, 2.44f, 7.32f);
+		b.Add("Net", typeof(BoxCollider)).transform.position = new Vector3(MinigameShooting.MIDPOINT_TO_TARGET + 2.5f, 1.2f, 0f);
+		GameObject.Find("Net").GetComponent<BoxCollider>().size = new Vector3(1f, 3f, 9f);
 
 		GameObject hud = b.Add("HUD", typeof(MinigameGUI));
 		minigame.minigameGUI = hud.GetComponent<MinigameGUI>();
@@ -380,5 +401,27 @@ public static class Scenes
 		SceneBuilder.Set(power.GetComponent<FlyingTarget>(), "_targetSprite", b.Add("Sprite", power, typeof(PackedSprite)).GetComponent<PackedSprite>());
 		PlayerLoop.MakeAsset(power);
 		return power.GetComponent<FlyingTarget>();
+	}
+
+	// The shooting drill's targets stand in the goal mouth, facing the player, one prefab by what they do.
+	static void ShootingPrefabs(SceneBuilder b, ShootingMinigameData data)
+	{
+		foreach (ShootingTarget.ID id in Enum.GetValues(typeof(ShootingTarget.ID)))
+		{
+			GameObject target = b.Add("ShootingTarget" + id, typeof(PackedSprite), typeof(MeshFilter), typeof(BoxCollider), typeof(ShootingTarget));
+			target.transform.rotation = Quaternion.LookRotation(Vector3.right);
+			target.GetComponent<BoxCollider>().isTrigger = true;
+			target.GetComponent<BoxCollider>().size = new Vector3(1.2f, 1.2f, 0.6f);
+			SceneBuilder.Set(target.GetComponent<ShootingTarget>(), "_id", id);
+			SceneBuilder.Set(target.GetComponent<ShootingTarget>(), "_radius", 0.6f);
+			SceneBuilder.Set(target.GetComponent<ShootingTarget>(), "_scoreType", id == ShootingTarget.ID.MULTIPLIER ? SCORE_TYPE.MULTIPLIER
+				: id == ShootingTarget.ID.HEART ? SCORE_TYPE.LIVES : id == ShootingTarget.ID.SHIELD ? SCORE_TYPE.SHIELD
+				: id == ShootingTarget.ID.TIMER ? SCORE_TYPE.SECONDS : SCORE_TYPE.POINTS);
+			PlayerLoop.MakeAsset(target);
+			data.targetPrefabs.Add(target.GetComponent<ShootingTarget>());
+		}
+		GameObject text = b.Add("Text3D", typeof(Shooting3DText));
+		PlayerLoop.MakeAsset(text);
+		data.Text3DPrefab = text.GetComponent<Shooting3DText>();
 	}
 }

@@ -178,6 +178,7 @@ public class MinigameChallenge : UnityEngine.Object
 		}
 
 		FinalizeParameters();
+		KeepInitialValues();
 	}
 
 	private bool LoadBaseParameter(string key, string value)
@@ -235,11 +236,14 @@ public class MinigameChallenge : UnityEngine.Object
 
 	public void SaveSetupDictionary()
 	{
+		KeepInitialValues();
 		m_setup = ExportMinigame();
 	}
 
+	public virtual void FinalizeParameters() { }
+
 	// What the definition set is what each start of the drill comes back to.
-	public virtual void FinalizeParameters()
+	private void KeepInitialValues()
 	{
 		m_initial_time_limit = m_time_limit;
 		m_initial_lives = m_lives;

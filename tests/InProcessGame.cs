@@ -12,6 +12,7 @@ public sealed class InProcessGame : IDisposable
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_folder);
 		PlayerPrefs.Reload();
 		PlayerLoop.Reset();
+		UnityEngine.Random.InitState(1);
 		Load(SCENES.LOADING_LEVEL);
 	}
 

@@ -19,8 +19,8 @@ public class PassingDrillTests
 				"flick 320 100 229 571 0.1", "wait 3", "screen", "wait 60", "prefs");
 			Assert.Contains("[Flurry] Played countdown_pass game", run);
 			Assert.Contains("[screen] scoreText: 1,001", run);
-			Assert.Contains("[screen] scoreText: 2,394", run);
-			Assert.Contains("[prefs] int countdown_passHighScore=2394", run);
+			Assert.Contains("[screen] scoreText: 2,344", run);
+			Assert.Contains("[prefs] int countdown_passHighScore=2344", run);
 		}
 	}
 
@@ -40,18 +40,19 @@ public class PassingDrillTests
 			Pass(drill, Object.Instantiate(data.heartPrefab).transform, Vector3.zero);
 			Assert.Equal(lives + 1, drill.m_lives);
 
+			// off the grid that the level's own targets take
 			PassingTarget centre = Object.Instantiate(data.targetPrefab);
-			centre.SetPosition(new Vector2(4f, 28f));
+			centre.SetPosition(new Vector2(0f, 31f));
 			int points = Pass(drill, centre.transform, Vector3.zero);
 			Assert.Equal(1f, centre.Accuracy, 2);
-			Assert.Equal(1583 * 2, points);
+			Assert.Equal(1375 * 2, points);
 			PassingTarget edge = Object.Instantiate(data.targetPrefab);
-			edge.SetPosition(new Vector2(-12f, 28f));
+			edge.SetPosition(new Vector2(-8f, 31f));
 			points = Pass(drill, edge.transform, new Vector3(0f, 0f, 1.5f));
 			Assert.Equal(0.5f, edge.Accuracy, 1);
 			// the second hit in a row adds the streak's bonus
 			Assert.Equal(edge.Score * 2 + MinigameChallenge.STREAK_BONUS, points);
-			Assert.True(edge.Score < 2583 * 0.6f);
+			Assert.True(edge.Score < 2041 * 0.6f);
 		}
 	}
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics, plain: a non-kinematic Rigidbody moves by its velocity, gravity
 // and ConstantForce each fixed step; sphere and box colliders that meet send OnTriggerEnter/Stay/Exit or
-// OnCollisionEnter/Stay/Exit, and a collision bounces the body by its PhysicMaterial.
+// OnCollisionEnter/Stay/Exit, and a collision bounces the body by its PhysicMaterial and slows it by its
+// friction (0.6 where a collider has no material, as in Unity).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,7 +44,15 @@ namespace UnityEngine
 				for (int s = 0; s < steps; s++)
 				{
 					rb.transform.position += move / steps;
-					if (own != null && own.enabled && Collide(rb, own, colliders, now)) move = rb.velocity * dt * (steps - s - 1) / steps;
+					if (own == null || !own.enabled) continue;
+					if (Collide(rb, own, colliders, now)) move = rb.velocity * dt * (steps - s - 1) / steps;
+					// a fast body meets the triggers it passes through between two steps
+					foreach (Collider other in colliders)
+					{
+						Vector3 n;
+						if (other != own && (other.isTrigger || own.isTrigger) && Overlap(own, other, out n))
+							now.Add(own.m_id < other.m_id ? new KeyValuePair<Collider, Collider>(own, other) : new KeyValuePair<Collider, Collider>(other, own));
+					}
 				}
 				if (rb.angularVelocity.sqrMagnitude > 0f)
 					rb.transform.rotation = Quaternion.AngleAxis(rb.angularVelocity.magnitude * Mathf.Rad2Deg * dt, rb.angularVelocity) * rb.transform.rotation;
@@ -84,7 +93,10 @@ namespace UnityEngine
 				if (vn < 0f)
 				{
 					float bounce = Combine(own.material, other.material);
-					rb.velocity = rb.velocity - (1f + bounce) * vn * normal;
+					// friction slows what slides along the surface
+					Vector3 along = rb.velocity - vn * normal;
+					float friction = ((own.material != null ? own.material.dynamicFriction : 0.6f) + (other.material != null ? other.material.dynamicFriction : 0.6f)) * 0.5f;
+					rb.velocity = along * Math.Max(0f, 1f - friction * 0.2f) - bounce * vn * normal;
 					hit = true;
 				}
 				if (first && own is SphereCollider)
@@ -160,7 +172,7 @@ namespace UnityEngine
 	public class PhysicMaterial : Object
 	{
 		public float bounciness { get; set; }
-		public float dynamicFriction { get; set; }
+		public float dynamicFriction { get; set; } = 0.6f;
 		public float staticFriction { get; set; }
 		public PhysicMaterialCombine bounceCombine { get; set; }
 		public PhysicMaterialCombine frictionCombine { get; set; }
