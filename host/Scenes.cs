@@ -148,6 +148,14 @@ public static class Scenes
 		GameObject panels = b.Add("PanelManager", typeof(PanelManager));
 		SceneBuilder.Set(panels.GetComponent<PanelManager>(), "views", new View[] { buyCoins.GetComponent<BuyCoinsView>() });
 
+		// the Club House's friends leaderboard
+		GameObject board = b.Add("Leaderboard", typeof(LeaderboardView), typeof(LeaderBoardManager));
+		SceneBuilder.Set(board.GetComponent<LeaderBoardManager>(), "leaderboardView", board.GetComponent<LeaderboardView>());
+		GameObject row = b.Add("LeaderboardRow", typeof(HighScoreListItem), typeof(PlayerInfo));
+		SceneBuilder.Set(row.GetComponent<HighScoreListItem>(), "_playerInfo", row.GetComponent<PlayerInfo>());
+		PlayerLoop.MakeAsset(row);
+		SceneBuilder.Set(board.GetComponent<LeaderboardView>(), "m_PrefabLeaderBoardItem", row);
+
 		b.FillReferences();
 		foreach (GameTypeMenuView view in views)
 		{
@@ -155,6 +163,7 @@ public static class Scenes
 			SceneBuilder.Set(view.Appointment.NextGameView, "hideAtStart", true);
 		}
 		SceneBuilder.Get<UIButton>(details.GetComponent<GameDetailsView>(), "playButton").Text = "PLAY";
+		SceneBuilder.Get<View>(board.GetComponent<LeaderboardView>(), "leaderboardIntroView").Panel.bringInMode = UIPanelManager.SHOW_MODE.BRING_IN_FROM_RIGHT;
 	}
 
 	// A drill's medal thresholds, each with its bar and trophy.
@@ -198,6 +207,7 @@ public static class Scenes
 		UIButton button = b.Add(name, parent, typeof(UIButton)).GetComponent<UIButton>();
 		button.scriptWithMethodToInvoke = script;
 		button.methodToInvoke = method;
+		button.spriteText = b.Add(name + "Text", button.gameObject, typeof(SpriteText)).GetComponent<SpriteText>();
 		button.Text = text;
 		return button;
 	}
@@ -311,6 +321,16 @@ public static class Scenes
 		GameObject progress = b.Add("DrillProgress", endScreen, typeof(DrillProgressView));
 		SceneBuilder.Set(end, "drillProgressView", progress.GetComponent<DrillProgressView>());
 		DrillProgress(b, progress.GetComponent<DrillProgressView>());
+		GameObject highscore = b.Add("HighscorePopup", endScreen, typeof(FBHighscorePopup), typeof(UIPanel));
+		GameObject beaten = b.Add("BeatenFriendPopup", endScreen, typeof(BeatenFriendPopup), typeof(UIPanel));
+		foreach (GameObject popup in new[] { highscore, beaten })
+		{
+			ScreenPopup screenPopup = popup.GetComponent<ScreenPopup>();
+			SceneBuilder.Set(screenPopup, "_panel", popup.GetComponent<UIPanel>());
+			SceneBuilder.Set(screenPopup, "_shareButton", Button(b, popup.name + "Share", popup, screenPopup, "Share", popup == highscore ? "CONNECT" : "SHARE"));
+			Button(b, popup.name + "Close", popup, screenPopup, "Dismiss", "NOT NOW");
+		}
+		SceneBuilder.Set(end, "_screenPopups", new List<ScreenPopup> { highscore.GetComponent<ScreenPopup>(), beaten.GetComponent<ScreenPopup>() });
 		GameObject icons = b.Add("Achievements", endScreen, typeof(AchievementIconListView));
 		SceneBuilder.Set(icons.GetComponent<AchievementIconListView>(), "achievementIconPrefab", b.Prefab("Achievement", typeof(UIListItem), typeof(AchievementIconView)));
 		SceneBuilder.Set(end, "achievementIconListView", icons.GetComponent<AchievementIconListView>());

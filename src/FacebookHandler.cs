@@ -274,11 +274,11 @@ public class FacebookHandler : MonoSingleton<FacebookHandler>
 			int pos = GameData.isPresentInLeaderBoard((string)user["id"]);
 			if(pos != -1)
 			{
-				GameData.LeaderInfo inf = (GameData.LeaderInfo)GameData.m_Leaders[i];
+				GameData.LeaderInfo inf = (GameData.LeaderInfo)GameData.m_Leaders[pos];
 				inf.m_Score = (long)val["score"];
 				inf.m_ThumbnailLoaded = false;
-				GameData.m_Leaders.RemoveAt(i);
-				GameData.m_Leaders.Insert(i, inf);
+				GameData.m_Leaders.RemoveAt(pos);
+				GameData.m_Leaders.Insert(pos, inf);
 			}
 			else
 			{

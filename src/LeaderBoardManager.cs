@@ -94,12 +94,12 @@ public class LeaderBoardManager : MonoSingleton<LeaderBoardManager>
 			
 			if( existingLeaderIndex != -1 )
 			{
-				var leader = (GameData.LeaderInfo)GameData.m_Leaders[i];
+				var leader = (GameData.LeaderInfo)GameData.m_Leaders[existingLeaderIndex];
 				leader.m_Score = (long)scoreData[ "score" ];
 				leader.m_ThumbnailLoaded = false;
 				
-				GameData.m_Leaders.RemoveAt( i );
-				GameData.m_Leaders.Insert( i, leader );
+				GameData.m_Leaders.RemoveAt( existingLeaderIndex );
+				GameData.m_Leaders.Insert( existingLeaderIndex, leader );
 			}
 			else
 			{

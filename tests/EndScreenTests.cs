@@ -11,7 +11,7 @@ public class EndScreenTests
 		using (HostRun host = WallDrillTests.LevelTwoPlayer())
 		{
 			string run = host.Run(GameTypeMenuTests.Join(WallDrillTests.ToCountdownWall, "flick 320 100 478 500 0.3", "wait 65", "screen",
-				"press Achievement(Clone)", "wait 1", "screen", "press closeButton", "wait 1", "press PlayAgainButton", "wait 2", "screen",
+				"press HighscorePopupClose", "wait 1", "press Achievement(Clone)", "wait 1", "screen", "press closeButton", "wait 1", "press PlayAgainButton", "wait 2", "screen",
 				"press StartButton", "wait 70", "prefs", "press EndQuitButton", "wait 3", "screen"));
 			Assert.Contains("[screen] _scoreText: 105", run);
 			Assert.Contains("[screen] _curlText: 5", run);

@@ -246,6 +246,8 @@ public class EZTransition
 public class UIPanel : MonoBehaviour
 {
 	public bool startHidden;
+	public UIPanelManager.SHOW_MODE bringInMode = UIPanelManager.SHOW_MODE.BringInForward;
+	public UIPanelManager.SHOW_MODE dismissMode = UIPanelManager.SHOW_MODE.DismissForward;
 	readonly Dictionary<UIPanelManager.SHOW_MODE, EZTransition> m_transitions = new Dictionary<UIPanelManager.SHOW_MODE, EZTransition>();
 	EZTransition m_running;
 	bool m_runningShows;
@@ -262,8 +264,9 @@ public class UIPanel : MonoBehaviour
 		return t;
 	}
 
-	public void BringIn() { StartTransition(UIPanelManager.SHOW_MODE.BringInForward); }
-	public void Dismiss() { StartTransition(UIPanelManager.SHOW_MODE.DismissForward); }
+	// The transitions that the panel's Inspector names for bringing it in and dismissing it.
+	public void BringIn() { StartTransition(bringInMode); }
+	public void Dismiss() { StartTransition(dismissMode); }
 
 	public void StartTransition(UIPanelManager.SHOW_MODE mode)
 	{
