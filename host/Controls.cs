@@ -1,6 +1,7 @@
 // The host's reach into the game's EZ GUI controls: `press` taps the control on a named object as a
 // finger would (its input delegates get a PRESS, then a TAP); `screen` lists the text of every text
-// control that is seen. A blocked UIManager, a disabled control or a hidden one takes no press.
+// control that is seen, a control's label with its control. A blocked UIManager, a disabled control or a
+// hidden one takes no press.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -45,7 +46,7 @@ public static class Controls
 			SpriteText text = go.GetComponent<SpriteText>();
 			AutoSpriteControlBase owner = go.transform.parent != null ? go.transform.parent.GetComponent<AutoSpriteControlBase>() : null;
 			string name = owner != null && owner.spriteText == text ? owner.name : go.name;
-			if (text != null && text.Text.Length > 0 && Seen(text)) yield return name + ": " + Plain(text.Text);
+			if (text != null && text.Text.Length > 0 && Seen(text) && (owner == null || owner.spriteText != text || Seen(owner))) yield return name + ": " + Plain(text.Text);
 			AutoSpriteControlBase control = go.GetComponent<AutoSpriteControlBase>();
 			if (control != null && control.spriteText == null && control.Text.Length > 0 && Seen(control)) yield return go.name + ": [" + control.Text + "]";
 		}

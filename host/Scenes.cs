@@ -81,8 +81,26 @@ public static class Scenes
 		foreach (string field in new[] { "topBarTitle", "headerTitle", "bodyText" })
 			SceneBuilder.Set(introView.GetComponent<IntroView>(), field, b.Add(field, welcome, typeof(SpriteText)).GetComponent<SpriteText>());
 
+		// the nav bar's buttons swap it for their view, whose close button swaps it back
+		UIPanel navBarPanel = orientator.AddComponent<UIPanel>();
+		List<View> views = new List<View> { introView.GetComponent<IntroView>() };
+		foreach (Type kind in new[] { typeof(SettingsView), typeof(InviteFriendsView), typeof(AppSupportView), typeof(PlayerStatsView) })
+		{
+			string name = kind.Name.Replace("View", "");
+			View navView = b.Add(name, kind).GetComponent<View>();
+			UIPanel viewPanel = navView.gameObject.AddComponent<UIPanel>();
+			SceneBuilder.Set(navView, "panel", viewPanel);
+			SwapPanels open = b.Add(name + "Button", orientator, typeof(SwapPanels)).GetComponent<SwapPanels>();
+			SceneBuilder.Set(open, "_bringInPanel", viewPanel);
+			SceneBuilder.Set(open, "_dismissPanel", navBarPanel);
+			Button(b, name + "Open", open.gameObject, open, "SwapPanel", name.ToUpper());
+			SwapPanels close = b.Add(name + "Close", navView.gameObject, typeof(SwapPanels)).GetComponent<SwapPanels>();
+			SceneBuilder.Set(close, "_bringInPanel", navBarPanel);
+			SceneBuilder.Set(close, "_dismissPanel", viewPanel);
+			SceneBuilder.Set(navView, "closeButton", Button(b, name + "CloseButton", close.gameObject, close, "SwapPanel", "CLOSE"));
+			views.Add(navView);
+		}
 		GameObject panels = b.Add("PanelManager", typeof(PanelManager));
-		SceneBuilder.Set(panels.GetComponent<PanelManager>(), "views", new View[] { introView.GetComponent<IntroView>() });
 
 		GameObject ferrisWheel = b.Add("FerrisWheel", typeof(FerrisWheel), typeof(Animation));
 		SceneBuilder.Set(ferrisWheel.GetComponent<FerrisWheel>(), "ferrisWheelAnim", ferrisWheel.GetComponent<Animation>());
@@ -91,6 +109,9 @@ public static class Scenes
 		b.FillReferences();
 		foreach (View popup in UnityEngine.Object.FindObjectsOfType<View>())
 			SceneBuilder.Set(popup, "hideAtStart", true);
+		views.Add(SceneBuilder.Get<View>(locations[(int)GameData.GAME_LOCATION.VIPClub], "vipClubView"));
+		SceneBuilder.Set(panels.GetComponent<PanelManager>(), "views", views.ToArray());
+		Settings(b, GameObject.Find("Settings").GetComponent<SettingsView>());
 
 		IntroView view = introView.GetComponent<IntroView>();
 		SceneBuilder.Text(view, "tapToStartText", "TAP TO START");
@@ -443,5 +464,18 @@ public static class Scenes
 		GameObject text = b.Add("Text3D", typeof(Shooting3DText));
 		PlayerLoop.MakeAsset(text);
 		data.Text3DPrefab = text.GetComponent<Shooting3DText>();
+	}
+
+	// The settings' controls by their names, and their labels.
+	static void Settings(SceneBuilder b, SettingsView settings)
+	{
+		foreach (string field in new[] { "musicSlider", "soundFXSlider", "notificationToggle", "fbLoginButton", "fbLogoutButton", "restorePurchasesButton" })
+			SceneBuilder.Get<Component>(settings, field).name = char.ToUpper(field[0]) + field.Substring(1);
+		SceneBuilder.Get<UIButton>(settings, "fbLoginButton").Text = "LOG IN";
+		SceneBuilder.Get<UIButton>(settings, "fbLogoutButton").Text = "LOG OUT";
+		SceneBuilder.Get<UIButton>(settings, "restorePurchasesButton").Text = "RESTORE PURCHASES";
+		InviteFriendsView invite = GameObject.Find("InviteFriends").GetComponent<InviteFriendsView>();
+		SceneBuilder.Get<UIButton>(invite, "textFriendButton").Text = "TEXT A FRIEND";
+		SceneBuilder.Get<UIButton>(invite, "emailFriendButton").Text = "EMAIL A FRIEND";
 	}
 }

@@ -57,6 +57,8 @@ public class LocalNotifications
 		
 		if ( !bEnabled )
 			CancelAll();
+		else
+			ScheduleAllNotifactions();
 	}
 
 	public static void CancelAll()

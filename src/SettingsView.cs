@@ -30,6 +30,7 @@ public class SettingsView : View {
 	void Start()
 	{
 		musicSlider.AddValueChangedDelegate(HandleSliderChanged);
+		soundFXSlider.AddValueChangedDelegate(HandleSliderChanged);
 		if(FacebookHandler.IsSessionValid() )
 			HandleConnectedToFB();
 		else

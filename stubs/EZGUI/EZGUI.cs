@@ -183,6 +183,14 @@ public class UISlider : AutoSpriteControlBase
 		set { m_value = Mathf.Clamp01(value); ValueChanged(); }
 	}
 	public UIScrollKnob GetKnob() { return knob; }
+
+	// A tap on the bar moves the knob there: the host taps a control at its centre.
+	public override void OnInput(ref POINTER_INFO ptr)
+	{
+		base.OnInput(ref ptr);
+		if (controlIsEnabled && ptr.evt == POINTER_INFO.INPUT_EVENT.TAP)
+			Value = 0.5f;
+	}
 }
 
 // A list of items: kept and cleared; an item made from a prefab is a copy of it.
