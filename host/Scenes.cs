@@ -62,6 +62,8 @@ public static class Scenes
 			go.transform.position = new Vector3(-30f + 10f * i, 0f, 10f * (i % 3));
 			MapLocation location = go.GetComponent<MapLocation>();
 			SceneBuilder.Set(location, "gameLocation", where);
+			// the Match Fitness location opens its views in place of a drill menu
+			SceneBuilder.Set(location, "isLocked", where == GameData.GAME_LOCATION.MatchFitness);
 			GameObject ticker = b.Add("alertTickerTapeText", go, typeof(TickerTapeText));
 			SceneBuilder.Set(ticker.GetComponent<TickerTapeText>(), "sceneItems", new[] { b.Add("alertTicker", ticker, typeof(SpriteText)) });
 			SceneBuilder.Set(location, "alertTickerTapeText", ticker.GetComponent<TickerTapeText>());
@@ -110,6 +112,10 @@ public static class Scenes
 		foreach (View popup in UnityEngine.Object.FindObjectsOfType<View>())
 			SceneBuilder.Set(popup, "hideAtStart", true);
 		views.Add(SceneBuilder.Get<View>(locations[(int)GameData.GAME_LOCATION.VIPClub], "vipClubView"));
+		MatchFitnessView expanded = SceneBuilder.Get<MatchFitnessView>(locations[(int)GameData.GAME_LOCATION.MatchFitness], "matchFitnessViewExpaned");
+		SceneBuilder.Set(expanded, "isExpandedView", true);
+		b.Add("Fixture", expanded.gameObject, typeof(FixtureView));
+		b.FillReferences();
 		SceneBuilder.Set(panels.GetComponent<PanelManager>(), "views", views.ToArray());
 		Settings(b, GameObject.Find("Settings").GetComponent<SettingsView>());
 
@@ -344,14 +350,15 @@ public static class Scenes
 		DrillProgress(b, progress.GetComponent<DrillProgressView>());
 		GameObject highscore = b.Add("HighscorePopup", endScreen, typeof(FBHighscorePopup), typeof(UIPanel));
 		GameObject beaten = b.Add("BeatenFriendPopup", endScreen, typeof(BeatenFriendPopup), typeof(UIPanel));
-		foreach (GameObject popup in new[] { highscore, beaten })
+		GameObject matchUnlocked = b.Add("MatchUnlockedPopup", endScreen, typeof(MatchUnlockedPopup), typeof(UIPanel));
+		foreach (GameObject popup in new[] { highscore, beaten, matchUnlocked })
 		{
 			ScreenPopup screenPopup = popup.GetComponent<ScreenPopup>();
 			SceneBuilder.Set(screenPopup, "_panel", popup.GetComponent<UIPanel>());
 			SceneBuilder.Set(screenPopup, "_shareButton", Button(b, popup.name + "Share", popup, screenPopup, "Share", popup == highscore ? "CONNECT" : "SHARE"));
 			Button(b, popup.name + "Close", popup, screenPopup, "Dismiss", "NOT NOW");
 		}
-		SceneBuilder.Set(end, "_screenPopups", new List<ScreenPopup> { highscore.GetComponent<ScreenPopup>(), beaten.GetComponent<ScreenPopup>() });
+		SceneBuilder.Set(end, "_screenPopups", new List<ScreenPopup> { highscore.GetComponent<ScreenPopup>(), beaten.GetComponent<ScreenPopup>(), matchUnlocked.GetComponent<ScreenPopup>() });
 		GameObject icons = b.Add("Achievements", endScreen, typeof(AchievementIconListView));
 		SceneBuilder.Set(icons.GetComponent<AchievementIconListView>(), "achievementIconPrefab", b.Prefab("Achievement", typeof(UIListItem), typeof(AchievementIconView)));
 		SceneBuilder.Set(end, "achievementIconListView", icons.GetComponent<AchievementIconListView>());

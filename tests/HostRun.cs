@@ -1,5 +1,6 @@
 // Runs the host as a player would start it: a new process with its own save folder and a script.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using Xunit;
@@ -9,6 +10,8 @@ using Xunit;
 public sealed class HostRun : IDisposable
 {
 	public readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "soccer-test-" + Guid.NewGuid().ToString("N"));
+
+	public readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
 
 	public string Run(params string[] script)
 	{
@@ -23,6 +26,8 @@ public sealed class HostRun : IDisposable
 		};
 		info.Environment["UNITY_PERSISTENT_DATA_PATH"] = SaveFolder;
 		info.Environment["UNITY_RANDOM_SEED"] = "1";
+		foreach (KeyValuePair<string, string> setting in Settings)
+			info.Environment[setting.Key] = setting.Value;
 		using (Process p = Process.Start(info))
 		{
 			string output = p.StandardOutput.ReadToEnd();
