@@ -18,6 +18,8 @@ public static class Scenes
 			case SCENES.LOADING_LEVEL: Boot(b); break;
 			case SCENES.MAP: Map(b); break;
 			case SCENES.GAME_TYPE_MENU: GameTypeMenu(b); break;
+			// where a quit tutorial goes: the menu it is played from
+			case SCENES.Tutorial: GameTypeMenu(b); break;
 			case SCENES.WAIT_LEVEL: WaitLevel(b); break;
 			case SCENES.GAME_LEVEL: GameLevel(b); break;
 			case SCENES.VIDEO_LEVEL: b.Add("PlayVideo", typeof(PlayVideoLevel)); b.FillReferences(); break;
@@ -141,7 +143,7 @@ public static class Scenes
 
 		GameObject panel = b.Add("GameTypePanel", typeof(GameTypePanel));
 		List<GameTypeMenuView> views = new List<GameTypeMenuView>();
-		foreach (GameData.GAME_TYPE type in new[] { GameData.GAME_TYPE.Countdown, GameData.GAME_TYPE.Knockout, GameData.GAME_TYPE.Lifeline, GameData.GAME_TYPE.Rush })
+		foreach (GameData.GAME_TYPE type in new[] { GameData.GAME_TYPE.Countdown, GameData.GAME_TYPE.Knockout, GameData.GAME_TYPE.Lifeline, GameData.GAME_TYPE.Rush, GameData.GAME_TYPE.Tutorial })
 		{
 			GameObject go = b.Add(type.ToString(), panel, typeof(GameTypeMenuView), typeof(UIButton), typeof(Appointment));
 			GameTypeMenuView view = go.GetComponent<GameTypeMenuView>();
@@ -265,6 +267,14 @@ public static class Scenes
 		controls.currentSystem = CONTROL_SYSTEM.FLICK_SHOOT;
 		GameObject paths = b.Add("Paths", typeof(PathsController));
 		paths.GetComponent<PathsController>().targetObject = b.Add("GestureTrail", paths, typeof(TrailRenderer));
+		// the tutorial's gestures, one path each
+		foreach (JProperty gesture in JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(Application.dataPath, "Inspector/GesturePaths.json"))).Properties())
+		{
+			iTweenPath path = b.Add(gesture.Name, paths, typeof(iTweenPath)).GetComponent<iTweenPath>();
+			path.pathName = gesture.Name;
+			foreach (JToken node in gesture.Value)
+				path.nodes.Add(new Vector3((float)node[0], (float)node[1], (float)node[2]));
+		}
 
 		GameObject stadium = b.Add("Stadium", typeof(StadiumHandler), typeof(StadiumManager));
 		foreach (string arena in new[] { "LiverpoolArena", "TrainingGround" })
@@ -333,6 +343,10 @@ public static class Scenes
 		SceneBuilder.Set(info.GetComponent<InfoView>(), "_button", Button(b, "InfoButton", info, info.GetComponent<InfoView>(), "Dismiss"));
 		SceneBuilder.Set(manager, "_infoView", info.GetComponent<InfoView>());
 		SceneBuilder.Set(hud.GetComponent<MinigameGUI>(), "_infoView", info.GetComponent<InfoView>());
+		GameObject cards = b.Add("TutorialView", typeof(TutorialView), typeof(UIPanel));
+		SceneBuilder.Set(cards.GetComponent<TutorialView>(), "_infoPanel", cards.GetComponent<UIPanel>());
+		SceneBuilder.Set(cards.GetComponent<TutorialView>(), "_button", Button(b, "TutorialButton", cards, cards.GetComponent<TutorialView>(), "HideView"));
+		SceneBuilder.Apply(cards.GetComponent<TutorialView>(), "Inspector/TutorialView.json");
 
 		GameObject store = b.Add("CoinStore", typeof(BuyController), typeof(UIPanel));
 		SceneBuilder.Set(store.GetComponent<BuyController>(), "_storePanel", store.GetComponent<UIPanel>());
@@ -380,6 +394,9 @@ public static class Scenes
 			new[] { "comboBonusText", "comboBonusPanel" }, new[] { "tutorialMessage", "tutorialMessagePanel" }, new[] { "tutorialResult", "tutorialResultPanel" },
 			new[] { "medalScore", "medalPanel" } })
 			SceneBuilder.Get<SpriteText>(neon, pair[0]).transform.parent = SceneBuilder.Get<UIPanel>(neon, pair[1]).transform;
+		// a tutorial message stays while its panel comes in
+		foreach (UIPanel tutorialPanel in new[] { neon.tutorialMessagePanel, neon.tutorialResultPanel })
+			tutorialPanel.GetTransition(UIPanelManager.SHOW_MODE.BRING_IN).duration = 2f;
 		hudElements.fadePlane.gameObject.AddComponent<MeshRenderer>();
 		hudElements.pauseButton.scriptWithMethodToInvoke = pause.GetComponent<PauseGame>();
 		hudElements.pauseButton.methodToInvoke = "PauseEvent";

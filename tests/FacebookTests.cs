@@ -6,8 +6,7 @@ public class FacebookTests
 	static HostRun WithFriend(int friendScore)
 	{
 		HostRun host = new HostRun();
-		Directory.CreateDirectory(host.SaveFolder);
-		File.WriteAllLines(Path.Combine(host.SaveFolder, "PlayerPrefs.txt"), new[] { "int FirstTimeBoot=0" });
+		File.AppendAllLines(Path.Combine(host.SaveFolder, "PlayerPrefs.txt"), new[] { "int FirstTimeBoot=0" });
 		File.WriteAllText(Path.Combine(host.SaveFolder, "facebook.json"), "{ \"scores\": [ { \"user\": { \"id\": \"2000002\", \"name\": \"Sam Friend\" }, \"score\": " + friendScore + " } ] }");
 		return host;
 	}

@@ -13,6 +13,14 @@ public sealed class HostRun : IDisposable
 
 	public readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
 
+	// A player who has seen the drill locations' tutorial cards, unless the test shows them.
+	public HostRun(bool cardsSeen = true)
+	{
+		Directory.CreateDirectory(SaveFolder);
+		if (cardsSeen)
+			File.WriteAllLines(Path.Combine(SaveFolder, "PlayerPrefs.txt"), InProcessGame.CardsSeen);
+	}
+
 	public string Run(params string[] script)
 	{
 		string file = Path.Combine(SaveFolder, "script.txt");

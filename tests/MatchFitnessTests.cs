@@ -9,7 +9,6 @@ public class MatchFitnessTests
 	static HostRun WithClubServer(string serverData, bool serverRunning = true)
 	{
 		HostRun host = new HostRun();
-		Directory.CreateDirectory(host.SaveFolder);
 		File.WriteAllText(Path.Combine(host.SaveFolder, "club-server.json"), serverData);
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();

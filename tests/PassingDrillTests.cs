@@ -11,8 +11,7 @@ public class PassingDrillTests
 	{
 		using (HostRun host = new HostRun())
 		{
-			Directory.CreateDirectory(host.SaveFolder);
-			File.WriteAllLines(Path.Combine(host.SaveFolder, "PlayerPrefs.txt"), new[] { "int currentPlayerLevel=3", "string player_name=", "int FirstTimeBoot=0" });
+			File.AppendAllLines(Path.Combine(host.SaveFolder, "PlayerPrefs.txt"), new[] { "int currentPlayerLevel=3", "string player_name=", "int FirstTimeBoot=0" });
 			string run = host.Run("wait 4", "tap 320 480", "wait 2", "press PassingDrills", "wait 3", "press Countdown", "wait 1", "press PlayButton",
 				"wait 10", "press InfoButton", "wait 1", "press StartButton", "wait 6",
 				"flick 320 100 378 333 0.1", "wait 3", "screen", "flick 320 100 320 400 0.1", "wait 3", "screen",

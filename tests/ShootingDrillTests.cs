@@ -11,8 +11,7 @@ public class ShootingDrillTests
 	{
 		using (HostRun host = new HostRun())
 		{
-			Directory.CreateDirectory(host.SaveFolder);
-			File.WriteAllLines(Path.Combine(host.SaveFolder, "PlayerPrefs.txt"), new[] { "int currentPlayerLevel=8", "string player_name=", "int FirstTimeBoot=0" });
+			File.AppendAllLines(Path.Combine(host.SaveFolder, "PlayerPrefs.txt"), new[] { "int currentPlayerLevel=8", "string player_name=", "int FirstTimeBoot=0" });
 			string run = host.Run("wait 4", "tap 320 480", "wait 2", "press TacticsBoard", "wait 3", "press Countdown", "wait 1", "press PlayButton",
 				"wait 10", "press InfoButton", "wait 1", "press StartButton", "wait 6",
 				"flick 320 100 320 250 0.1", "wait 1", "screen", "wait 3", "flick 320 100 320 140 0.1", "wait 1", "screen", "wait 60", "prefs");

@@ -10,8 +10,7 @@ public class WallDrillTests
 	public static HostRun LevelTwoPlayer()
 	{
 		HostRun host = new HostRun();
-		Directory.CreateDirectory(host.SaveFolder);
-		File.WriteAllLines(Path.Combine(host.SaveFolder, "PlayerPrefs.txt"), new[] { "int currentPlayerLevel=2", "string player_name=", "int FirstTimeBoot=0" });
+		File.AppendAllLines(Path.Combine(host.SaveFolder, "PlayerPrefs.txt"), new[] { "int currentPlayerLevel=2", "string player_name=", "int FirstTimeBoot=0" });
 		return host;
 	}
 
