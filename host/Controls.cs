@@ -45,8 +45,8 @@ public static class Controls
 		{
 			SpriteText text = go.GetComponent<SpriteText>();
 			AutoSpriteControlBase owner = go.transform.parent != null ? go.transform.parent.GetComponent<AutoSpriteControlBase>() : null;
-			string name = owner != null && owner.spriteText == text ? owner.name : go.name;
-			if (text != null && text.Text.Length > 0 && Seen(text) && (owner == null || owner.spriteText != text || Seen(owner))) yield return name + ": " + Plain(text.Text);
+			bool label = owner != null && owner.spriteText == text;
+			if (text != null && text.Text.Length > 0 && Seen(text) && (!label || Seen(owner))) yield return (label ? owner.name : go.name) + ": " + Plain(text.Text);
 			AutoSpriteControlBase control = go.GetComponent<AutoSpriteControlBase>();
 			if (control != null && control.spriteText == null && control.Text.Length > 0 && Seen(control)) yield return go.name + ": [" + control.Text + "]";
 		}

@@ -105,6 +105,13 @@ public static class Scenes
 			views.Add(navView);
 		}
 		GameObject panels = b.Add("PanelManager", typeof(PanelManager));
+		// the Match Fitness location's views: the map's, and the expanded one that holds the next fixture
+		MapLocation matchFitness = locations[(int)GameData.GAME_LOCATION.MatchFitness];
+		foreach (string field in new[] { "matchfitnessView", "matchFitnessViewExpaned" })
+			SceneBuilder.Set(matchFitness, field, b.Add(field, matchFitness.gameObject, typeof(MatchFitnessView)).GetComponent<MatchFitnessView>());
+		MatchFitnessView expanded = SceneBuilder.Get<MatchFitnessView>(matchFitness, "matchFitnessViewExpaned");
+		SceneBuilder.Set(expanded, "isExpandedView", true);
+		b.Add("Fixture", expanded.gameObject, typeof(FixtureView));
 
 		GameObject ferrisWheel = b.Add("FerrisWheel", typeof(FerrisWheel), typeof(Animation));
 		SceneBuilder.Set(ferrisWheel.GetComponent<FerrisWheel>(), "ferrisWheelAnim", ferrisWheel.GetComponent<Animation>());
@@ -114,12 +121,8 @@ public static class Scenes
 		foreach (View popup in UnityEngine.Object.FindObjectsOfType<View>())
 			SceneBuilder.Set(popup, "hideAtStart", true);
 		views.Add(SceneBuilder.Get<View>(locations[(int)GameData.GAME_LOCATION.VIPClub], "vipClubView"));
-		MatchFitnessView expanded = SceneBuilder.Get<MatchFitnessView>(locations[(int)GameData.GAME_LOCATION.MatchFitness], "matchFitnessViewExpaned");
-		SceneBuilder.Set(expanded, "isExpandedView", true);
-		b.Add("Fixture", expanded.gameObject, typeof(FixtureView));
-		b.FillReferences();
 		SceneBuilder.Set(panels.GetComponent<PanelManager>(), "views", views.ToArray());
-		Settings(b, GameObject.Find("Settings").GetComponent<SettingsView>());
+		NavViewControls(GameObject.Find("Settings").GetComponent<SettingsView>(), GameObject.Find("InviteFriends").GetComponent<InviteFriendsView>());
 
 		IntroView view = introView.GetComponent<IntroView>();
 		SceneBuilder.Text(view, "tapToStartText", "TAP TO START");
@@ -490,15 +493,14 @@ public static class Scenes
 		data.Text3DPrefab = text.GetComponent<Shooting3DText>();
 	}
 
-	// The settings' controls by their names, and their labels.
-	static void Settings(SceneBuilder b, SettingsView settings)
+	// The settings' controls by their names, and the labels of the settings' and invites' buttons.
+	static void NavViewControls(SettingsView settings, InviteFriendsView invite)
 	{
 		foreach (string field in new[] { "musicSlider", "soundFXSlider", "notificationToggle", "fbLoginButton", "fbLogoutButton", "restorePurchasesButton" })
 			SceneBuilder.Get<Component>(settings, field).name = char.ToUpper(field[0]) + field.Substring(1);
 		SceneBuilder.Get<UIButton>(settings, "fbLoginButton").Text = "LOG IN";
 		SceneBuilder.Get<UIButton>(settings, "fbLogoutButton").Text = "LOG OUT";
 		SceneBuilder.Get<UIButton>(settings, "restorePurchasesButton").Text = "RESTORE PURCHASES";
-		InviteFriendsView invite = GameObject.Find("InviteFriends").GetComponent<InviteFriendsView>();
 		SceneBuilder.Get<UIButton>(invite, "textFriendButton").Text = "TEXT A FRIEND";
 		SceneBuilder.Get<UIButton>(invite, "emailFriendButton").Text = "EMAIL A FRIEND";
 	}

@@ -11,8 +11,7 @@ public class FacebookTests
 		return host;
 	}
 
-	internal static readonly string[] Drill = { "press ShootingDrills", "wait 3", "press Countdown", "wait 1", "press PlayButton", "wait 10",
-		"press InfoButton", "wait 1", "press StartButton", "wait 6", "flick 320 100 478 500 0.3", "wait 65" };
+	internal static readonly string[] Drill = GameTypeMenuTests.Join(WallDrillTests.MapToCountdownWall, "flick 320 100 478 500 0.3", "wait 65");
 
 	// The Club House logs in, posts the player's score and ranks the friends; beating a friend offers a share
 	// that the service keeps; back at the Club House the list is ranked anew.

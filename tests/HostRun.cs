@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,13 +19,12 @@ public sealed class HostRun : IDisposable
 	{
 		Directory.CreateDirectory(SaveFolder);
 		if (cardsSeen)
-			File.WriteAllLines(Path.Combine(SaveFolder, "PlayerPrefs.txt"), InProcessGame.CardsSeen);
+			File.WriteAllLines(Path.Combine(SaveFolder, "PlayerPrefs.txt"), InProcessGame.CardKeys.Select(card => "int " + card + "=" + InProcessGame.CardsPerLocation));
 	}
 
 	public string Run(params string[] script)
 	{
 		string file = Path.Combine(SaveFolder, "script.txt");
-		Directory.CreateDirectory(SaveFolder);
 		File.WriteAllLines(file, script);
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" \"" + file + "\"")
 		{

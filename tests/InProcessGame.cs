@@ -7,14 +7,16 @@ public sealed class InProcessGame : IDisposable
 {
 	readonly string m_folder = Path.Combine(Path.GetTempPath(), "soccer-game-" + Guid.NewGuid().ToString("N"));
 
-	public static readonly string[] CardsSeen = { "int ShootingDrillstutorial=2", "int PassingDrillstutorial=2", "int TacticsBoardtutorial=2" };
+	// The keys of the drill locations' tutorial cards seen, and how many each location has.
+	public static readonly string[] CardKeys = { "ShootingDrillstutorial", "PassingDrillstutorial", "TacticsBoardtutorial" };
+	public const int CardsPerLocation = 2;
 
 	public InProcessGame()
 	{
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_folder);
 		PlayerPrefs.Reload();
-		foreach (string card in CardsSeen)
-			PlayerPrefs.SetInt(card.Split(' ', '=')[1], 2);
+		foreach (string card in CardKeys)
+			PlayerPrefs.SetInt(card, CardsPerLocation);
 		PlayerLoop.Reset();
 		UnityEngine.Random.InitState(1);
 		Load(SCENES.LOADING_LEVEL);

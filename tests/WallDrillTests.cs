@@ -3,8 +3,10 @@ using Xunit;
 
 public class WallDrillTests
 {
-	public static readonly string[] ToCountdownWall = { "wait 4", "tap 320 480", "wait 2", "press ShootingDrills", "wait 3", "press Countdown", "wait 1",
+	// From the map to a Countdown wall drill's start, past its power-ups and count-in.
+	public static readonly string[] MapToCountdownWall = { "press ShootingDrills", "wait 3", "press Countdown", "wait 1",
 		"press PlayButton", "wait 10", "press InfoButton", "wait 1", "press StartButton", "wait 6" };
+	public static readonly string[] ToCountdownWall = GameTypeMenuTests.Join(new[] { "wait 4", "tap 320 480", "wait 2" }, MapToCountdownWall);
 
 	// A save of a player at level 2 who has seen the welcome.
 	public static HostRun LevelTwoPlayer()
