@@ -1,6 +1,6 @@
 // The host's reach into the game's EZ GUI controls: `press` taps the control on a named object as a
 // finger would (its input delegates get a PRESS, then a TAP); `screen` lists the text of every text
-// control that is seen, a control's label with its control. A blocked UIManager, a disabled control or a
+// control that is seen, a control's label with its control, each shown progress bar's value and each object whose animation plays. A blocked UIManager, a disabled control or a
 // hidden one takes no press.
 using System.Collections.Generic;
 using System.Linq;
@@ -49,6 +49,10 @@ public static class Controls
 			if (text != null && text.Text.Length > 0 && Seen(text) && (!label || Seen(owner))) yield return (label ? owner.name : go.name) + ": " + Plain(text.Text);
 			AutoSpriteControlBase control = go.GetComponent<AutoSpriteControlBase>();
 			if (control != null && control.spriteText == null && control.Text.Length > 0 && Seen(control)) yield return go.name + ": [" + control.Text + "]";
+			UIProgressBar bar = go.GetComponent<UIProgressBar>();
+			if (bar != null && Seen(bar)) yield return go.name + ": " + bar.Value.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture);
+			Animation animation = go.GetComponent<Animation>();
+			if (animation != null && animation.isPlaying) yield return go.name + ": playing" + (animation.clip != null ? " " + animation.clip.name : "");
 		}
 	}
 }

@@ -41,6 +41,8 @@ public static class Scenes
 
 	static readonly string[] LocationNames = { "Training Centre", "Shooting Drills", "Passing Drills", "Tactics Board", "Club House", "VIP Club", "Match Fitness" };
 
+	static readonly int[] UpgradeLevels = { 1, 11, 13, 15 };
+
 	static void Map(SceneBuilder b)
 	{
 		b.Add("UIManager", typeof(UIManager));
@@ -66,6 +68,14 @@ public static class Scenes
 			SceneBuilder.Set(location, "gameLocation", where);
 			// the Match Fitness location opens its views in place of a drill menu
 			SceneBuilder.Set(location, "isLocked", where == GameData.GAME_LOCATION.MatchFitness);
+			// a drill location's upgrade path: a level where no mode unlocks, and its blank mesh
+			if (i < UpgradeLevels.Length)
+			{
+				UpgradePath path = new UpgradePath();
+				SceneBuilder.Set(path, "levelToUpgradeAt", UpgradeLevels[i]);
+				SceneBuilder.Set(path, "upgradeMeshs", new[] { b.Add("UpgradeMesh", go, typeof(MeshRenderer)).GetComponent<MeshRenderer>() });
+				SceneBuilder.Set(location, "upgradePaths", new[] { path });
+			}
 			GameObject ticker = b.Add("alertTickerTapeText", go, typeof(TickerTapeText));
 			SceneBuilder.Set(ticker.GetComponent<TickerTapeText>(), "sceneItems", new[] { b.Add("alertTicker", ticker, typeof(SpriteText)) });
 			SceneBuilder.Set(location, "alertTickerTapeText", ticker.GetComponent<TickerTapeText>());
@@ -115,6 +125,7 @@ public static class Scenes
 
 		GameObject ferrisWheel = b.Add("FerrisWheel", typeof(FerrisWheel), typeof(Animation));
 		SceneBuilder.Set(ferrisWheel.GetComponent<FerrisWheel>(), "ferrisWheelAnim", ferrisWheel.GetComponent<Animation>());
+		ferrisWheel.GetComponent<Animation>().clip = new AnimationClip { name = "FerrisWheelTurn", length = 20f, wrapMode = WrapMode.Loop };
 		SceneBuilder.Set(ferrisWheel.GetComponent<FerrisWheel>(), "ferrisWheelButton", b.Add("FerrisWheelButton", ferrisWheel, typeof(UIButton3D)).GetComponent<UIButton3D>());
 
 		b.FillReferences();
@@ -191,7 +202,8 @@ public static class Scenes
 		b.FillReferences();
 		foreach (GameTypeMenuView view in views)
 		{
-			SceneBuilder.Set(SceneBuilder.Get<CountdownTimer>(view.Appointment, "timer"), "minutes", 30);
+			// the tutorial is a mode with no wait
+			SceneBuilder.Set(SceneBuilder.Get<CountdownTimer>(view.Appointment, "timer"), "minutes", view.GameType == GameData.GAME_TYPE.Tutorial ? 0 : 30);
 			SceneBuilder.Set(view.Appointment.NextGameView, "hideAtStart", true);
 		}
 		SceneBuilder.Get<UIButton>(details.GetComponent<GameDetailsView>(), "playButton").Text = "PLAY";

@@ -240,6 +240,7 @@ public class Appointment : MonoBehaviour
     IEnumerator SetAppointmentDue(float delay)
     {
         yield return new WaitForSeconds(delay);
+        nextGameView.DisplayView(true);
         nextGameView.NextGameAvailable();
     }
 
@@ -294,6 +295,7 @@ public class Appointment : MonoBehaviour
     /// </summary>
     public void FastTrackAppointmentForFree()
     {
+        cachedTimeInSecs = 0;
         IsAppointmentDue = true;
         nextGameView.NextGameAvailable();
     }

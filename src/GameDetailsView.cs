@@ -37,6 +37,8 @@ public class GameDetailsView : View
 
   GameData.GAME_TYPE selectedGameType;
 
+  GameTypeMenuView selectedView;
+
   Dictionary<GameData.GAME_TYPE, string> gameDescriptions = new Dictionary<GameData.GAME_TYPE, string>()
   {
     {GameData.GAME_TYPE.Countdown, "You've got sixty seconds on the clock to score as many points as you can!"},
@@ -68,6 +70,7 @@ public class GameDetailsView : View
     drillProgressView.SetProgressBars(gameTypeMenuView.GameInfo, gameTypeMenuView.GameDrillSettings, gameTypeMenuView.GameInfo.HighScore);
 
     selectedGameType = gameTypeMenuView.GameType;
+    selectedView = gameTypeMenuView;
 
     string gameType = selectedGameType.ToString();
 
@@ -101,6 +104,17 @@ public class GameDetailsView : View
         && GameTypeMenuManager.IsInitialized 
         && !PanelManager.Instance.IsPanelDisplaying)
     {
+      // a mode whose appointment is not due costs the price shown, as Play Again does; a newly unlocked one plays free
+      if (!selectedView.Appointment.IsAppointmentDue && !selectedView.IsNewlyUnlocked)
+      {
+        if (!GameData.PlayerStats.UseCoins(selectedView.Appointment.CoinsReqToSkipToAppointment))
+        {
+          GameTypeMenuManager.Instance.DisplayCoinsView();
+          return;
+        }
+        GameData.PlayerStats.SaveData();
+      }
+      PlayerPrefs.DeleteKey(GameData.SelectedGameLocation.ToString() + selectedGameType + "IsNewlyUnlocked");
       GameTypeMenuManager.Instance.PlayGame(selectedGameType);
     }
   }

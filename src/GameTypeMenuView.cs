@@ -41,6 +41,11 @@ public class GameTypeMenuView : MonoBehaviour
 		get { return GlobalSettings.GetGame(gameType, GameData.SelectedGameLocation); }
 	}
 
+	public bool HasGame
+	{
+		get { return GameData.GetGameName(GameData.SelectedGameLocation, gameType).Length > 0; }
+	}
+
 	public bool IsNewlyUnlocked
 	{
 		get { return PlayerPrefs.GetInt(GameData.SelectedGameLocation.ToString() + gameType.ToString() + "IsNewlyUnlocked") == 1; }
@@ -48,13 +53,20 @@ public class GameTypeMenuView : MonoBehaviour
 	#endregion
 
 	#region Unity methods
+	void Awake()
+	{
+		gameObject.SetActive(HasGame);
+	}
+
 	void Start()
 	{
 		button.AddInputDelegate(HandleButtonInput);
 
 		appointment.TimerId = "timerId" + GameInfo.Name;
 		appointment.CoinsReqToSkipToAppointment = GameDrillSettings.CoinsToSkipAppt;
-		appointment.Init();
+		// a locked mode has no appointment to skip
+		if (GameInfo.IsUnlocked)
+			appointment.Init();
 
 		lockText.Text = GameInfo.IsUnlocked ? string.Empty : "Unlocks at level " + GameInfo.UnlockedAt;
 	}

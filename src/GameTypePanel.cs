@@ -15,6 +15,12 @@ public class GameTypePanel : MonoBehaviour
 	#endregion
 
 	#region Unity methods
+	void Awake()
+	{
+		// a location's menu holds only the modes it has a game for
+		gameTypeViews.RemoveAll(view => !view.HasGame);
+	}
+
 	void OnEnable()
 	{
 		GameTypeMenuView.GameTypeButtonTapped += HandleGameTypeButtonTapped;

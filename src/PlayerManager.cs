@@ -624,6 +624,9 @@ public class PlayerManager : MonoBehaviour
         {
             m_current_level++;
             AddCoins(CoinRewardForLevelUp);
+            // the modes this level unlocks play free until they are first played
+            foreach (GameInfo gameInfo in _games.FindAll(game => game.UnlockedAt == m_current_level))
+                PlayerPrefs.SetInt(gameInfo.Location.ToString() + gameInfo.Type + "IsNewlyUnlocked", 1);
             PlayerManager.SendFeedback("Levelled Up", "Level", m_current_level.ToString());
 
             if (LevelledUp != null)

@@ -44,8 +44,8 @@ public class FacebookTests
 			Assert.Contains("[screen] _message: You have connected to Facebook, you won 500 coins!", run);
 			string second = run.Substring(run.IndexOf("> press PlayAgainButton"));
 			Assert.DoesNotContain("HighscorePopupShare", second);
-			// 500, 1 earned, 500 for connecting, 20 to play again, 1 earned again
-			Assert.Contains("[prefs] int coins_stock=982", run);
+			// 500, 20 to play before the timer is up, 1 earned, 500 for connecting, 20 to play again, 1 earned again
+			Assert.Contains("[prefs] int coins_stock=962", run);
 		}
 	}
 }
