@@ -16,17 +16,28 @@ public static class Program
 		TextReader script = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
 		string port = Environment.GetEnvironmentVariable("CLUB_SERVER_PORT");
 		ClubServer server = string.IsNullOrEmpty(port) ? null : new ClubServer(int.Parse(port), Application.persistentDataPath);
+		Play(script);
+		if (server != null) server.Dispose();
+		return 0;
+	}
+
+	// Boots the game, then does what each line of the script says.
+	public static void Play(TextReader script)
+	{
 		Boot();
 		string line;
 		while ((line = script.ReadLine()) != null)
 		{
 			line = line.Trim();
 			if (line.Length == 0 || line.StartsWith("#")) continue;
-			Console.WriteLine("> " + line);
-			Execute(line.Split(new[] { ' ' }, 2)[0], line.Split(' ').Skip(1).ToArray(), line);
+			Command(line);
 		}
-		if (server != null) server.Dispose();
-		return 0;
+	}
+
+	public static void Command(string line)
+	{
+		Console.WriteLine("> " + line);
+		Execute(line.Split(new[] { ' ' }, 2)[0], line.Split(' ').Skip(1).ToArray(), line);
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

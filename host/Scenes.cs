@@ -41,6 +41,11 @@ public static class Scenes
 
 	static readonly string[] LocationNames = { "Training Centre", "Shooting Drills", "Passing Drills", "Tactics Board", "Club House", "VIP Club", "Match Fitness" };
 
+	// the close buttons that the scene leaves to be filled get names that tell them apart, as the nav views' have
+	static readonly Dictionary<string, string> CloseButtons = new Dictionary<string, string> {
+		{ "IntroView", "IntroCloseButton" }, { "matchfitnessView", "MatchFitnessMapCloseButton" }, { "matchFitnessViewExpaned", "MatchFitnessCloseButton" },
+		{ "vipClubView", "VIPClubCloseButton" }, { "newWebPlayerView", "NewWebPlayerCloseButton" }, { "genericNotification", "NotificationCloseButton" } };
+
 	static readonly int[] UpgradeLevels = { 1, 11, 13, 15 };
 
 	static void Map(SceneBuilder b)
@@ -130,8 +135,15 @@ public static class Scenes
 
 		b.FillReferences();
 		foreach (View popup in UnityEngine.Object.FindObjectsOfType<View>())
+		{
 			SceneBuilder.Set(popup, "hideAtStart", true);
+			if (CloseButtons.ContainsKey(popup.name))
+				SceneBuilder.Get<UIButton>(popup, "closeButton").name = CloseButtons[popup.name];
+		}
+		// the views that the game toggles (it shows the expanded Match Fitness view itself, over the map)
 		views.Add(SceneBuilder.Get<View>(locations[(int)GameData.GAME_LOCATION.VIPClub], "vipClubView"));
+		views.Add(SceneBuilder.Get<View>(matchFitness, "newWebPlayerView"));
+		views.Add(SceneBuilder.Get<View>(panels.GetComponent<PanelManager>(), "genericNotification"));
 		SceneBuilder.Set(panels.GetComponent<PanelManager>(), "views", views.ToArray());
 		NavViewControls(GameObject.Find("Settings").GetComponent<SettingsView>(), GameObject.Find("InviteFriends").GetComponent<InviteFriendsView>());
 

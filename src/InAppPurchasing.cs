@@ -46,14 +46,13 @@ public class InAppPurchasing : MonoSingleton<InAppPurchasing>
 		{
 			case VIP_PASS:
 				PlayerPrefs.SetInt("VIPPass", 1);
-				PlayerPrefs.Save();
-				break;
+				// the pass comes with the coins its offer promises
+				goto case COINS_PACK;
 			case COINS_PACK:
 				GameData.PlayerStats.AddCoins(COINS_IN_PACK);
 				GameData.PlayerStats.SaveData();
 				break;
 		}
-		PlayerManager.SendFeedback("Bought " + productId);
 	}
 
 	private void HandlePurchaseFailed(string productId, string error)
@@ -67,7 +66,10 @@ public class InAppPurchasing : MonoSingleton<InAppPurchasing>
 		foreach (string productId in productIds)
 		{
 			if (productId == VIP_PASS)
-				Grant(productId);
+			{
+				PlayerPrefs.SetInt("VIPPass", 1);
+				PlayerPrefs.Save();
+			}
 		}
 	}
 	#endregion

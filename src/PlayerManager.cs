@@ -597,6 +597,8 @@ public class PlayerManager : MonoBehaviour
     public bool AddScore(string minigameName, int score)
     {
         m_current_game = minigameName;
+        // only this drill's new high score, once posted, can beat a friend
+        GameData.BeatFriend = false;
 
         AwardCoinsForScore(score);
         AwardMatchFitness(score);
@@ -624,9 +626,6 @@ public class PlayerManager : MonoBehaviour
         {
             m_current_level++;
             AddCoins(CoinRewardForLevelUp);
-            // the modes this level unlocks play free until they are first played
-            foreach (GameInfo gameInfo in _games.FindAll(game => game.UnlockedAt == m_current_level))
-                PlayerPrefs.SetInt(gameInfo.Location.ToString() + gameInfo.Type + "IsNewlyUnlocked", 1);
             PlayerManager.SendFeedback("Levelled Up", "Level", m_current_level.ToString());
 
             if (LevelledUp != null)

@@ -20,19 +20,19 @@ public class EndScreenTests
 			Assert.Contains("Drill name : countdown_wall", run.Substring(run.IndexOf("> press PlayAgainButton")));
 			Assert.Contains("[prefs] int achievement_TROPHY_Rookie=1", run);
 			Assert.Contains("[prefs] int games_played=2", run);
-			// 500, 20 to play before the timer is up, 1 earned by the first drill, 20 for playing again and none for a second drill without a hit
-			Assert.Contains("[prefs] int coins_stock=461", run);
+			// 500, 1 earned by the first drill, 20 for playing again and none for a second drill without a hit
+			Assert.Contains("[prefs] int coins_stock=481", run);
 			Assert.Contains("[screen] labelTitle: Shooting Drills", run.Substring(run.IndexOf("> press EndQuitButton")));
 		}
 	}
 
-	// Too few coins to play again (25, less 20 to play before the timer is up): the coin store comes, and it takes no payment.
+	// Too few coins to play again: the coin store comes, and it takes no payment.
 	[Fact]
 	public void TooFewCoinsOpensTheStore()
 	{
 		using (HostRun host = WallDrillTests.LevelTwoPlayer())
 		{
-			File.AppendAllLines(Path.Combine(host.SaveFolder, "PlayerPrefs.txt"), new[] { "int coins_stock=25" });
+			File.AppendAllLines(Path.Combine(host.SaveFolder, "PlayerPrefs.txt"), new[] { "int coins_stock=5" });
 			string run = host.Run(GameTypeMenuTests.Join(WallDrillTests.ToCountdownWall, "wait 65", "press PlayAgainButton", "wait 1", "screen",
 				"press BuyCoinsButton", "wait 1", "prefs"));
 			Assert.Contains("[screen] _title: OUT OF COINS", run);

@@ -14,7 +14,7 @@ public class FacebookTests
 	internal static readonly string[] Drill = GameTypeMenuTests.Join(WallDrillTests.MapToCountdownWall, "flick 320 100 478 500 0.3", "wait 65");
 
 	// The Club House logs in, posts the player's score and ranks the friends; beating a friend offers a share
-	// that the service keeps; back at the Club House the list is ranked anew.
+	// that the service keeps, on that drill only; back at the Club House the list is ranked anew.
 	[Fact]
 	public void LeaderboardBeatAFriendAndShare()
 	{
@@ -22,10 +22,13 @@ public class FacebookTests
 		{
 			string run = host.Run(GameTypeMenuTests.Join(new[] { "wait 4", "tap 320 480", "wait 2", "press ClubHouse", "wait 1", "press ClubHouse",
 				"wait 4", "screen", "press HomeButton", "wait 3" }, GameTypeMenuTests.Join(Drill, "screen", "press BeatenFriendPopupShare", "wait 1",
-				"press InfoButton", "press BeatenFriendPopupClose", "wait 1", "press EndQuitButton", "wait 3", "press ClubHouse", "wait 4", "screen")));
+				"press InfoButton", "press BeatenFriendPopupClose", "wait 1", "press PlayAgainButton", "wait 2", "press StartButton", "wait 6",
+				"flick 320 100 478 500 0.3", "wait 65", "screen", "press EndQuitButton", "wait 3", "press ClubHouse", "wait 4", "screen")));
 			Assert.Contains("[Facebook] logged in as Local Player", run);
 			Assert.Contains("[screen] m_PlayerName: Sam\n[screen] m_PlayerScore: 100\n[screen] m_PlayerName: Local\n[screen] m_PlayerScore: 0", run);
 			Assert.Contains("[screen] _message: You just beat Sam", run);
+			string again = run.Substring(run.IndexOf("> press PlayAgainButton"));
+			Assert.DoesNotContain("You just beat Sam", again.Substring(0, again.IndexOf("> press EndQuitButton")));
 			Assert.Contains("[Facebook] posts: {\"message\":\"Local Player has just outscored one of their friends", run);
 			Assert.Contains("[screen] m_PlayerName: Local\n[screen] m_PlayerScore: 105\n[screen] m_PlayerName: Sam\n[screen] m_PlayerScore: 100", run);
 		}
@@ -44,8 +47,8 @@ public class FacebookTests
 			Assert.Contains("[screen] _message: You have connected to Facebook, you won 500 coins!", run);
 			string second = run.Substring(run.IndexOf("> press PlayAgainButton"));
 			Assert.DoesNotContain("HighscorePopupShare", second);
-			// 500, 20 to play before the timer is up, 1 earned, 500 for connecting, 20 to play again, 1 earned again
-			Assert.Contains("[prefs] int coins_stock=962", run);
+			// 500, 1 earned, 500 for connecting, 20 to play again, 1 earned again
+			Assert.Contains("[prefs] int coins_stock=982", run);
 		}
 	}
 }

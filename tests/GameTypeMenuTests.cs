@@ -5,8 +5,9 @@ public class GameTypeMenuTests
 {
 	static readonly string[] ToMenu = { "wait 4", "tap 320 480", "wait 2", "press SkipButton", "wait 1", "press ShootingDrills", "wait 3" };
 
-	// A locked mode says so; a mode shows its description and medal scores; paying skips its appointment,
-	// the coins are saved and the skip holds over Home; Play goes through the tips to the drill.
+	// A locked mode says so; a mode shows its description and medal scores; a newly unlocked mode shows no
+	// price; paying skips its appointment, the coins are saved and the skip holds over Home; Play goes
+	// through the tips to the drill.
 	[Fact]
 	public void ModesAppointmentsPlayAndHome()
 	{
@@ -17,34 +18,31 @@ public class GameTypeMenuTests
 			Assert.Contains("[screen] lockText: LOCKED! Reach level 2 to play Knockout", menu);
 			Assert.Contains("[screen] gameDescriptionText: You've got sixty seconds on the clock", menu);
 			Assert.Contains("[screen] GoldScore: 25,000", menu);
-			Assert.Contains("[screen] costToPlayText: 20", menu);
+			Assert.DoesNotContain("costToPlayText", menu);
 			Assert.Contains("[prefs] int coins_stock=480", menu);
 			Assert.Contains("[screen] clockText: Game available!", menu.Substring(menu.LastIndexOf("> screen")));
 
-			string play = host.Run(Join(new[] { "wait 4", "tap 320 480", "wait 2", "press ShootingDrills", "wait 3" }, "press Countdown", "wait 1", "press PlayButton", "wait 3", "screen", "wait 5", "prefs"));
+			string play = host.Run(Join(new[] { "wait 4", "tap 320 480", "wait 2", "press ShootingDrills", "wait 3" }, "press Countdown", "wait 1", "press PlayButton", "wait 3", "screen", "wait 5"));
 			Assert.Contains("[Flurry] Played countdown_wall game", play);
 			Assert.Contains("[screen] TipTitle: GAME INFO", play);
 			Assert.Contains("[Host] scene GAME_LEVEL", play);
-			Assert.Contains("[prefs] int coins_stock=480", play);
 		}
 	}
 
-	// Play before a mode's timer is up takes its price; the level-up unlocks Knockout, which plays free once.
+	// A newly unlocked mode plays free once; then Play before its timer is up takes the price shown.
 	[Fact]
-	public void PlayTakesThePriceANewlyUnlockedModePlaysFree()
+	public void NewlyUnlockedPlaysFreeThenPlayTakesThePrice()
 	{
 		using (HostRun host = new HostRun())
 		{
-			File.AppendAllLines(Path.Combine(host.SaveFolder, "PlayerPrefs.txt"), new[] { "int currentPlayerLevel=1", "int aggregateScore=49900", "string player_name=", "int FirstTimeBoot=0" });
-			string run = host.Run(Join(WallDrillTests.ToCountdownWall, "prefs", "flick 320 100 478 500 0.3", "wait 65", "press HighscorePopupClose", "wait 1",
-				"press EndQuitButton", "wait 3", "press ShootingDrills", "wait 3", "press Knockout", "wait 1", "screen", "press PlayButton", "wait 3", "prefs"));
-			Assert.Contains("[prefs] int coins_stock=480", run);
-			string knockout = run.Substring(run.IndexOf("> press Knockout"));
-			Assert.DoesNotContain("costToPlayText", knockout);
-			Assert.Contains("[Host] scene WAIT_LEVEL", knockout);
-			// 480, 70 for level 2 and 1 earned; Knockout took nothing
-			Assert.Contains("[prefs] int coins_stock=551", knockout);
-			Assert.DoesNotContain("KnockoutIsNewlyUnlocked", knockout);
+			File.AppendAllLines(Path.Combine(host.SaveFolder, "PlayerPrefs.txt"), new[] { "string player_name=", "int FirstTimeBoot=0" });
+			string run = host.Run(Join(WallDrillTests.ToCountdownWall, "flick 320 100 478 500 0.3", "wait 65", "press HighscorePopupClose", "wait 1",
+				"press EndQuitButton", "wait 3", "press ShootingDrills", "wait 3", "press Countdown", "wait 1", "screen", "press PlayButton", "wait 3", "prefs"));
+			string again = run.Substring(run.IndexOf("> press EndQuitButton"));
+			Assert.Contains("[screen] costToPlayText: 20", again);
+			Assert.Contains("[Host] scene WAIT_LEVEL", again);
+			// 500, the first drill free, 1 earned, 20 taken by Play
+			Assert.Contains("[prefs] int coins_stock=481", again);
 		}
 	}
 

@@ -49,6 +49,22 @@ public class MapPanelsTests
 		}
 	}
 
+	// The VIP pass paid (only the test's own call pays): the VIPPass key and the 1000 coins its offer promises.
+	[Fact]
+	public void VipPassPaidGrantsTheKeyAndItsCoins()
+	{
+		using (HostRun host = new HostRun())
+		{
+			host.Boot().Do(ToMap);
+			BillingStore.PayForTest(InAppPurchasing.VIP_PASS);
+			string run = host.Do("press VIPClub", "wait 1", "press purchaseVIPPassButton", "wait 1", "press VIPClubCloseButton", "wait 1", "prefs");
+			Assert.Contains("[Store] vippass bought", run);
+			Assert.Contains("[prefs] int VIPPass=1", run);
+			Assert.Contains("[prefs] int coins_stock=1500", run);
+			Assert.Contains("[Flurry] HitShootingDrills", host.Do("press ShootingDrills"));
+		}
+	}
+
 	// Invites go to the SMS and e-mail composers with the game's text, support opens its links with
 	// localised labels, and the stats show the player's numbers.
 	[Fact]
