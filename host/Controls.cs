@@ -39,6 +39,8 @@ public static class Controls
 		return System.Text.RegularExpressions.Regex.Replace(text, @"RGBA\([^)]*\)", "");
 	}
 
+	static string Fill(float value) { return value.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture); }
+
 	public static IEnumerable<string> Texts()
 	{
 		foreach (GameObject go in PlayerLoop.Objects.Where(g => g.activeInHierarchy))
@@ -50,7 +52,9 @@ public static class Controls
 			AutoSpriteControlBase control = go.GetComponent<AutoSpriteControlBase>();
 			if (control != null && control.spriteText == null && control.Text.Length > 0 && Seen(control)) yield return go.name + ": [" + control.Text + "]";
 			UIProgressBar bar = go.GetComponent<UIProgressBar>();
-			if (bar != null && Seen(bar)) yield return go.name + ": " + bar.Value.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture);
+			if (bar != null && Seen(bar)) yield return go.name + ": " + Fill(bar.Value);
+			PackedSprite barSprite = go.GetComponent<PackedSprite>();
+			if (barSprite != null && barSprite.truncatedRight.HasValue && Seen(barSprite)) yield return go.name + ": " + Fill(barSprite.truncatedRight.Value);
 			Animation animation = go.GetComponent<Animation>();
 			if (animation != null && animation.isPlaying) yield return go.name + ": playing" + (animation.clip != null ? " " + animation.clip.name : "");
 		}

@@ -349,6 +349,18 @@ public static class Scenes
 		GameObject quit = b.Add("Quit", typeof(QuitGame));
 		quit.GetComponent<QuitGame>().sceneToCall = SCENES.MAP;
 
+		// the displays that listen to the drill: super control when bought, the blast bar, the shields, the rush notice
+		GameObject superControl = b.Add("SuperControl", typeof(SuperControlTrigger), typeof(UIPanel));
+		SceneBuilder.Set(superControl.GetComponent<SuperControlTrigger>(), "_controlPannel", superControl.GetComponent<UIPanel>());
+		SceneBuilder.Set(superControl.GetComponent<SuperControlTrigger>(), "_controlButton", Button(b, "SuperControlButton", superControl, superControl.GetComponent<SuperControlTrigger>(), "SuperControl", "NORMAL Control"));
+		GameObject blast = b.Add("BlastPhaseBar", typeof(BlastPhaseBar), typeof(MeshRenderer));
+		SceneBuilder.Set(blast.GetComponent<BlastPhaseBar>(), "_barSprite", b.Add("BlastBar", blast, typeof(PackedSprite)).GetComponent<PackedSprite>());
+		GameObject shields = b.Add("Shields", typeof(ShieldController), typeof(UIPanel));
+		SceneBuilder.Set(shields.GetComponent<ShieldController>(), "_controllerPanel", shields.GetComponent<UIPanel>());
+		b.Elements<ActiveSprite>(shields.GetComponent<ShieldController>(), "_shieldSprites", "Shield1", "Shield2", "Shield3");
+		GameObject rush = b.Add("RushNotification", typeof(RushNotification), typeof(UIPanel));
+		SceneBuilder.Set(rush.GetComponent<RushNotification>(), "_rushPanel", rush.GetComponent<UIPanel>());
+
 		GameObject powerUps = b.Add("PowerUps", typeof(PowerUpManager), typeof(UIPanel));
 		PowerUpManager manager = powerUps.GetComponent<PowerUpManager>();
 		SceneBuilder.Set(manager, "_panel", powerUps.GetComponent<UIPanel>());
@@ -399,7 +411,11 @@ public static class Scenes
 			SceneBuilder.Set(screenPopup, "_shareButton", Button(b, popup.name + "Share", popup, screenPopup, "Share", popup == highscore ? "CONNECT" : "SHARE"));
 			Button(b, popup.name + "Close", popup, screenPopup, "Dismiss", "NOT NOW");
 		}
-		SceneBuilder.Set(end, "_screenPopups", new List<ScreenPopup> { highscore.GetComponent<ScreenPopup>(), beaten.GetComponent<ScreenPopup>(), matchUnlocked.GetComponent<ScreenPopup>() });
+		// the level-up popup, closed by its own button
+		GameObject levelUp = b.Add("NewGamePopup", endScreen, typeof(NewGamePopup), typeof(UIPanel));
+		SceneBuilder.Set(levelUp.GetComponent<NewGamePopup>(), "_panel", levelUp.GetComponent<UIPanel>());
+		SceneBuilder.Set(levelUp.GetComponent<NewGamePopup>(), "closeButton", Button(b, "NewGamePopupClose", levelUp, null, "", "CLOSE"));
+		SceneBuilder.Set(end, "_screenPopups", new List<ScreenPopup> { highscore.GetComponent<ScreenPopup>(), beaten.GetComponent<ScreenPopup>(), matchUnlocked.GetComponent<ScreenPopup>(), levelUp.GetComponent<ScreenPopup>() });
 		GameObject icons = b.Add("Achievements", endScreen, typeof(AchievementIconListView));
 		SceneBuilder.Set(icons.GetComponent<AchievementIconListView>(), "achievementIconPrefab", b.Prefab("Achievement", typeof(UIListItem), typeof(AchievementIconView)));
 		SceneBuilder.Set(end, "achievementIconListView", icons.GetComponent<AchievementIconListView>());
@@ -425,6 +441,9 @@ public static class Scenes
 		foreach (UIPanel tutorialPanel in new[] { neon.tutorialMessagePanel, neon.tutorialResultPanel })
 			tutorialPanel.GetTransition(UIPanelManager.SHOW_MODE.BRING_IN).duration = 2f;
 		hudElements.fadePlane.gameObject.AddComponent<MeshRenderer>();
+		hudElements.heartsSprites = new PackedSprite[MinigameChallenge.MAX_LIVES];
+		for (int i = 0; i < hudElements.heartsSprites.Length; i++)
+			hudElements.heartsSprites[i] = b.Add("Heart" + (i + 1), hudElements.leftPanelLives.gameObject, typeof(PackedSprite)).GetComponent<PackedSprite>();
 		hudElements.pauseButton.scriptWithMethodToInvoke = pause.GetComponent<PauseGame>();
 		hudElements.pauseButton.methodToInvoke = "PauseEvent";
 		hudElements.pauseButton.name = "PauseButton";

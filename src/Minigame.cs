@@ -692,6 +692,7 @@ public class Minigame : MonoBehaviour
 
 	public void ShootEnd()
 	{
+		GameData.GUIManager.ShowBonus();
 		if(CurrentMinigame.OnShootEnd())
 		{
 			CurrentMinigame.OnValidHit();

@@ -352,11 +352,16 @@ public class MinigameChallenge : UnityEngine.Object
 		GameData.PlayerControl.EnableShoot(true);
 	}
 
-	// A new shot: a shot that hit nothing broke the streak; the blast phase burns one shot.
+	// A new shot: a shot that hit nothing broke the streak and the blast charge; the blast phase burns one shot.
 	public void GenerateNewAttempt()
 	{
 		if (m_shotTaken && !m_hitThisShot)
+		{
 			m_streak = 0;
+			// a miss empties the blast charge as it breaks the streak
+			if (!m_blastPhaseOn)
+				SetBlastPhase(false);
+		}
 
 		if (m_shotTaken && m_blastPhaseOn && --m_blastShotsLeft <= 0)
 			SetBlastPhase(false);
@@ -419,9 +424,16 @@ public class MinigameChallenge : UnityEngine.Object
 			return;
 
 		target.HasBeenHit = true;
-		switch (target.ScoreType)
+		ScoreTarget(target.ScoreType, target.CurrentScore, true);
+	}
+
+	// What a target hit gives by its kind: its points (times the multiplier and the blast phase), a life,
+	// time, the multiplier or a shield.
+	public void ScoreTarget(SCORE_TYPE type, int points, bool reveal)
+	{
+		switch (type)
 		{
-			case SCORE_TYPE.POINTS: AddScore(target.CurrentScore * m_current_multiplier * CurrentBlastPhaseMultiplier(), false, true); break;
+			case SCORE_TYPE.POINTS: AddScore(points * m_current_multiplier * CurrentBlastPhaseMultiplier(), false, reveal); break;
 			case SCORE_TYPE.LIVES: AddLife(); break;
 			case SCORE_TYPE.SECONDS: AddTimeBonus(5); break;
 			case SCORE_TYPE.MULTIPLIER: IncrementMultiplier(); break;
@@ -676,6 +688,8 @@ public class MinigameChallenge : UnityEngine.Object
 
 		string title = isLastLevel ? "FINAL LEVEL" : "LEVEL " + (levelIndex + 1);
 		GameData.GUIManager.DisplayInstructions(title, level._settings.roundInformation, 0f, Color.white);
+		// the message has shown: touch input and the HUD come back
+		GameData.GUIManager.InstructionsEffects();
 	}
 	#endregion
 

@@ -30,7 +30,7 @@ public class WallDisplay : MonoBehaviour
 	[SerializeField]
 	private float _middleHeight = 2f;
 	[SerializeField]
-	private float _bottomHeight = 0.8f;
+	private float _bottomHeight = 1.0f;
 
 	private MinigameWall _wallGame;
 	private List<WallTarget> _targets = new List<WallTarget>();
@@ -99,7 +99,7 @@ public class WallDisplay : MonoBehaviour
 	#region Functions
 	public void SetTargets(List<WallTargetSettings> settings)
 	{
-		foreach (WallTargetSettings s in settings)
+		foreach (WallTargetSettings s in WithBonusTargets(settings))
 		{
 			if (Random.value > s.life.probability)
 				continue;
@@ -124,6 +124,27 @@ public class WallDisplay : MonoBehaviour
 			_targets.Add(t);
 		}
 	}
+
+	// A bought bonus power-up puts its target on the wall by its chance, somewhere along the middle row.
+	private static List<WallTargetSettings> WithBonusTargets(List<WallTargetSettings> settings)
+	{
+		List<WallTargetSettings> all = new List<WallTargetSettings>(settings);
+		foreach (KeyValuePair<POWER_UP, TARGET_TYPE> bonus in BonusTargets)
+		{
+			float chance = GameData.MinigameObject.CurrentMinigame.GetBonusProbabiltyForType(bonus.Key);
+			if (chance > 0f && GameData.ProbabilityTest(chance))
+			{
+				WallTargetSettings target = new WallTargetSettings { id = bonus.Value };
+				target.activity.positioning.horizontal = Random.Range(0.1f, 0.9f);
+				all.Add(target);
+			}
+		}
+		return all;
+	}
+
+	private static readonly Dictionary<POWER_UP, TARGET_TYPE> BonusTargets = new Dictionary<POWER_UP, TARGET_TYPE> {
+		{ POWER_UP.HEART_BONUS, TARGET_TYPE.HEART }, { POWER_UP.TIME_BONUS, TARGET_TYPE.TIME },
+		{ POWER_UP.MULTIPLIER_BONUS, TARGET_TYPE.MULTIPLIER }, { POWER_UP.SHIELD_BONUS, TARGET_TYPE.SHIELD } };
 
 	// A target's kind decides how it scores: points, or a life, time, the multiplier or a shield.
 	private MinigameTarget PrefabFor(TARGET_TYPE id)

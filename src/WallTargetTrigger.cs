@@ -43,14 +43,7 @@ public class WallTargetTrigger : Minigame_TargetTrigger
 		ValidHit();
 		MinigameChallenge minigame = GameData.MinigameObject.CurrentMinigame;
 		minigame.IncrementStreakCounter();
-		switch (ScoreType)
-		{
-			case SCORE_TYPE.POINTS: minigame.AddScore(Points * minigame.CurrentMultiplier * minigame.CurrentBlastPhaseMultiplier(), false, false); break;
-			case SCORE_TYPE.LIVES: minigame.AddLife(); break;
-			case SCORE_TYPE.SECONDS: minigame.AddTimeBonus(5); break;
-			case SCORE_TYPE.MULTIPLIER: minigame.IncrementMultiplier(); break;
-			case SCORE_TYPE.SHIELD: minigame.AwardShield(); break;
-		}
+		minigame.ScoreTarget(ScoreType, Points, false);
 		Parent.gameObject.SetActive(false);
 	}
 	#endregion

@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class WallDrillTests
@@ -36,6 +38,55 @@ public class WallDrillTests
 			Assert.Contains("[screen] timerText: 50", paused.Substring(0, paused.IndexOf("> press ResumeButton")));
 			Assert.Contains("[prefs] int countdown_wallHighScore=655", run);
 			Assert.Contains("[prefs] int games_played=1", run);
+		}
+	}
+
+	// Knockout: a hit passes round 1; two misses end level 1 and empty the blast charge; level 2 is
+	// announced and its first shot is taken.
+	[Fact]
+	public void KnockoutLevelChangeFreesTheInputAMissEmptiesTheBlastCharge()
+	{
+		using (HostRun host = LevelTwoPlayer())
+		{
+			string run = host.Run(GameTypeMenuTests.Join(new[] { "wait 4", "tap 320 480", "wait 2", "press ShootingDrills", "wait 3", "press Knockout", "wait 1",
+				"press PlayButton", "wait 10", "press InfoButton", "wait 1", "press StartButton", "wait 6" }, "flick 320 100 320 480 0.3", "wait 2", "screen",
+				"flick 320 100 30 500 0.3", "wait 2", "flick 320 100 30 500 0.3", "wait 2", "screen", "wait 2", "flick 320 100 320 480 0.3", "wait 2", "screen"));
+			string[] screens = run.Split("> screen");
+			Assert.Contains("[screen] BlastBar: 0.333", screens[1]);
+			Assert.Contains("[screen] instructionsContent: Hit 2 targets in 3 shots", screens[2]);
+			Assert.Contains("[screen] BlastBar: 0.000", screens[2]);
+			Assert.Contains("[screen] shotsText: 02/03", screens[3]);
+			Assert.Contains("[screen] scoreText: 300", screens[3]);
+		}
+	}
+
+	// The drill that takes the player past level 1's points brings the level-up popup after the high score's:
+	// the level, the rank, the coins and the drill it unlocks.
+	[Fact]
+	public void LevelUpPopup()
+	{
+		using (HostRun host = new HostRun())
+		{
+			host.Save("int currentPlayerLevel=1", "int aggregateScore=49900", "string player_name=", "int FirstTimeBoot=0");
+			string run = host.Run(GameTypeMenuTests.Join(ToCountdownWall, "flick 320 100 478 500 0.3", "wait 70", "press HighscorePopupClose", "wait 2", "screen"));
+			Assert.Contains("[screen] levelText: Level 2 Unlocked!", run);
+			Assert.Contains("[screen] rankText: Rank: Kit Washer", run);
+			Assert.Contains("[screen] coinRewardValueText: 70", run);
+			Assert.Contains("[screen] newGameMessage: You've unlocked Knockout in SHOOTING DRILLS", run);
+		}
+	}
+
+	// A bonus power-up bought before the drill puts its target on the wall by its chance: level 1 of
+	// Lifeline has no heart or shield targets of its own.
+	[Fact]
+	public void BoughtBonusPutsItsTargetOnTheWall()
+	{
+		using (HostRun host = new HostRun())
+		{
+			host.Save("int currentPlayerLevel=8", "string player_name=", "int FirstTimeBoot=0", "int HEART_BONUS=1", "int HEART_BONUSupgradeIndex=4", "int SHIELD_BONUS=1", "int SHIELD_BONUSupgradeIndex=3");
+			host.Boot().Do("wait 4", "tap 320 480", "wait 2", "press ShootingDrills", "wait 3", "press Lifeline", "wait 1", "press PlayButton", "wait 10",
+				"press InfoButton", "wait 1", "press PowerUp2Button", "press PowerUp3Button", "press StartButton", "wait 6");
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<MinigameTarget>(), t => t.ScoreType == SCORE_TYPE.LIVES || t.ScoreType == SCORE_TYPE.SHIELD);
 		}
 	}
 }

@@ -83,7 +83,9 @@ public class SimpleSprite : SpriteRoot { }
 public class PackedSprite : AutoSpriteBase
 {
 	public void TruncateTop(float pct) { }
-	public void TruncateRight(float pct) { }
+	// how much of the sprite a bar shows, once truncated
+	public float? truncatedRight;
+	public void TruncateRight(float pct) { truncatedRight = pct; }
 }
 
 // A text: its text, colour, size and visibility.
