@@ -335,9 +335,10 @@ public static class Scenes
 		SceneBuilder.Set(obstacles.GetComponent<ObstacleManager>(), "_obstaclePrefabs", walls);
 		b.Add("Accuracy", typeof(AccuracyView), typeof(UIPanel));
 		GameObject goal = b.Add("Goal", typeof(BoxCollider), typeof(GoalTrigger));
-		goal.transform.position = new Vector3(MinigameShooting.MIDPOINT_TO_TARGET + 0.5f, 1.2f, 0f);
+		// the goal's inside, from its mouth back to the net
+		goal.transform.position = new Vector3(MinigameShooting.MIDPOINT_TO_TARGET + 1f, 1.2f, 0f);
 		goal.GetComponent<BoxCollider>().isTrigger = true;
-		goal.GetComponent<BoxCollider>().size = new Vector3(1f, 2.44f, 7.32f);
+		goal.GetComponent<BoxCollider>().size = new Vector3(2f, 2.44f, 7.32f);
 		b.Add("Net", typeof(BoxCollider)).transform.position = new Vector3(MinigameShooting.MIDPOINT_TO_TARGET + 2.5f, 1.2f, 0f);
 		GameObject.Find("Net").GetComponent<BoxCollider>().size = new Vector3(1f, 3f, 9f);
 

@@ -43,6 +43,7 @@ public class MinigameShooting : MinigameChallenge
     private float _accuracy;
     private Vector3 _celebPosition;
     private bool _targetHit;
+    private bool _goalEntered;
     private bool _bonusHit;
     private float _accuracyAverage;
     private List<float> _accuracyList = new List<float>();
@@ -637,7 +638,8 @@ public class MinigameShooting : MinigameChallenge
     /// </summary>
     protected override void GenerateTarget()//hide when invoking this method
     {
-
+        // each shot, from where the ball now stands: the round, the knockout target, the power-ups and the wall
+        CurrentLevel().UpdateLevel();
     }
 
     /// <summary>
@@ -648,6 +650,7 @@ public class MinigameShooting : MinigameChallenge
         GameData.PlayerControl.EnableShoot(true);
         GameData.GameCamera.SetFieldOfView(25f);
         _acumulatedScore = 0;
+        _goalEntered = false;
         _targetHit = false;
         _bonusHit = false;
         _accuracy = 0f;
@@ -667,6 +670,7 @@ public class MinigameShooting : MinigameChallenge
         if (!CurrentLevel().IsInitialized)
         {
             CurrentLevel().Init();
+            AddLevelTries();
 
             DisplayInstructions(CurrentLevel().IndexID, CurrentLevel().IndexID == _levels.Count -1);
 
@@ -721,6 +725,7 @@ public class MinigameShooting : MinigameChallenge
                 DisplayInstructions(index, (index == _levels.Count-1));
 
                 _currentLevel.Init();
+                AddLevelTries();
                 if (_currentLevel.IsRoundBased)
                 {
                     MonoSingleton<AccuracyView>.Instance.TargetAccuracy = _currentLevel.Accuracy;
@@ -734,6 +739,13 @@ public class MinigameShooting : MinigameChallenge
             _previousLevel.Finish();
         }
         GameData.MinigameObject.EndMinigame();
+    }
+
+    // A round-based level gives the drill its rounds' tries, as the wall drill's levels do.
+    private void AddLevelTries()
+    {
+        if (CurrentLevel().IsRoundBased)
+            m_total_tries += CurrentLevel()._settings.rounds + 1;
     }
 
     #endregion
@@ -755,6 +767,7 @@ public class MinigameShooting : MinigameChallenge
 
     private void HandleGoalEntered(GoalTrigger goalTrigger)
     {
+        _goalEntered = true;
         int hitPoints;
         if(_acumulatedScore > 0) {
             AudioManager.PlaySFX(GameData.MinigameObject.ShootingData.HitSound, 0f);
@@ -825,6 +838,12 @@ public class MinigameShooting : MinigameChallenge
     {
 
         return true;
+    }
+
+    // The shot hit when it went in or hit a target; the misses are MinigameEnd's to rule on.
+    public override bool OnShootEnd()
+    {
+        return _goalEntered || _targetHit;
     }
 
     public override bool MinigameEnd()
