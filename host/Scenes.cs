@@ -505,10 +505,11 @@ public static class Scenes
 
 	static FlyingTarget FlyingPrefab(SceneBuilder b, string name, SCORE_TYPE type)
 	{
+		// it floats at the height a pass flies half way to the targets
 		GameObject power = b.Add(name, typeof(SphereCollider), typeof(FlyingTarget));
-		power.transform.position = new Vector3(0f, 2f, 0f);
+		power.transform.position = new Vector3(0f, 4.5f, 0f);
 		power.GetComponent<SphereCollider>().isTrigger = true;
-		power.GetComponent<SphereCollider>().radius = 1f;
+		power.GetComponent<SphereCollider>().radius = 1.5f;
 		SceneBuilder.Set(power.GetComponent<FlyingTarget>(), "_scoreType", type);
 		SceneBuilder.Set(power.GetComponent<FlyingTarget>(), "_targetSprite", b.Add("Sprite", power, typeof(PackedSprite)).GetComponent<PackedSprite>());
 		PlayerLoop.MakeAsset(power);

@@ -680,6 +680,13 @@ public class MinigameChallenge : UnityEngine.Object
 		m_rounds_panel_setup = false;
 	}
 
+	// A round-based level gives the drill its rounds' tries, as the wall drill's levels do.
+	protected void AddRoundTries(GameLevel level)
+	{
+		if (level.IsRoundBased)
+			m_total_tries += level._settings.rounds + 1;
+	}
+
 	public void DisplayInstructions(int levelIndex, bool isLastLevel)
 	{
 		GameLevel level = CurrentLevel();

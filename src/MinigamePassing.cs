@@ -67,24 +67,37 @@ public class MinigamePassing : MinigameChallenge
 		return _currentLevel;
 	}
 
-	// Each shot the level moves on a round; a level whose targets are all hit, or whose rounds are
-	// used up, gives way to the next.
 	public override Vector3 GenerateShootingPosition()
 	{
-		if (_currentLevel == null || _currentLevel.AllBucketsHit() || (_currentLevel.IsRoundBased && _currentLevel.AvailableRounds <= 0))
-			NextLevel();
-		else
-			_currentLevel.UpdateLevel();
-
-		CheckRoundsSystem();
 		PlayerPosition = Vector3.zero;
 		return PlayerPosition;
+	}
+
+	// Once the ball is back at the player's spot: the pass just made took its round of the level, whose
+	// power-ups come between the spot and the targets; a level whose targets are all hit, or whose rounds
+	// are used up, gives way to the next.
+	protected override void GenerateTarget()
+	{
+		if (_currentLevel != null)
+			_currentLevel.UpdateLevel();
+		if (_currentLevel == null || _currentLevel.AllBucketsHit() || (_currentLevel.IsRoundBased && _currentLevel.AvailableRounds <= 0))
+			NextLevel();
+
+		CheckRoundsSystem();
 	}
 
 	private void NextLevel()
 	{
 		if (_currentLevel != null)
+		{
 			_currentLevel.Finish();
+			// a round-based level that was not passed ends the drill
+			if (_currentLevel.IsRoundBased && !_currentLevel.CanPassNextRound)
+			{
+				GameData.MinigameObject.EndMinigame();
+				return;
+			}
+		}
 
 		_currentLevelIndex = IsDifficultyBased ? m_difficultyManager.NextLevelIndex() : _currentLevelIndex + 1;
 		if (_currentLevelIndex < 0 || _currentLevelIndex >= _levels.Count || m_difficultyManager.IsReadyToEnd)
@@ -96,6 +109,7 @@ public class MinigamePassing : MinigameChallenge
 		_currentLevel = _levels[_currentLevelIndex];
 		_currentLevel.IndexID = _currentLevelIndex;
 		_currentLevel.Init();
+		AddRoundTries(_currentLevel);
 		DisplayInstructions(_currentLevelIndex, _currentLevelIndex == _levels.Count - 1);
 	}
 
@@ -130,8 +144,12 @@ public class MinigamePassing : MinigameChallenge
 		return 35f;
 	}
 
+	// The pass ends once, 1.5 s after it lands: the drill's guard keeps the ball's stop from ending it again.
 	public override void BallFirstCollision(Collision collision)
 	{
+		if (Minigame.NextChanceCalled)
+			return;
+		Minigame.NextChanceCalled = true;
 		NextChance(1.5f);
 	}
 	#endregion

@@ -670,7 +670,7 @@ public class MinigameShooting : MinigameChallenge
         if (!CurrentLevel().IsInitialized)
         {
             CurrentLevel().Init();
-            AddLevelTries();
+            AddRoundTries(CurrentLevel());
 
             DisplayInstructions(CurrentLevel().IndexID, CurrentLevel().IndexID == _levels.Count -1);
 
@@ -725,7 +725,7 @@ public class MinigameShooting : MinigameChallenge
                 DisplayInstructions(index, (index == _levels.Count-1));
 
                 _currentLevel.Init();
-                AddLevelTries();
+                AddRoundTries(_currentLevel);
                 if (_currentLevel.IsRoundBased)
                 {
                     MonoSingleton<AccuracyView>.Instance.TargetAccuracy = _currentLevel.Accuracy;
@@ -739,13 +739,6 @@ public class MinigameShooting : MinigameChallenge
             _previousLevel.Finish();
         }
         GameData.MinigameObject.EndMinigame();
-    }
-
-    // A round-based level gives the drill its rounds' tries, as the wall drill's levels do.
-    private void AddLevelTries()
-    {
-        if (CurrentLevel().IsRoundBased)
-            m_total_tries += CurrentLevel()._settings.rounds + 1;
     }
 
     #endregion

@@ -1,68 +1,97 @@
-using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class PassingDrillTests
 {
-	// From the map at the level that opens the Passing Drills: a pass into a target scores, one into the
-	// grass does not; the drill's end saves its score.
-	[Fact]
-	public void CountdownPassingDrillFromTheMap()
+	static readonly string[] ToPassingDrills = { "wait 4", "tap 320 480", "wait 2", "press PassingDrills", "wait 3" };
+	static readonly string[] PastPowerUps = { "wait 1", "press PlayButton", "wait 10", "press InfoButton", "wait 1", "press StartButton", "wait 6" };
+
+	// A player at level 8 who has not seen the Passing Drills' cards: each drill's first pass comes after them.
+	static HostRun LevelEightPlayer()
 	{
-		using (HostRun host = new HostRun())
+		HostRun host = new HostRun(false);
+		host.Save("int currentPlayerLevel=8", "string player_name=", "int FirstTimeBoot=0");
+		return host;
+	}
+
+	static string[] Drill(string mode, params string[] then)
+	{
+		return GameTypeMenuTests.Join(ToPassingDrills, GameTypeMenuTests.Join(new[] { "press " + mode }, GameTypeMenuTests.Join(PastPowerUps, then)));
+	}
+
+	// Countdown: the pass into the target at (28,-4) lands at 94% of its 1,583 points: 1,485; the one into
+	// (36,4) adds 1,865 and 50 for two in a row: 3,400. Knockout: a pass into the grass takes one of round 1's
+	// three passes and the drill goes on; three misses knock the player out before level 2.
+	[Fact]
+	public void CountdownScoresAndKnockoutRounds()
+	{
+		using (HostRun host = LevelEightPlayer())
 		{
-			File.AppendAllLines(Path.Combine(host.SaveFolder, "PlayerPrefs.txt"), new[] { "int currentPlayerLevel=3", "string player_name=", "int FirstTimeBoot=0" });
-			string run = host.Run("wait 4", "tap 320 480", "wait 2", "press PassingDrills", "wait 3", "press Countdown", "wait 1", "press PlayButton",
-				"wait 10", "press InfoButton", "wait 1", "press StartButton", "wait 6",
-				"flick 320 100 378 333 0.1", "wait 3", "screen", "flick 320 100 320 400 0.1", "wait 3", "screen",
-				"flick 320 100 229 571 0.1", "wait 3", "screen", "wait 60", "prefs");
-			Assert.Contains("[Flurry] Played countdown_pass game", run);
-			Assert.Contains("[screen] scoreText: 1,001", run);
-			Assert.Contains("[screen] scoreText: 2,344", run);
-			Assert.Contains("[prefs] int countdown_passHighScore=2344", run);
+			string countdown = host.Run(Drill("Countdown", "press TutorialButton", "wait 1", "flick 320 100 387 370 0.1", "wait 5", "screen",
+				"press TutorialButton", "wait 1", "flick 320 100 223 607 0.1", "wait 5", "screen"));
+			string[] screens = countdown.Split("> screen");
+			Assert.Contains("[screen] scoreText: 1,485\n", screens[1]);
+			Assert.Contains("[screen] scoreText: 3,400\n", screens[2]);
+
+			string knockout = host.Run(Drill("Knockout", "flick 320 100 320 130 0.1", "wait 6", "screen", "flick 320 100 320 130 0.1", "wait 6",
+				"flick 320 100 320 130 0.1", "wait 6", "screen"));
+			screens = knockout.Split("> screen");
+			Assert.Contains("[screen] shotsText: 01/03", screens[1]);
+			Assert.DoesNotContain("_mainTitle", screens[1]);
+			Assert.Contains("[screen] _mainTitle: KNOCKOUT", screens[2]);
+			Assert.DoesNotContain("Hit 2 targets", knockout);
 		}
 	}
 
-	// A pass scores by where its target lies and how near its centre the ball lands, times the multiplier;
-	// the power-ups between player and targets raise the multiplier, add time, or a life in Lifeline.
+	// Lifeline with the heart power-up bought (20 coins): two scoring passes of 2,270 (and 50 for two in a
+	// row) cost no life; the misses then take the three lives, one each.
 	[Fact]
-	public void ScoringByLandingAndPowerUps()
+	public void LifelineKeepsItsLivesOnScoringPasses()
 	{
-		using (InProcessGame game = new InProcessGame())
+		using (HostRun host = LevelEightPlayer())
 		{
-			MinigameChallenge drill = game.StartDrill(GameData.GAME_LOCATION.PassingDrills, GameData.GAME_TYPE.Lifeline);
-			BucketMinigameData data = GameData.MinigameObject.BucketData;
-
-			Pass(drill, Object.Instantiate(data.multiplierHoopPrefab).transform, Vector3.zero);
-			Assert.Equal(2, drill.CurrentMultiplier);
-			int lives = drill.m_lives;
-			Pass(drill, Object.Instantiate(data.heartPrefab).transform, Vector3.zero);
-			Assert.Equal(lives + 1, drill.m_lives);
-
-			// off the grid that the level's own targets take
-			PassingTarget centre = Object.Instantiate(data.targetPrefab);
-			centre.SetPosition(new Vector2(0f, 31f));
-			int points = Pass(drill, centre.transform, Vector3.zero);
-			Assert.Equal(1f, centre.Accuracy, 2);
-			Assert.Equal(1375 * 2, points);
-			PassingTarget edge = Object.Instantiate(data.targetPrefab);
-			edge.SetPosition(new Vector2(-8f, 31f));
-			points = Pass(drill, edge.transform, new Vector3(0f, 0f, 1.5f));
-			Assert.Equal(0.5f, edge.Accuracy, 1);
-			// the second hit in a row adds the streak's bonus
-			Assert.Equal(edge.Score * 2 + MinigameChallenge.STREAK_BONUS, points);
-			Assert.True(edge.Score < 2041 * 0.6f);
+			string run = host.Run(GameTypeMenuTests.Join(Drill("Countdown", "press TutorialButton", "wait 66", "press HighscorePopupClose", "wait 1",
+				"press EndQuitButton", "wait 4"), GameTypeMenuTests.Join(ToPassingDrills, "press Lifeline", "wait 1", "press PlayButton", "wait 10",
+				"press InfoButton", "wait 1", "press PowerUp2Button", "wait 1", "press StartButton", "wait 6", "press TutorialButton", "wait 1",
+				"flick 320 100 618 584 0.1", "wait 6", "screen", "flick 320 100 22 584 0.1", "wait 6", "screen", "flick 320 100 320 130 0.1", "wait 6",
+				"flick 320 100 320 130 0.1", "wait 6", "screen", "flick 320 100 320 130 0.1", "wait 6", "screen", "prefs")));
+			string[] screens = run.Split("> screen");
+			Assert.Contains("[screen] scoreText: 2,270\n", screens[1]);
+			Assert.Contains("[screen] scoreText: 4,590\n", screens[2]);
+			Assert.DoesNotContain("_mainTitle", screens[3]);
+			Assert.Contains("[screen] _mainTitle: LIFELINE", screens[4]);
+			Assert.Contains("[prefs] int coins_stock=482", run);
 		}
 	}
 
-	// Lets the ball fall into a target (or through a power-up) at an offset from its centre; the points it made.
-	static int Pass(MinigameChallenge drill, Transform target, Vector3 offset)
+	// The power-ups float half way from the player's spot to a target: a pass flicked through a multiplier
+	// hoop raises the multiplier.
+	[Fact]
+	public void PassThroughAHoop()
 	{
-		int before = drill.Score;
-		SoccerBall ball = GameData.Ball;
-		ball.rigidbody.velocity = Vector3.zero;
-		ball.transform.position = target.position + offset + Vector3.up * 0.5f;
-		InProcessGame.Frames(10);
-		return drill.Score - before;
+		using (HostRun host = LevelEightPlayer())
+		{
+			host.Boot().Do(Drill("Countdown", "press TutorialButton", "wait 1"));
+			FlyingTarget hoop = null;
+			for (int pass = 0; pass < 8 && hoop == null; pass++)
+			{
+				host.Do("press TutorialButton", "flick 320 100 320 130 0.1", "wait 6");
+				hoop = Object.FindObjectsOfType<FlyingTarget>().FirstOrDefault(p => p.gameObject.activeInHierarchy);
+			}
+			Assert.NotNull(hoop);
+			// half way from the spot to a target, beside the line by CreatePowerUp's 2.5 m
+			Vector3 beside = hoop.transform.position - new Vector3(0f, 0f, 2.5f);
+			Assert.Contains(Object.FindObjectsOfType<PassingTarget>(), t => Vector2.Distance(new Vector2(t.transform.position.x, t.transform.position.z) / 2f, new Vector2(beside.x, beside.z)) < 0.1f);
+			PassingLevel level = (PassingLevel)GameData.MinigameObject.CurrentMinigame.CurrentLevel();
+			Vector3 landing = hoop.transform.position * 2f;
+			// the flick that sends the pass there: its turn (35 / 45 x 0.75 of the flick's) and its length
+			float turn = Mathf.Atan2(-landing.z, landing.x) * Mathf.Rad2Deg / (35f / 45f * 0.75f);
+			float length = 720f * Mathf.InverseLerp(level.MinDistanceRange, level.MaxDistanceRange, new Vector2(landing.x, landing.z).magnitude);
+			Vector2 end = new Vector2(320f, 100f) + length * new Vector2(Mathf.Sin(turn * Mathf.Deg2Rad), Mathf.Cos(turn * Mathf.Deg2Rad));
+			int multiplier = GameData.MinigameObject.CurrentMinigame.CurrentMultiplier;
+			host.Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "flick 320 100 {0:0} {1:0} 0.1", end.x, end.y), "wait 2");
+			Assert.Equal(multiplier + 1, GameData.MinigameObject.CurrentMinigame.CurrentMultiplier);
+		}
 	}
 }
