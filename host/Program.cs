@@ -1,6 +1,7 @@
 // The start: plays Unity's part. It loads scene 0, runs the player loop at a fixed step, loads the scene
 // that the game asks for, and reads the user's commands from a script file or standard input:
-//   wait <seconds> | tap <x> <y> | flick <x1> <y1> <x2> <y2> <seconds> | press <object name> | screen | prefs
+//   wait <seconds> | tap <x> <y> | flick <x1> <y1> <x2> <y2> <seconds> | press <object name> | screen | prefs |
+//   import <name> | export <name> (the drill designer's buttons)
 using System;
 using System.Globalization;
 using System.IO;
@@ -68,6 +69,14 @@ public static class Program
 				break;
 			case "prefs":
 				foreach (string pref in PlayerPrefs.Lines) Console.WriteLine("[prefs] " + pref);
+				break;
+			// the drill designer's two Inspector buttons on the drill scene's Minigame
+			case "import":
+			case "export":
+				Minigame minigame = UnityEngine.Object.FindObjectOfType<Minigame>();
+				if (minigame == null) Console.WriteLine("[Host] " + command + ": no Minigame in this scene");
+				else if (command == "import") minigame.ImportFromFile(a[0]);
+				else minigame.ExportToFile(a[0]);
 				break;
 			default:
 				Console.WriteLine("[Host] unknown command: " + command);

@@ -1,3 +1,5 @@
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class TutorialTests
@@ -28,6 +30,19 @@ public class TutorialTests
 			Assert.Contains("[prefs] int tutorial_passed=0", run);
 			Assert.Contains("[prefs] int TrainingCentertutorial=2", run);
 			Assert.Contains("[Host] scene Tutorial", run);
+		}
+	}
+
+	// A step's gesture: the trail moves along the step's path to its last node.
+	[Fact]
+	public void GestureFollowsItsPath()
+	{
+		using (HostRun host = new HostRun())
+		{
+			host.Boot().Do("wait 4", "tap 320 480", "wait 2", "press SkipButton", "wait 1", "press TrainingCenter", "wait 3",
+				"press Tutorial", "wait 1", "press PlayButton", "wait 10", "press TutorialButton", "wait 4.25");
+			Vector3 trail = GameObject.Find("GestureTrail").transform.position;
+			Assert.Contains(Object.FindObjectsOfType<iTweenPath>(), path => path.nodes.Count > 1 && Vector3.Distance(path.nodes.Last(), trail) < 0.01f);
 		}
 	}
 }

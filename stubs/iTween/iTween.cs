@@ -23,6 +23,7 @@ public class iTween : MonoBehaviour
 	EaseType m_ease = EaseType.easeOutCubic;
 	object m_from, m_to;
 	Vector3 m_start;
+	Vector3[] m_path;
 
 	public static Hashtable Hash(params object[] args)
 	{
@@ -63,7 +64,16 @@ public class iTween : MonoBehaviour
 	{
 		switch (m_kind)
 		{
-			case Kind.Move: m_from = Position; m_to = Arg("position", Position); break;
+			case Kind.Move:
+				m_from = Position; m_to = Arg("position", Position);
+				// along a path's nodes, from where the object stands unless "movetopath" is false
+				Vector3[] path = Arg("path", null) as Vector3[];
+				if (path != null && path.Length > 0)
+				{
+					m_path = (bool)Arg("movetopath", true) ? new[] { Position }.Concat(path).ToArray() : path;
+					m_to = m_path[m_path.Length - 1];
+				}
+				break;
 			case Kind.MoveBy: m_from = Position; m_to = Position + (Vector3)Arg("amount", Vector3.zero); break;
 			case Kind.Rotate: m_from = Euler; m_to = Arg("rotation", Euler); break;
 			case Kind.RotateFrom: m_to = Euler; m_from = Arg("rotation", Euler); Euler = (Vector3)m_from; break;
@@ -123,7 +133,7 @@ public class iTween : MonoBehaviour
 		float e = Ease(p);
 		switch (m_kind)
 		{
-			case Kind.Move: case Kind.MoveBy: Position = Vector3.Lerp((Vector3)m_from, (Vector3)m_to, e); break;
+			case Kind.Move: case Kind.MoveBy: Position = m_path != null ? PointOnPath(e) : Vector3.Lerp((Vector3)m_from, (Vector3)m_to, e); break;
 			case Kind.Rotate: case Kind.RotateFrom:
 				Vector3 a = (Vector3)m_from, b = (Vector3)m_to;
 				Euler = new Vector3(Mathf.LerpAngle(a.x, b.x, e), Mathf.LerpAngle(a.y, b.y, e), Mathf.LerpAngle(a.z, b.z, e));
@@ -141,6 +151,21 @@ public class iTween : MonoBehaviour
 				break;
 			default: Callback("onupdate", Interpolate(m_from, m_to, e)); break;
 		}
+	}
+
+	// The point a share of the way along the path's length.
+	Vector3 PointOnPath(float e)
+	{
+		float length = 0f;
+		for (int i = 1; i < m_path.Length; i++) length += Vector3.Distance(m_path[i - 1], m_path[i]);
+		float left = e * length;
+		for (int i = 1; i < m_path.Length; i++)
+		{
+			float segment = Vector3.Distance(m_path[i - 1], m_path[i]);
+			if (left <= segment && segment > 0f) return Vector3.Lerp(m_path[i - 1], m_path[i], left / segment);
+			left -= segment;
+		}
+		return m_path[m_path.Length - 1];
 	}
 
 	static object Interpolate(object from, object to, float e)

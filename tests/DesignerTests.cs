@@ -1,0 +1,36 @@
+using System.IO;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+public class DesignerTests
+{
+	// The drill designer, from the host's two commands in the drill scene: a drill's setup imported into the
+	// test drill is exported whole, and imported again it exports the same; a shooting setup is refused.
+	[Fact]
+	public void ImportAndExportTheTestDrill()
+	{
+		string folder = Path.Combine(Application.dataPath, "GameSourceFiles"), name = "designer_test_" + System.Guid.NewGuid().ToString("N");
+		JObject lifeline = JObject.Parse(File.ReadAllText(Path.Combine(folder, "lifeline_wall.txt")));
+		File.WriteAllText(Path.Combine(folder, name + "_in.txt"), new JObject { ["ItemData"] = lifeline["lifeline_wall"] }.ToString(Newtonsoft.Json.Formatting.None) + "\r\n");
+		File.WriteAllText(Path.Combine(folder, name + "_shoot.txt"), "{\"ItemData\":{\"minigame_type\":\"shooting\",\"time_limit\":45}}\r\n");
+		try
+		{
+			using (HostRun host = new HostRun())
+			{
+				host.Save("string player_name=", "int FirstTimeBoot=0");
+				string run = host.Run(GameTypeMenuTests.Join(WallDrillTests.ToCountdownWall, "import " + name + "_in", "export " + name,
+					"import " + name + "_shoot", "import " + name, "export " + name + "_again"));
+				Assert.Contains("ABORTING... trying to import a <shooting> minigame into a <wall> one", run);
+				string exported = File.ReadAllText(Path.Combine(folder, name + ".txt"));
+				// the Lifeline's setup, not the Countdown's that the scene plays
+				Assert.Matches("\"gold_score\":\"?45000", exported);
+				Assert.Equal(exported, File.ReadAllText(Path.Combine(folder, name + "_again.txt")));
+			}
+		}
+		finally
+		{
+			foreach (string file in Directory.GetFiles(folder, name + "*")) File.Delete(file);
+		}
+	}
+}
