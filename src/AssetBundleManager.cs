@@ -9,13 +9,11 @@ public class AssetBundleManager : MonoBehaviour
 	#region Members
 	private static Dictionary<int, AssetBundle> m_bundles = new Dictionary<int, AssetBundle>();
 	private static string m_data = string.Empty;
-	private static int m_count;
 	#endregion
 
 	#region Functions
 	public void Initialize(int count)
 	{
-		m_count = count;
 	}
 
 	public static void SetData(string json_string)
@@ -25,12 +23,6 @@ public class AssetBundleManager : MonoBehaviour
 
 	public static void Load(int id, string path, bool cache)
 	{
-		if (id < 0 || id >= m_count)
-		{
-			Debug.LogError("AssetBundleManager: no bundle " + id);
-			return;
-		}
-
 		AssetBundle bundle = new AssetBundle();
 		bundle.name = path;
 		m_bundles[id] = bundle;

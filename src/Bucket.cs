@@ -30,8 +30,7 @@ public class Bucket : MonoBehaviour
 		_isActive = bActive;
 		_currentScoring = BUCKET_CURRENT_SCORING.NONE;
 
-		if (renderer != null)
-			renderer.enabled = bActive;
+		renderer.enabled = bActive;
 	}
 	#endregion
 }

@@ -16,11 +16,6 @@ public class CircularTriggerOnHit : HitEvent
 	#endregion
 
 	#region Properties
-	public float Radius
-	{
-		get { return _radius; }
-	}
-
 	public Vector3 HitPosition
 	{
 		get { return _hitPosition; }

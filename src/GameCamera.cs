@@ -58,20 +58,17 @@ public class GameCamera : MonoBehaviour
 	#region Functions
 	public void BlurCamera()
 	{
-		if (_blurPlane != null)
-			_blurPlane.SetActive(true);
+		_blurPlane.SetActive(true);
 	}
 
 	public void RemoveBlur()
 	{
-		if (_blurPlane != null)
-			_blurPlane.SetActive(false);
+		_blurPlane.SetActive(false);
 	}
 
 	public void EnableLoadingLogo(bool bEnable)
 	{
-		if (_loadingLogo != null)
-			_loadingLogo.SetActive(bEnable);
+		_loadingLogo.SetActive(bEnable);
 	}
 
 	public void LookAt(Vector3 point)

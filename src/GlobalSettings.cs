@@ -32,7 +32,6 @@ public class GlobalSettings : MonoBehaviour
 			}
 		}
 
-		Debug.LogError("No drill settings for " + gameType + " at " + gameLocation);
 		return new DrillSettings();
 	}
 

@@ -57,8 +57,6 @@ public class LocalNotifications
 		
 		if ( !bEnabled )
 			CancelAll();
-		else
-			ScheduleAllNotifactions();
 	}
 
 	public static void CancelAll()

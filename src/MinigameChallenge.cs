@@ -125,7 +125,6 @@ public class MinigameChallenge : UnityEngine.Object
 	public int CurlScore { get { return m_curlScore; } }
 	public int StreakScore { get { return m_streakScore; } }
 	public int RushBonus { get { return m_rushBonus; } }
-	public int StreakCount { get { return m_streak; } }
 
 	public int CurrentMultiplier { get { return m_current_multiplier; } }
 	public int CurrentShield { get { return m_current_shield; } }

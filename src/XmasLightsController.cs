@@ -17,7 +17,6 @@ public class XmasLightsController : MonoBehaviour
 
 	public void TurnOnAtIndex(int index)
 	{
-		if (index >= 0 && index < _lights.Length)
-			_lights[index].enabled = true;
+		_lights[index].enabled = true;
 	}
 }

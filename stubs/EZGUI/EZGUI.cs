@@ -131,7 +131,6 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 	public void RemoveInputDelegate(EZInputDelegate del) { m_inputDelegate -= del; }
 	public void AddValueChangedDelegate(EZValueChangedDelegate del) { m_changeDelegate += del; }
 	public void SetValueChangedDelegate(EZValueChangedDelegate del) { m_changeDelegate = del; }
-	public void RemoveValueChangedDelegate(EZValueChangedDelegate del) { m_changeDelegate -= del; }
 	protected void ValueChanged() { if (m_changeDelegate != null) m_changeDelegate(this); }
 	protected virtual void OnDisable() { }
 
@@ -149,7 +148,6 @@ public class UIButton : AutoSpriteControlBase
 {
 	public enum CONTROL_STATE { NORMAL, OVER, ACTIVE, DISABLED }
 	public virtual void Start() { }
-	public void SetControlState(CONTROL_STATE s) { controlIsEnabled = s != CONTROL_STATE.DISABLED; }
 }
 
 public class UIListItem : UIButton, IUIListObject
@@ -208,7 +206,6 @@ public class UIScrollList : MonoBehaviour
 	{
 		foreach (GameObject go in sceneItems) if (go != null) AddItem(go);
 	}
-	public IUIListObject GetItem(int i) { return items[i]; }
 	public void AddItem(GameObject go)
 	{
 		IUIListObject item = go.GetComponent(typeof(IUIListObject)) as IUIListObject ?? go.AddComponent<UIListItem>();
@@ -243,7 +240,6 @@ public class EZTransition
 	public float duration = 0.25f;
 	OnTransitionEndDelegate m_end;
 	public void AddTransitionEndDelegate(OnTransitionEndDelegate del) { m_end += del; }
-	public void RemoveTransitionEndDelegate(OnTransitionEndDelegate del) { m_end -= del; }
 	internal void End()
 	{
 		OnTransitionEndDelegate end = m_end;
@@ -374,7 +370,6 @@ public class SuperSprite : MonoBehaviour
 	public SuperSpriteAnim[] animations = new SuperSpriteAnim[0];
 	SuperSpriteAnim m_current;
 	float m_end;
-	public SuperSpriteAnim CurrentAnim { get { return m_current ?? animations.FirstOrDefault(); } }
 	public bool IsAnimating() { return m_current != null && Time.time < m_end; }
 	public void PlayAnim(string name, float time = 1f)
 	{

@@ -4,5 +4,4 @@ using UnityEngine;
 public class SunShafts : MonoBehaviour
 {
 	public float sunShaftIntensity = 1.15f;
-	public Transform sunTransform;
 }

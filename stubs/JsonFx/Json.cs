@@ -76,7 +76,6 @@ public static class Json
 public static class JSON
 {
 	public static string JsonEncode(object value) { return JsonConvert.SerializeObject(value); }
-	public static object JsonDecode(string json) { return MiniJSON.jsonDecode(json); }
 }
 
 // Objects as Hashtable, arrays as ArrayList, numbers as double.

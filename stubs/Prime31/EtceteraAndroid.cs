@@ -1,30 +1,25 @@
 // Stand-ins for Prime31's EtceteraAndroid (the device's SMS composer and local notifications) and
-// FlurryAndroid (analytics): nothing leaves the machine; what the game asks for is kept and logged.
+// FlurryAndroid (analytics): nothing leaves the machine; what the game asks for is logged.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class EtceteraAndroid
 {
-	public static readonly List<string> SentMessages = new List<string>();
-	public static readonly Dictionary<int, string> ScheduledNotifications = new Dictionary<int, string>();
 	static int s_nextId = 1;
 
 	public static bool isSMSComposerAvailable() { return true; }
 	public static void showSMSComposer(string body)
 	{
-		SentMessages.Add(body);
 		Debug.Log("[SMS] composer opened: " + body);
 	}
 	public static int scheduleNotification(long secondsFromNow, string title, string subtitle, string tickerText, string extraData)
 	{
 		int id = s_nextId++;
-		ScheduledNotifications[id] = title + ": " + subtitle;
 		Debug.Log("[Notifications] #" + id + " in " + secondsFromNow + "s: " + subtitle);
 		return id;
 	}
 	public static void cancelNotification(int id)
 	{
-		ScheduledNotifications.Remove(id);
 		Debug.Log("[Notifications] #" + id + " cancelled");
 	}
 }

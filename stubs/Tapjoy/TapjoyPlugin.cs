@@ -3,7 +3,6 @@ using UnityEngine;
 
 public static class TapjoyPlugin
 {
-	public static bool IsDisplayAdShown { get; private set; }
-	public static void ShowDisplayAd() { IsDisplayAdShown = true; }
-	public static void HideDisplayAd() { IsDisplayAdShown = false; }
+	public static void ShowDisplayAd() { }
+	public static void HideDisplayAd() { }
 }

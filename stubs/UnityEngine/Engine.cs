@@ -23,8 +23,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return s_inFixedStep ? fixedDeltaTime : s_delta; } }
 		public static float unscaledDeltaTime { get { return s_unscaledDelta; } }
 		public static float realtimeSinceStartup { get { return s_realtime; } }
-		public static float timeSinceLevelLoad { get { return s_time; } }
-		public static float fixedTime { get { return s_time; } }
 		public static int frameCount { get; private set; }
 		internal static void BeginFrame(float realDelta)
 		{
@@ -52,7 +50,6 @@ namespace UnityEngine
 		}
 		public static void DrawLine(Vector3 a, Vector3 b) { }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void Break() { }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -73,16 +70,10 @@ namespace UnityEngine
 		static readonly Queue<Touch[]> s_frames = new Queue<Touch[]>();
 		static Touch[] s_current = new Touch[0];
 		public static void QueueFrame(params Touch[] touches) { s_frames.Enqueue(touches); }
-		public static int PendingFrames { get { return s_frames.Count; } }
 		internal static void BeginFrame() { s_current = s_frames.Count > 0 ? s_frames.Dequeue() : new Touch[0]; }
 		public static int touchCount { get { return s_current.Length; } }
 		public static Touch[] touches { get { return s_current; } }
 		public static Touch GetTouch(int i) { return s_current[i]; }
-		public static bool multiTouchEnabled { get; set; }
-		public static Vector3 mousePosition { get { return s_current.Length > 0 ? (Vector3)s_current[0].position : Vector3.zero; } }
-		public static bool GetMouseButton(int b) { return b == 0 && s_current.Any(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled); }
-		public static bool GetMouseButtonDown(int b) { return b == 0 && s_current.Any(t => t.phase == TouchPhase.Began); }
-		public static bool GetMouseButtonUp(int b) { return b == 0 && s_current.Any(t => t.phase == TouchPhase.Ended); }
 	}
 
 	public struct Resolution
@@ -96,10 +87,8 @@ namespace UnityEngine
 	{
 		public static int width { get { return 640; } }
 		public static int height { get { return 960; } }
-		public static float dpi { get { return 326f; } }
 		public static Resolution[] resolutions { get { return new[] { new Resolution { width = width, height = height, refreshRate = 60 } }; } }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static int sleepTimeout { get; set; }
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
@@ -110,10 +99,8 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = "";
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static string[] LevelNames = new string[0];
-		public static List<string> OpenedURLs = new List<string>();
 
 		// The setting UNITY_OFFLINE=1 plays the device without a connection.
 		public static NetworkReachability internetReachability
@@ -128,7 +115,7 @@ namespace UnityEngine
 			loadedLevel = index;
 			loadedLevelName = index < LevelNames.Length ? LevelNames[index] : index.ToString();
 		}
-		public static void OpenURL(string url) { OpenedURLs.Add(url); Console.WriteLine("[Application] OpenURL " + url); }
+		public static void OpenURL(string url) { Console.WriteLine("[Application] OpenURL " + url); }
 		public static void Quit() { Console.WriteLine("[Application] Quit"); }
 
 		// The setting UNITY_ASSETS_PATH names the Assets folder; else the nearest Assets folder above.
@@ -199,7 +186,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
@@ -236,7 +222,6 @@ namespace UnityEngine
 			return new TextAsset { name = System.IO.Path.GetFileNameWithoutExtension(file), text = File.ReadAllText(file) };
 		}
 		public static void UnloadAsset(Object asset) { }
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}
 
 	public sealed class WWWForm
@@ -296,17 +281,14 @@ namespace UnityEngine
 	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
 	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
 
-	// Video plays at once and ends; what was played is kept.
+	// Video plays at once and ends.
 	public static class Handheld
 	{
-		public static List<string> PlayedMovies = new List<string>();
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
 		{
-			PlayedMovies.Add(path);
 			Console.WriteLine("[Handheld] PlayFullScreenMovie " + path);
 			return true;
 		}
-		public static void Vibrate() { }
 	}
 
 	namespace SocialPlatforms
@@ -320,7 +302,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Game Center: a sign-in succeeds as one local player; the progress that the game reports is kept.
+	// Game Center: a sign-in succeeds as one local player; the progress that the game reports is logged.
 	public static class Social
 	{
 		class LocalUser : SocialPlatforms.ILocalUser
@@ -331,11 +313,9 @@ namespace UnityEngine
 			public void Authenticate(Action<bool> callback) { authenticated = true; if (callback != null) callback(true); }
 		}
 		static readonly LocalUser s_user = new LocalUser();
-		public static readonly Dictionary<string, double> ReportedProgress = new Dictionary<string, double>();
 		public static SocialPlatforms.ILocalUser localUser { get { return s_user; } }
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
-			ReportedProgress[achievementID] = progress;
 			Console.WriteLine("[GameCenter] ReportProgress " + achievementID + " " + progress);
 			if (callback != null) callback(true);
 		}
@@ -345,16 +325,13 @@ namespace UnityEngine
 	public static class RenderSettings
 	{
 		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
-		public static bool fog { get; set; }
 	}
 
 	public static class Gizmos
 	{
 		public static Color color { get; set; }
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
 		public static void DrawLine(Vector3 a, Vector3 b) { }
 	}
 

@@ -17,8 +17,6 @@ namespace UnityEngine
 		string m_name = "";
 
 		public virtual string name { get { return m_name; } set { m_name = value; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return m_id; }
 		internal Object ShallowCopy() { Object o = (Object)MemberwiseClone(); o.m_id = s_nextId++; o.m_dontDestroyOnLoad = false; return o; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
@@ -203,8 +201,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject FindWithTag(string tag) { return PlayerLoop.Objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return PlayerLoop.Objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
 	}
 
 	public class Component : Object
@@ -256,14 +252,12 @@ namespace UnityEngine
 				PlayerLoop.EnabledChanged(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_enabled && m_gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool m_awoken, m_started, m_onEnableCalled;
 
-		public bool useGUILayout { get; set; }
 		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCoroutine(this, routine, null); }
@@ -337,8 +331,6 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) { return b == 0 ? a : a / b; }
 		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
-		public int childCount { get { return m_children.Count; } }
-		public Transform GetChild(int i) { return m_children[i]; }
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 		public Transform Find(string n)
 		{
@@ -350,9 +342,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string n) { return Find(n); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (Transform c in m_children.ToArray()) c.parent = null; }
 		internal string Path { get { return m_parent == null ? name : m_parent.Path + "/" + name; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
@@ -362,7 +351,6 @@ namespace UnityEngine
 			return new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Translate(Vector3 t) { Translate(t, Space.Self); }
 		public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
@@ -382,12 +370,6 @@ namespace UnityEngine
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			if (relativeTo == Space.Self) m_localRotation = m_localRotation * q;
 			else rotation = q * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
 		}
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }

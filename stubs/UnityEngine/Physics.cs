@@ -173,9 +173,7 @@ namespace UnityEngine
 	{
 		public float bounciness { get; set; }
 		public float dynamicFriction { get; set; } = 0.6f;
-		public float staticFriction { get; set; }
 		public PhysicMaterialCombine bounceCombine { get; set; }
-		public PhysicMaterialCombine frictionCombine { get; set; }
 		public PhysicMaterial() { }
 		public PhysicMaterial(string name) { this.name = name; }
 	}
@@ -186,7 +184,6 @@ namespace UnityEngine
 		public Vector3 angularVelocity { get; set; }
 		public float mass { get; set; } = 1f;
 		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
@@ -202,16 +199,13 @@ namespace UnityEngine
 				default: velocity += f / mass * Time.fixedDeltaTime; break;
 			}
 		}
-		public void AddTorque(Vector3 t) { angularVelocity += t * Time.fixedDeltaTime / mass; }
 		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
 		public void WakeUp() { }
 	}
 
 	public class ConstantForce : Behaviour
 	{
 		public Vector3 force { get; set; }
-		public Vector3 relativeForce { get; set; }
 		public Vector3 torque { get; set; }
 	}
 

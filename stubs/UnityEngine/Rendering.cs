@@ -15,7 +15,6 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
 	}
 	public enum FilterMode { Point, Bilinear, Trilinear }
@@ -27,7 +26,6 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		public void Apply() { }
-		public bool LoadImage(byte[] data) { return true; }
 	}
 
 	public class Material : Object
@@ -38,15 +36,12 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 		public Texture mainTexture { get; set; }
 		public Vector2 mainTextureOffset { get; set; }
-		public Vector2 mainTextureScale { get; set; } = Vector2.one;
 		public int renderQueue { get; set; } = 2000;
 		readonly Dictionary<string, object> m_props = new Dictionary<string, object>();
 		public void SetColor(string prop, Color c) { if (prop == "_Color") color = c; m_props[prop] = c; }
-		public Color GetColor(string prop) { object v; return prop == "_Color" ? color : m_props.TryGetValue(prop, out v) ? (Color)v : Color.white; }
 		public void SetFloat(string prop, float f) { m_props[prop] = f; }
 		public float GetFloat(string prop) { object v; return m_props.TryGetValue(prop, out v) ? (float)v : 0f; }
 		public void SetTexture(string prop, Texture t) { if (prop == "_MainTex") mainTexture = t; m_props[prop] = t; }
-		public bool HasProperty(string prop) { return true; }
 	}
 
 	public class Renderer : Component
@@ -56,32 +51,21 @@ namespace UnityEngine
 		public Material material { get { return m_material ?? (m_material = new Material((Shader)null)); } set { m_material = value; } }
 		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return new[] { material }; } set { if (value != null && value.Length > 0) material = value[0]; } }
-		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
-		public bool castShadows { get; set; }
-		public bool receiveShadows { get; set; }
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		public int sortingOrder { get; set; }
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 	public class TrailRenderer : Renderer
 	{
 		public float time { get; set; } = 5f;
-		public float startWidth { get; set; }
-		public float endWidth { get; set; }
 	}
 	public class LineRenderer : Renderer { }
 
 	public class Mesh : Object
 	{
 		public Bounds bounds { get; set; } = new Bounds(Vector3.zero, new Vector3(1, 1, 0));
-		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Color[] colors { get; set; } = new Color[0];
-		public int[] triangles { get; set; } = new int[0];
-		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
 		public void Clear() { }
 	}
 	public class MeshFilter : Component
@@ -100,12 +84,7 @@ namespace UnityEngine
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
 		public float depth { get; set; }
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 
 		public Ray ViewportPointToRay(Vector3 v)
 		{
@@ -122,7 +101,6 @@ namespace UnityEngine
 			if (orthographic) return r.origin + r.direction * v.z;
 			return r.origin + r.direction * (v.z / Math.Max(Vector3.Dot(r.direction, transform.forward), 1e-5f));
 		}
-		public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z)); }
 		public Vector3 WorldToViewportPoint(Vector3 w)
 		{
 			Vector3 l = Quaternion.Inverse(transform.rotation) * (w - transform.position);
@@ -130,7 +108,6 @@ namespace UnityEngine
 			float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad), z = Math.Max(l.z, 1e-5f);
 			return new Vector3(l.x / (z * h * aspect) * 0.5f + 0.5f, l.y / (z * h) * 0.5f + 0.5f, l.z);
 		}
-		public Vector3 WorldToScreenPoint(Vector3 w) { Vector3 v = WorldToViewportPoint(w); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
 	}
 
 	public enum LightType { Spot, Directional, Point }
@@ -138,7 +115,6 @@ namespace UnityEngine
 	{
 		public Color color { get; set; } = Color.white;
 		public float intensity { get; set; } = 1f;
-		public float range { get; set; } = 10f;
 		public LightType type { get; set; }
 	}
 
@@ -146,7 +122,6 @@ namespace UnityEngine
 	{
 		public Texture texture { get; set; }
 		public Color color { get; set; } = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-		public Rect pixelInset { get; set; }
 	}
 	public class GUIText : Behaviour
 	{
@@ -158,7 +133,6 @@ namespace UnityEngine
 	{
 		public bool isPlaying { get; private set; }
 		public bool enableEmission { get; set; } = true;
-		public float emissionRate { get; set; }
 		public bool loop { get; set; }
 		public float duration { get; set; } = 5f;
 		public int particleCount { get; private set; }
@@ -169,7 +143,6 @@ namespace UnityEngine
 		public void Pause() { isPlaying = false; }
 		public void Clear() { particleCount = 0; }
 		public void Clear(bool withChildren) { Clear(); }
-		public void Emit(int count) { particleCount += count; }
 	}
 
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -187,9 +160,7 @@ namespace UnityEngine
 		public AnimationClip clip { get; set; }
 		public float speed { get; set; } = 1f;
 		public float time { get; set; }
-		public float normalizedTime { get; set; }
 		public bool enabled { get; set; }
-		public float weight { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		public WrapMode wrapMode { get; set; }
 	}
@@ -201,7 +172,6 @@ namespace UnityEngine
 		AnimationState m_playing;
 		float m_playStart;
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 		public bool isPlaying
 		{
@@ -223,7 +193,6 @@ namespace UnityEngine
 			}
 			return s;
 		}
-		public void AddClip(AnimationClip c, string name) { m_states[name] = new AnimationState { name = name, clip = c, wrapMode = c.wrapMode }; }
 		public bool Play() { return Play(clip != null ? clip.name : ""); }
 		public bool Play(string name) { m_playing = State(name); m_playStart = Time.time; return true; }
 		public bool Play(PlayMode mode) { return Play(); }
@@ -232,17 +201,12 @@ namespace UnityEngine
 		public void CrossFade(string name, float fadeLength) { Play(name); }
 		public void Stop() { m_playing = null; }
 		public void Stop(string name) { if (m_playing != null && m_playing.name == name) m_playing = null; }
-		public bool IsPlaying(string name) { return isPlaying && m_playing.name == name; }
-		public void Rewind() { m_playStart = Time.time; }
-		public void Sample() { }
 		public System.Collections.IEnumerator GetEnumerator() { return m_states.Values.GetEnumerator(); }
 	}
 
 	public class AudioClip : Object
 	{
 		public float length { get; set; } = 1f;
-		public int samples { get; set; }
-		public int frequency { get; set; } = 44100;
 	}
 
 	// Hears nothing; a clip is "playing" until its length has passed, unless it loops.
@@ -253,8 +217,6 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public float time { get { return isPlaying ? Time.time - m_startTime : 0f; } set { m_startTime = Time.time - value; } }
 		public bool isPlaying
 		{
@@ -266,7 +228,6 @@ namespace UnityEngine
 		public void Pause() { m_startTime = -1f; }
 		public void PlayOneShot(AudioClip c) { }
 		public void PlayOneShot(AudioClip c, float volumeScale) { }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
 	}
 	public class AudioListener : Behaviour
 	{
