@@ -2,24 +2,27 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The rules that the drills' scores rest on, played on a wall drill built as the host builds its scene.
+// The rules that the drills' scores rest on, on a wall drill started from the map as a player at level 6 would.
 public class DrillRulesTests : IDisposable
 {
-	readonly InProcessGame m_game = new InProcessGame();
+	readonly HostRun m_host = new HostRun();
 
 	MinigameChallenge Start(GameData.GAME_TYPE type)
 	{
-		return m_game.StartDrill(GameData.GAME_LOCATION.ShootingDrills, type);
+		m_host.Save("int currentPlayerLevel=6", "string player_name=", "int FirstTimeBoot=0");
+		m_host.Boot().Do("wait 4", "tap 320 480", "wait 2", "press ShootingDrills", "wait 3", "press " + type, "wait 1", "press PlayButton",
+			"wait 10", "press InfoButton", "wait 1", "press StartButton", "wait 6");
+		return GameData.MinigameObject.CurrentMinigame;
 	}
 
-	static void Frames(int count)
+	void Seconds(float seconds)
 	{
-		InProcessGame.Frames(count);
+		m_host.Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "wait {0}", seconds));
 	}
 
 	public void Dispose()
 	{
-		m_game.Dispose();
+		m_host.Dispose();
 	}
 
 	// A shot that hits nothing costs the multiplier; with a shield up, the shield goes instead.
@@ -66,17 +69,18 @@ public class DrillRulesTests : IDisposable
 	public void CountdownClockAndTimeBonus()
 	{
 		MinigameChallenge drill = Start(GameData.GAME_TYPE.Countdown);
-		int left = drill.m_time_limit;
-		Assert.InRange(left, 55, 60);
+		// the clock started at 60 when the count-in ended, two seconds before the drill was handed over
+		Assert.Equal(58, drill.m_time_limit);
 		drill.AddTimeBonus(5);
-		Assert.Equal(left + 5, drill.m_time_limit);
-		Frames(90);
-		Assert.Equal(left + 2, drill.m_time_limit);
-		Frames(30 * (left + 4));
+		Assert.Equal(63, drill.m_time_limit);
+		Seconds(3);
+		Assert.Equal(60, drill.m_time_limit);
+		Seconds(62);
 		Assert.True(GameData.MinigameObject.GameEnded);
 	}
 
-	// Rush ends at its target score with a bonus for each second left; the medals follow the drill's scores.
+	// Rush ends at its target score of 3,000 with 100 points for each second left; the medals follow the
+	// drill's scores (bronze at 12,500).
 	[Fact]
 	public void RushBonusAndMedals()
 	{
@@ -87,7 +91,7 @@ public class DrillRulesTests : IDisposable
 		int secondsLeft = drill.m_time_limit;
 		drill.AddScore(1000);
 		Assert.True(drill.RushScoreReached);
-		Assert.Equal(secondsLeft * MinigameChallenge.RUSH_SECOND_BONUS, drill.RushBonus);
+		Assert.Equal(secondsLeft * 100, drill.RushBonus);
 		drill.AddScore(12500 - drill.Score);
 		Assert.True(drill.WonMedal(MEDAL.BRONZE));
 		Assert.False(drill.WonMedal(MEDAL.SILVER));

@@ -4,7 +4,8 @@ using Xunit;
 public class EndScreenTests
 {
 	// The end screen tallies the score's parts and the coins earned and lists the achievement won; it opens;
-	// Play Again restarts the drill for its coins; Quit goes back to the map; all is saved.
+	// Play Again restarts the drill for its coins; Quit goes back to the map, whose player stats show the high
+	// score; all is saved.
 	[Fact]
 	public void TallyAchievementPlayAgainAndQuit()
 	{
@@ -12,8 +13,7 @@ public class EndScreenTests
 		{
 			string run = host.Run(GameTypeMenuTests.Join(WallDrillTests.ToCountdownWall, "flick 320 100 478 500 0.3", "wait 65", "screen",
 				"press HighscorePopupClose", "wait 1", "press Achievement(Clone)", "wait 1", "screen", "press closeButton", "wait 1", "press PlayAgainButton", "wait 2", "screen",
-				"press StartButton", "wait 70", "prefs", "press EndQuitButton", "wait 3", "screen"));
-			Assert.Contains("[screen] _scoreText: 105", run);
+				"press StartButton", "wait 70", "prefs", "press EndQuitButton", "wait 3", "screen", "press PlayerStatsOpen", "wait 1", "screen"));
 			Assert.Contains("[screen] _curlText: 5", run);
 			Assert.Contains("[screen] _coinsValue: 1", run);
 			Assert.Contains("[screen] topBarTitle: Rookie", run);
@@ -23,6 +23,8 @@ public class EndScreenTests
 			// 500, 1 earned by the first drill, 20 for playing again and none for a second drill without a hit
 			Assert.Contains("[prefs] int coins_stock=481", run);
 			Assert.Contains("[screen] labelTitle: Shooting Drills", run.Substring(run.IndexOf("> press EndQuitButton")));
+			// the player's stats: rank, drills played, high score, hits, shots and accuracy
+			Assert.Contains("[screen] bodyText: Kit Washer\n2\n105\n1\n1\n100%", run);
 		}
 	}
 

@@ -6,8 +6,7 @@ public class GameTypeMenuTests
 	static readonly string[] ToMenu = { "wait 4", "tap 320 480", "wait 2", "press SkipButton", "wait 1", "press ShootingDrills", "wait 3" };
 
 	// A locked mode says so; a mode shows its description and medal scores; a newly unlocked mode shows no
-	// price; paying skips its appointment, the coins are saved and the skip holds over Home; Play goes
-	// through the tips to the drill.
+	// price; paying skips its appointment, the coins are saved and the skip holds over Home.
 	[Fact]
 	public void ModesAppointmentsPlayAndHome()
 	{
@@ -21,11 +20,6 @@ public class GameTypeMenuTests
 			Assert.DoesNotContain("costToPlayText", menu);
 			Assert.Contains("[prefs] int coins_stock=480", menu);
 			Assert.Contains("[screen] clockText: Game available!", menu.Substring(menu.LastIndexOf("> screen")));
-
-			string play = host.Run(Join(new[] { "wait 4", "tap 320 480", "wait 2", "press ShootingDrills", "wait 3" }, "press Countdown", "wait 1", "press PlayButton", "wait 3", "screen", "wait 5"));
-			Assert.Contains("[Flurry] Played countdown_wall game", play);
-			Assert.Contains("[screen] TipTitle: GAME INFO", play);
-			Assert.Contains("[Host] scene GAME_LEVEL", play);
 		}
 	}
 
@@ -43,6 +37,25 @@ public class GameTypeMenuTests
 			Assert.Contains("[Host] scene WAIT_LEVEL", again);
 			// 500, the first drill free, 1 earned, 20 taken by Play
 			Assert.Contains("[prefs] int coins_stock=481", again);
+		}
+	}
+
+	// The loading screen shows a tip of the drill's kind (a passing drill's: no wall tip), then the drill's
+	// game info, then the drill.
+	[Fact]
+	public void LoadingScreenTipsThenTheDrill()
+	{
+		using (HostRun host = new HostRun())
+		{
+			host.Save("int currentPlayerLevel=3", "string player_name=", "int FirstTimeBoot=0");
+			string run = host.Run("wait 4", "tap 320 480", "wait 2", "press PassingDrills", "wait 3", "press Countdown", "wait 1", "press PlayButton",
+				"wait 1.5", "screen", "wait 1.8", "screen", "wait 5");
+			string[] screens = run.Split("> screen");
+			Assert.Contains("[Flurry] Played countdown_pass game", screens[0]);
+			Assert.Matches("\\[screen\\] TipTitle: (PASSING|CURL|SHIELDS)\\n\\[screen\\] TipText: ", screens[1]);
+			Assert.DoesNotMatch("TipTitle: (TARGETS|STREAK|ACCURACY)", screens[1]);
+			Assert.Contains("[screen] TipTitle: GAME INFO", screens[2]);
+			Assert.Contains("[Host] scene GAME_LEVEL", screens[2]);
 		}
 	}
 

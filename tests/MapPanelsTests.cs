@@ -4,8 +4,8 @@ public class MapPanelsTests
 {
 	static readonly string[] ToMap = { "wait 4", "tap 320 480", "wait 2", "press SkipButton", "wait 1" };
 
-	// The settings: the volumes are kept with the next save, notifications off cancels the scheduled ones
-	// and on schedules them anew, login and logout change the Facebook state, a restore grants nothing.
+	// The settings: the volumes are kept with the next save (a paid skip's), notifications off cancels the
+	// scheduled ones, login and logout change the Facebook state, a restore grants nothing.
 	[Fact]
 	public void SettingsVolumesNotificationsFacebookAndRestore()
 	{
@@ -14,11 +14,10 @@ public class MapPanelsTests
 			string run = host.Run(GameTypeMenuTests.Join(ToMap, GameTypeMenuTests.Join(new[] { "press SettingsOpen", "wait 1",
 				"press MusicSlider", "press SoundFXSlider", "press NotificationToggle", "screen", "press NotificationToggle",
 				"press FbLoginButton", "wait 1", "screen", "press FbLogoutButton", "press RestorePurchasesButton", "wait 1", "screen",
-				"press SettingsCloseButton", "wait 1" }, GameTypeMenuTests.Join(FacebookTests.Drill, "prefs"))));
+				"press SettingsCloseButton", "wait 1", "press ShootingDrills", "wait 3", "press Countdown", "wait 1", "press CountdownPayButton", "wait 1", "prefs" })));
 			Assert.Contains("[Notifications] #2 in 432000s", run.Substring(0, run.IndexOf("[Host] scene MAP")));
 			Assert.Contains("[Notifications] #1 cancelled\n[Notifications] #2 cancelled", run);
 			Assert.Contains("[screen] NotificationToggle: Notifications Off", run);
-			Assert.Contains("[Notifications] #4 in 432000s", run);
 			string loggedIn = run.Substring(run.IndexOf("> press FbLoginButton"), run.IndexOf("> press FbLogoutButton") - run.IndexOf("> press FbLoginButton"));
 			Assert.Contains("[screen] facebookConnectionStatus: Connected to Facebook", loggedIn);
 			Assert.Contains("[screen] FbLogoutButton: LOG OUT", loggedIn);

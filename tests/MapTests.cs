@@ -3,7 +3,8 @@ using Xunit;
 public class MapTests
 {
 	// Boot shows the title; a tap brings the coach's welcome on the first boot only; an unlocked location
-	// flies the camera there and loads the game-type menu, a locked one does nothing.
+	// flies the camera there and loads the game-type menu, a locked one does nothing; the ferris wheel turns
+	// and stops on a tap.
 	[Fact]
 	public void BootWelcomeAndMapLocations()
 	{
@@ -21,9 +22,13 @@ public class MapTests
 			Assert.Contains("[Host] scene GAME_TYPE_MENU", first);
 			Assert.Contains("[prefs] int FirstTimeBoot=0", first);
 
-			string second = host.Run("wait 4", "tap 320 480", "wait 2", "screen");
-			Assert.DoesNotContain("Welcome to River Park FC", second);
-			Assert.Contains("[screen] labelTitle: Shooting Drills", second);
+			string second = host.Run("wait 4", "tap 320 480", "wait 2", "screen", "press FerrisWheelButton", "wait 2", "screen",
+				"press FerrisWheelButton", "wait 2", "screen");
+			string[] screens = second.Split("> screen");
+			Assert.DoesNotContain("Welcome to River Park FC", screens[1]);
+			Assert.Contains("[screen] labelTitle: Shooting Drills", screens[1]);
+			Assert.Contains("[screen] FerrisWheel: playing", screens[2]);
+			Assert.DoesNotContain("FerrisWheel", screens[3]);
 		}
 	}
 }

@@ -27,14 +27,14 @@ public class MatchFitnessTests
 	[Fact]
 	public void DrillFitnessIsPostedAndShown()
 	{
-		using (HostRun host = WithClubServer("{ \"Week\": 1 }"))
+		using (HostRun host = WithClubServer("{ \"Week\": 1, \"MatchFitnessThreshold\": 40, \"HomeClub\": \"Hartlepool\", \"AwayClub\": \"Barnet\" }"))
 		{
 			string run = host.Run(GameTypeMenuTests.Join(LoggedIn, GameTypeMenuTests.Join(new[] { "press MatchFitness", "wait 2", "screen" },
 				GameTypeMenuTests.Join(FacebookTests.Drill, "press EndQuitButton", "wait 4", "screen"))));
-			Assert.Contains("[screen] matchFitnessStatus: 0 / 100\n[screen] matchFitnessStatus: 0 / 100\n[screen] homeClubText: River Park FC\n[screen] awayClubText: Hartlepool", run);
+			Assert.Contains("[screen] matchFitnessStatus: 0 / 40\n[screen] matchFitnessStatus: 0 / 40\n[screen] homeClubText: Hartlepool\n[screen] awayClubText: Barnet", run);
 			Assert.Matches("\\[ClubServer\\] decrypted MobileDrill: \\{\"MatchFitness\":1,\"checksum\":\"[0-9a-f]{32}\"\\}", run);
 			Assert.Contains("[ClubServer] match fitness now 1", run);
-			Assert.Contains("[screen] matchFitnessStatus: 1 / 100", run.Substring(run.IndexOf("> press EndQuitButton")));
+			Assert.Contains("[screen] matchFitnessStatus: 1 / 40", run.Substring(run.IndexOf("> press EndQuitButton")));
 		}
 	}
 
@@ -46,7 +46,7 @@ public class MatchFitnessTests
 		using (HostRun host = WithClubServer("{ \"Week\": 1, \"MatchFitness\": 100, \"HomeClub\": \"Hartlepool\", \"AwayClub\": \"River Park FC\" }"))
 		{
 			string run = host.Run(GameTypeMenuTests.Join(LoggedIn, GameTypeMenuTests.Join(new[] { "press MatchFitness", "wait 2", "screen",
-				"press closeButton", "wait 1" }, GameTypeMenuTests.Join(FacebookTests.Drill, "screen", "prefs"))));
+				"press MatchFitnessCloseButton", "wait 1" }, GameTypeMenuTests.Join(FacebookTests.Drill, "screen", "prefs"))));
 			Assert.Contains("[screen] matchFitnessAlert: MATCH UNLOCKED", run);
 			Assert.Contains("[screen] matchFitnessAlert: Match available on I AM PLAYR web. Play River Park vs", run);
 			Assert.Contains("[screen] _message: Go to I AM PLAYR on your desktop or laptop to play River Park vs Hartlepool", run);

@@ -1,23 +1,16 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The rules of progression that the end screen shows, on the lasting objects of the boot scene.
+// The rules of progression that the end screen shows, on the lasting objects that the boot makes.
 public class PlayerRulesTests : IDisposable
 {
-	readonly string m_folder = Path.Combine(Path.GetTempPath(), "soccer-player-" + Guid.NewGuid().ToString("N"));
+	readonly HostRun m_host = new HostRun();
 	readonly PlayerManager m_player;
 
 	public PlayerRulesTests()
 	{
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_folder);
-		PlayerPrefs.Reload();
-		PlayerLoop.Reset();
-		PlayerLoop.BeginLoad();
-		Scenes.Build((int)SCENES.LOADING_LEVEL);
-		PlayerLoop.EndLoad();
-		PlayerLoop.Frame(1f / 30f);
+		m_host.Boot().Do("wait 0.1");
 		GameData.SelectedGameLocation = GameData.GAME_LOCATION.ShootingDrills;
 		GameData.SelectedGameType = GameData.GAME_TYPE.Countdown;
 		m_player = GameData.PlayerStats;
@@ -25,9 +18,7 @@ public class PlayerRulesTests : IDisposable
 
 	public void Dispose()
 	{
-		PlayerLoop.Reset();
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-		try { Directory.Delete(m_folder, true); } catch (IOException) { }
+		m_host.Dispose();
 	}
 
 	// Coins follow the score's tier; a new high score is kept; 10,000 points in all make the next level,
@@ -35,18 +26,19 @@ public class PlayerRulesTests : IDisposable
 	[Fact]
 	public void CoinsHighScoreAndLevelUp()
 	{
-		int coins = m_player.CoinsStock;
+		// 500 to start; 1,000 of the first tier's 20,000 points earn 2 x 0.05, rounded up: 1
 		Assert.True(m_player.AddScore("countdown_wall", 1000));
-		Assert.Equal(coins + RewardManager.CoinReward("countdown_wall", 1000), m_player.CoinsStock);
+		Assert.Equal(501, m_player.CoinsStock);
 		Assert.False(m_player.AddScore("countdown_wall", 500));
 		Assert.Equal(1000, m_player.GetHighScoreForMinigame("countdown_wall"));
 		Assert.Equal(0, m_player.CurrentLevel);
-		Assert.True(RewardManager.CoinReward("countdown_wall", 60000) > RewardManager.CoinReward("countdown_wall", 1000));
+		// 60,000 lies a fifth of the way from 50,000 (4 coins) to 100,000 (6): 4.4, rounded up
+		Assert.Equal(5, RewardManager.CoinReward("countdown_wall", 60000));
 
-		coins = m_player.CoinsStock;
+		// 1,000 + 500 + 8,500 make level 1: a coin for the 500, one for the 8,500 and 60 for the level
 		m_player.AddScore("countdown_wall", 8500);
 		Assert.Equal(1, m_player.CurrentLevel);
-		Assert.Equal(coins + RewardManager.CoinReward("countdown_wall", 8500) + m_player.CoinRewardForLevelUp, m_player.CoinsStock);
+		Assert.Equal(563, m_player.CoinsStock);
 		Assert.False(m_player.UseCoins(m_player.CoinsStock + 1));
 	}
 

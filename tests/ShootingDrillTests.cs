@@ -55,7 +55,8 @@ public class ShootingDrillTests
 		}
 	}
 
-	// Accuracy of 0.895 and up raises the multiplier, above 0.995 it fires the blast phase too.
+	// Accuracy falls off from a target's centre to its edge; 0.895 and up raises the multiplier, above 0.995
+	// it fires the blast phase too. A target's collider takes its sprite's width and height at its size.
 	[Fact]
 	public void AccuracyMultiplierAndBlast()
 	{
@@ -66,7 +67,8 @@ public class ShootingDrillTests
 			int multiplier = drill.CurrentMultiplier;
 			ShootingTarget edge = Target(new Vector3(52f, 3f, 8f));
 			Shoot(host, edge.transform.position + new Vector3(0f, 0.2f, 0f));
-			Assert.InRange(edge.Accuracy, 0.3f, 0.7f);
+			// 0.2 m off the centre of a 0.6 m target drawn at 0.7 of its size: 1 - 0.2 / 0.42
+			Assert.Equal(0.524f, edge.Accuracy, 3);
 			Assert.Equal(multiplier, drill.CurrentMultiplier);
 
 			ShootingTarget centre = Target(new Vector3(52f, 3f, -8f));
@@ -74,6 +76,13 @@ public class ShootingDrillTests
 			Assert.True(centre.Accuracy > 0.995f);
 			Assert.Equal(multiplier + 1, drill.CurrentMultiplier);
 			Assert.True(drill.IsBlastPhaseOn);
+
+			ShootingTarget wide = GameData.MinigameObject.ShootingData.InstantiateTarget(ShootingTarget.ID.ARCHERY).GetComponent<ShootingTarget>();
+			wide.GetComponent<PackedSprite>().width = 2f;
+			wide.Setup(new ShootTargetSettings());
+			// a 2 x 1 sprite at 0.7 of its size, and 0.1 around
+			Assert.Equal(1.5f, wide.GetComponent<BoxCollider>().size.x, 3);
+			Assert.Equal(0.8f, wide.GetComponent<BoxCollider>().size.y, 3);
 		}
 	}
 

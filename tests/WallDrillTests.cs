@@ -42,7 +42,7 @@ public class WallDrillTests
 	}
 
 	// Knockout: a hit passes round 1; two misses end level 1 and empty the blast charge; level 2 is
-	// announced and its first shot is taken.
+	// announced and its first shot is taken; Quit from the pause menu goes back to the map.
 	[Fact]
 	public void KnockoutLevelChangeFreesTheInputAMissEmptiesTheBlastCharge()
 	{
@@ -50,13 +50,15 @@ public class WallDrillTests
 		{
 			string run = host.Run(GameTypeMenuTests.Join(new[] { "wait 4", "tap 320 480", "wait 2", "press ShootingDrills", "wait 3", "press Knockout", "wait 1",
 				"press PlayButton", "wait 10", "press InfoButton", "wait 1", "press StartButton", "wait 6" }, "flick 320 100 320 480 0.3", "wait 2", "screen",
-				"flick 320 100 30 500 0.3", "wait 2", "flick 320 100 30 500 0.3", "wait 2", "screen", "wait 2", "flick 320 100 320 480 0.3", "wait 2", "screen"));
+				"flick 320 100 30 500 0.3", "wait 2", "flick 320 100 30 500 0.3", "wait 2", "screen", "wait 2", "flick 320 100 320 480 0.3", "wait 2", "screen",
+				"press PauseButton", "wait 1", "press QuitButton", "wait 3", "screen"));
 			string[] screens = run.Split("> screen");
 			Assert.Contains("[screen] BlastBar: 0.333", screens[1]);
 			Assert.Contains("[screen] instructionsContent: Hit 2 targets in 3 shots", screens[2]);
 			Assert.Contains("[screen] BlastBar: 0.000", screens[2]);
 			Assert.Contains("[screen] shotsText: 02/03", screens[3]);
 			Assert.Contains("[screen] scoreText: 300", screens[3]);
+			Assert.Contains("[screen] scene MAP", screens[4]);
 		}
 	}
 
@@ -76,8 +78,8 @@ public class WallDrillTests
 		}
 	}
 
-	// A bonus power-up bought before the drill puts its target on the wall by its chance: level 1 of
-	// Lifeline has no heart or shield targets of its own.
+	// Bonus power-ups bought with coins before the drill put their targets on the wall by their chance:
+	// level 1 of Lifeline has no heart or shield targets of its own.
 	[Fact]
 	public void BoughtBonusPutsItsTargetOnTheWall()
 	{
@@ -87,6 +89,8 @@ public class WallDrillTests
 			host.Boot().Do("wait 4", "tap 320 480", "wait 2", "press ShootingDrills", "wait 3", "press Lifeline", "wait 1", "press PlayButton", "wait 10",
 				"press InfoButton", "wait 1", "press PowerUp2Button", "press PowerUp3Button", "press StartButton", "wait 6");
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<MinigameTarget>(), t => t.ScoreType == SCORE_TYPE.LIVES || t.ScoreType == SCORE_TYPE.SHIELD);
+			// bought with coins: 20 each
+			Assert.Equal(460, GameData.PlayerStats.CoinsStock);
 		}
 	}
 }
