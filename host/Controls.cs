@@ -1,7 +1,7 @@
 // The host's reach into the game's EZ GUI controls: `press` taps the control on a named object as a
 // finger would (its input delegates get a PRESS, then a TAP); `screen` lists the text of every text
-// control that is seen, a control's label with its control, each shown progress bar's value and each object whose animation plays. A blocked UIManager, a disabled control or a
-// hidden one takes no press.
+// control that is seen, a control's label with its control, each shown bar's value and each object whose
+// animation plays. A blocked UIManager, a disabled control or a hidden one takes no press.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -216,6 +216,12 @@ public class GameData : MonoBehaviour
 
 	#region Games
 	// Each drill location's games are named by mode and drill kind; the name is also the drill's file.
+	// The key that marks a mode newly unlocked, which plays free until it is first played (PlayAgainCoins).
+	public static string NewlyUnlockedKey(GAME_LOCATION gameLocation, GAME_TYPE gameType)
+	{
+		return gameLocation.ToString() + gameType.ToString() + "IsNewlyUnlocked";
+	}
+
 	public static string GetGameName(GAME_LOCATION gameLocation, GAME_TYPE gameType)
 	{
 		if (gameType == GAME_TYPE.Tutorial)

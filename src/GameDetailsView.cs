@@ -114,7 +114,7 @@ public class GameDetailsView : View
         }
         GameData.PlayerStats.SaveData();
       }
-      PlayerPrefs.DeleteKey(GameData.SelectedGameLocation.ToString() + selectedGameType + "IsNewlyUnlocked");
+      PlayerPrefs.DeleteKey(GameData.NewlyUnlockedKey(GameData.SelectedGameLocation, selectedGameType));
       GameTypeMenuManager.Instance.PlayGame(selectedGameType);
     }
   }

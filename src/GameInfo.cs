@@ -251,8 +251,7 @@ public class GameInfo
 		PlayerManager.GameUnlocked(this);
 		
 		PlayerPrefs.SetInt(_name+"_unlocked",0);
-		// a newly unlocked mode plays free until it is first played
-		PlayerPrefs.SetInt(Location.ToString() + Type.ToString() + "IsNewlyUnlocked", 1);
+		PlayerPrefs.SetInt(GameData.NewlyUnlockedKey(Location, Type), 1);
 		PlayerManager.SendFeedback("Unlocked "+ Type + " at"+Location,string.Empty, string.Empty);
 	}
 	

@@ -48,7 +48,7 @@ public class GameTypeMenuView : MonoBehaviour
 
 	public bool IsNewlyUnlocked
 	{
-		get { return PlayerPrefs.GetInt(GameData.SelectedGameLocation.ToString() + gameType.ToString() + "IsNewlyUnlocked") == 1; }
+		get { return PlayerPrefs.GetInt(GameData.NewlyUnlockedKey(GameData.SelectedGameLocation, gameType)) == 1; }
 	}
 	#endregion
 
