@@ -641,12 +641,10 @@ public class MinigameChallenge : UnityEngine.Object
 		if (TimeRunningOutSound)
 			TimerSound(lastSeconds && m_time_limit >= 0);
 
+		// the time is up when the clock shows 0; with a ball in flight, a second later
 		if (m_time_limit < 0)
-		{
 			m_timerRunning = false;
-			return true;
-		}
-		return false;
+		return m_time_limit <= 0;
 	}
 
 	public void AddTimeBonus(int seconds)

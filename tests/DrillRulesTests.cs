@@ -75,7 +75,7 @@ public class DrillRulesTests : IDisposable
 		Assert.Equal(63, drill.m_time_limit);
 		Seconds(3);
 		Assert.Equal(60, drill.m_time_limit);
-		Seconds(62);
+		Seconds(60);
 		Assert.True(GameData.MinigameObject.GameEnded);
 	}
 
