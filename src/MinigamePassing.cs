@@ -141,7 +141,7 @@ public class MinigamePassing : MinigameChallenge
 
 	public override float MaxShootAngle()
 	{
-		return 35f;
+		return 50f;
 	}
 
 	// The pass ends once, 1.5 s after it lands: the drill's guard keeps the ball's stop from ending it again.
