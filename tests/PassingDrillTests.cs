@@ -21,8 +21,9 @@ public class PassingDrillTests
 	}
 
 	// Countdown: the pass into the target at (28,-4) lands at 94% of its 1,583 points: 1,487; the one into
-	// (36,4) adds 1,916 x 0.97 and 50 for two in a row: 3,398; the widest flick reaches (28,-20). Knockout: a pass into the grass takes one of round 1's
-	// three passes and the drill goes on; three misses knock the player out before level 2.
+	// (36,4) adds 1,916 x 0.97 and 50 for two in a row: 3,398; the widest flick reaches (28,-20). Knockout: a
+	// pass into the grass takes one of round 1's three passes and the drill goes on; three misses knock the
+	// player out before level 2.
 	[Fact]
 	public void CountdownScoresAndKnockoutRounds()
 	{
