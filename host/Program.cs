@@ -38,7 +38,7 @@ public static class Program
 	public static void Command(string line)
 	{
 		Console.WriteLine("> " + line);
-		Execute(line.Split(new[] { ' ' }, 2)[0], line.Split(' ').Skip(1).ToArray(), line);
+		Execute(line.Split(new[] { ' ' }, 2)[0], line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray(), line);
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

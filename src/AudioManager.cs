@@ -81,7 +81,7 @@ public class AudioManager : MonoBehaviour
         if (add_source) {
             if (source.loop == false) {
                 Instance.StartCoroutine(RemoveSourceWithDelay(
-                    source_go, source, clip.length));
+                    source_go, source, clip.length / source.pitch));
             }
             return source;
         } else
@@ -132,7 +132,7 @@ public class AudioManager : MonoBehaviour
         if (add_source) {
             if (source.loop == false) {
                 Instance.StartCoroutine(RemoveSourceWithDelay(
-                    source_go, source, soundFX.audioClip.length + delay));
+                    source_go, source, soundFX.audioClip.length / source.pitch + delay));
             }
             return source;
         } else
@@ -159,11 +159,12 @@ public class AudioManager : MonoBehaviour
             }
         }
 
-        foreach (AudioSource anAudioSource in Instance.m_added_audio_sources) {
+        foreach (AudioSource anAudioSource in Instance.m_added_audio_sources.ToArray()) {
             if (anAudioSource == null) continue;
             AudioSource s = anAudioSource.GetComponent<AudioSource>();
             if (s.clip == soundFX.audioClip && s != null) {
                 s.volume = 0;
+                Instance.m_added_audio_sources.Remove(s);
                 Destroy(s.gameObject);
             }
         }
@@ -185,10 +186,11 @@ public class AudioManager : MonoBehaviour
             }
         }
 
-        foreach (AudioSource anAudioSource in Instance.m_added_audio_sources) {
+        foreach (AudioSource anAudioSource in Instance.m_added_audio_sources.ToArray()) {
             AudioSource s = anAudioSource.GetComponent<AudioSource>();
             if (s.clip == aClip) {
                 s.volume = 0;
+                Instance.m_added_audio_sources.Remove(s);
                 Destroy(s.gameObject);
             }
         }

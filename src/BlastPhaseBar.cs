@@ -27,8 +27,8 @@ public class BlastPhaseBar : ProgressBar
         
         float progress = current / max;
         
-        if (current == _progress) { 
-            SetProgress(current, false);
+        if (progress == _progress) { 
+            SetProgress(progress, false);
             OnCompleteAnimation();
         }
         // Normal case

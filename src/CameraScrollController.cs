@@ -44,7 +44,7 @@ public class CameraScrollController : MonoBehaviour
 		if ( GameData.Instance != null )
 		{
 			if ( !GameData.Instance.HasIntroSeqOccured )
-				StartCoroutine( PlayCameraAnimation() );
+				StartCoroutine( "PlayCameraAnimation" );
 			else
 				sunShafts.enabled = false;
 		}
@@ -110,7 +110,10 @@ public class CameraScrollController : MonoBehaviour
 	{
 		if( ptr.evt == POINTER_INFO.INPUT_EVENT.TAP )
 		{
+			StopCoroutine( "PlayCameraAnimation" );
 			animation.Stop();
+			UIManager.instance.blockInput = false;
+			sunShafts.sunShaftIntensity = origSunShaftIntensity;
 			ResetCamera( 1.0f );
 			IntroSequenceCompleted();
 			UIManager.instance.RemoveMouseTouchPtrListener( SkipIntroSequence );	

@@ -44,7 +44,8 @@ public class DotController : MonoBehaviour
 				
 			}
 			
-			ChangeSelectedDot(0);
+			if(m_dotCount > 0)
+				ChangeSelectedDot(0);
 		}
 	}
 	

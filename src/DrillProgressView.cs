@@ -157,6 +157,7 @@ public class DrillProgressView : MonoBehaviour
       if (score != highScore)
       {
         highScoreText.Text = "Highscore\n" + GameData.FormatScore((int)highScore);
+        highScoreText.renderer.enabled = true;
       } 
       else
       {

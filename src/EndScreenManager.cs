@@ -128,7 +128,7 @@ public class EndScreenManager : MonoBehaviour
 
     public void StartEndScreenEvent()
     {
-        StartCoroutine(EndScreenEvent());
+        StartCoroutine("EndScreenEvent");
     }
 
 

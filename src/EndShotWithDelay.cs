@@ -24,7 +24,7 @@ public class EndShotWithDelay : MonoBehaviour
 	{
 		yield return new WaitForSeconds(delay);
 		
-		if( m_last_collider != null && m_last_collider.gameObject == GameData.Ball.gameObject )
+		if( other == GameData.Ball.gameObject )
 		{
 			m_last_collider = null;
 			

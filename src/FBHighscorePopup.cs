@@ -50,6 +50,7 @@ public class FBHighscorePopup : ScreenPopup {
 
         if(Application.internetReachability == NetworkReachability.NotReachable){
             GameData.GUIManager.ShowInfoView("INTERNET CONNECTION","Doesn't look like you're connected to the internet. Please check your connection and try again.", null, "CLOSE");
+            MinigameGUI.GreyOutButton(_shareButton, false);
             return;
         }
 

@@ -140,7 +140,7 @@ public class FacebookHandler : MonoSingleton<FacebookHandler>
     public IEnumerator SetMyName(){
 
         if(GameData.m_PlayerName.Length > 0){
-            yield return null;
+            yield break;
         }
 
         bool bGotName = false;
@@ -188,7 +188,8 @@ public class FacebookHandler : MonoSingleton<FacebookHandler>
                 { "type", "iamplayr:medal" },
                 { "url", "http://www.facebook.com/appcenter/iamplayr/objects/medals/" + title.Replace(" ", string.Empty) },
                 { "title", title},
-                { "image", "https://assets.example/mobile/resources/images/" + title.Replace(" ", string.Empty) + ".png"}
+                { "message", achievement},
+                { "image", "https://assets.example/mobile/resources/images/" + imageurlname + ".png"}
             };
 
             Facebook.instance.graphRequest("me/iamplayr:earn", HTTPVerb.POST, achievementParams, HandlePostAchievement);
@@ -213,7 +214,6 @@ public class FacebookHandler : MonoSingleton<FacebookHandler>
             yield return StartCoroutine(SetMyName());
             string highscoretext = GameData.m_PlayerName + " just scored " + GameData.PlayerStats.GlobalScore.ToString("#,##0") + " in Soccer Playr. Can you beat it?";
             Facebook.instance.postMessageWithLinkAndLinkToImage(highscoretext, "http://www.facebook.com/appcenter/iamplayr", "New Highscore", "https://assets.example/mobile/resources/images/soccerplayr.png", "Soccer Playr",PostNewHighScoreHandler);
-            Facebook.instance.postMessage(highscoretext,PostNewHighScoreHandler);            
         }
 
         yield return null;

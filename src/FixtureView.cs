@@ -5,7 +5,7 @@ public class FixtureView : MonoBehaviour
 	[SerializeField] private SpriteText homeClubText;
 	[SerializeField] private SpriteText awayClubText;
 	
-	private void Start()
+	private void OnEnable()
 	{
 		if(MonoSingleton<WebIntegrationManager>.IsInitialized)
 		{

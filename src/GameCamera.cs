@@ -22,6 +22,7 @@ public class GameCamera : MonoBehaviour
 	private float _followHeight;
 	private Vector3 _followOffset;
 	private bool _hasLookPoint;
+	private bool _lookAtFollowTarget;
 	private Vector3 _lookPoint;
 	private float _lookSpeed;
 	#endregion
@@ -47,6 +48,8 @@ public class GameCamera : MonoBehaviour
 			transform.position = Vector3.Lerp(transform.position, wanted, Time.deltaTime * 5f);
 		}
 
+		if (_lookAtFollowTarget && _followTarget != null)
+			_lookPoint = _followTarget.position;
 		if (_hasLookPoint)
 		{
 			Quaternion wanted = Quaternion.LookRotation(_lookPoint - transform.position);
@@ -88,6 +91,7 @@ public class GameCamera : MonoBehaviour
 		_followDistance = distance;
 		_followHeight = height;
 		_followOffset = offset;
+		_lookAtFollowTarget = lookAtTarget;
 		if (lookAtTarget)
 			SmoothLookAt(target.position, 4f);
 	}

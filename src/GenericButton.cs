@@ -6,7 +6,7 @@ public class GenericButton : UIButton
   #region Memebers
 
   const float pressedScaleFactor = 1.1f;
-  const float releasedScaleFactor = 0.91f;
+  const float releasedScaleFactor = 1f / pressedScaleFactor;
 
   PackedSprite[] sprites;
   SpriteText[] texts;

@@ -35,12 +35,9 @@ public class LeaderBoardManager : MonoSingleton<LeaderBoardManager>
 			GameData.m_PlayerName = dict["name"].ToString();
 			//fire and forget, update the score and then refresh leaderboard
 			
-			Facebook.instance.getAppAccessToken(MonoSingleton<FacebookHandler>.Instance.AppId, MonoSingleton<FacebookHandler>.Instance.AppSecret, ( token ) =>
+			Facebook.instance.postScore( GameData.facebook_userID, GameData.PlayerStats.GlobalScore, ( didSucceed ) =>
 			{
-				Facebook.instance.postScore( GameData.facebook_userID, GameData.PlayerStats.GlobalScore, ( didSucceed ) =>
-				{
-					GetScores();	
-				});
+				GetScores();	
 			});
 		});
 	}

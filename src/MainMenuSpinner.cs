@@ -78,9 +78,9 @@ public class MainMenuSpinner : MonoBehaviour
 	
 	private int ScoreCounter()
 	{
-		if(_currentValue <= _targetValue)
+		if(_currentValue < _targetValue)
 		{
-			_currentValue = _currentValue + Mathf.CeilToInt((_targetValue - _initialValue) * _speedRate) * _speed;
+			_currentValue = _currentValue + Mathf.Max(1, Mathf.CeilToInt((_targetValue - _initialValue) * _speedRate)) * _speed;
 			
 			_target.Text = _currentValue.ToString("#,##0");	
 		}

@@ -238,7 +238,7 @@ public class MapLocation : GenericButton
 		}
 		if(lockSprite)
 		{
-			lockSprite.renderer.enabled = isVisible;
+			lockSprite.renderer.enabled = isVisible && IsLocked;
 		}
 		if(labelTail)
 		{
@@ -257,6 +257,11 @@ public class MapLocation : GenericButton
 	{
 		base.OnDisable();
 		View.PanelTransitioned -= HandlePanelTransitioned;
+	}
+
+	void OnDestroy()
+	{
+		IntroView.IntroSceneCompleted -= HandleIntroSceneCompleted;
 	}
 	
 	public delegate void HandleMapButtonTapped(Vector3 targetPos);

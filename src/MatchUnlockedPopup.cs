@@ -10,10 +10,10 @@ public class MatchUnlockedPopup : ScreenPopup
 		get{
 			
 			//Ensures that it is only ever displayed once
-			if(!PlayerPrefs.HasKey("MatchUnlockedPopupShown") && MonoSingleton<WebIntegrationManager>.IsInitialized)
+			if(!PlayerPrefs.HasKey("MatchUnlockedPopupShown") && MonoSingleton<WebIntegrationManager>.IsInitialized && MonoSingleton<WebIntegrationManager>.Instance.IsMatchUnlocked)
 			{
 				PlayerPrefs.SetInt("MatchUnlockedPopupShown", 1);
-				return MonoSingleton<WebIntegrationManager>.Instance.IsMatchUnlocked;
+				return true;
 			}
 			else
 			{

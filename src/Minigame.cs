@@ -121,6 +121,9 @@ public class Minigame : MonoBehaviour
 	
 	void OnEnable()
 	{
+		MinigameChallenge.BlastPhaseEnable += BlastPhaseEnabled;
+		SoccerBall.BallFirstCollision += BallFirstCollisionDelegate;
+		QuitGame.WillQuitGame += WillQuitGame;
 		TutorialView.WillShowEvent += TutorialWillShow;
 		TutorialView.WillHideEvent += TutorialWillHide;
 	}
@@ -141,10 +144,6 @@ public class Minigame : MonoBehaviour
 		m_curr_ball = GameData.Ball.gameObject;
 		
 		InitializeMinigame();
-		
-		MinigameChallenge.BlastPhaseEnable += BlastPhaseEnabled;
-		SoccerBall.BallFirstCollision += BallFirstCollisionDelegate;
-		QuitGame.WillQuitGame += WillQuitGame;
 	}
 	
 	public void InitializeMinigame()

@@ -22,6 +22,7 @@ public class Minigame3DText : SpriteText
 	
 	public virtual void Show()
 	{
+		StopCoroutine("DismissWithDelay");
 		if (IsEmpty) return;
 		
 		ActivateRenderer(true);
@@ -45,7 +46,7 @@ public class Minigame3DText : SpriteText
 	{
 		if (!IsActive) return;
 		
-		StartCoroutine(DismissWithDelay(delay));
+		StartCoroutine("DismissWithDelay", delay);
 	}
 	
 	IEnumerator DismissWithDelay(float delay)

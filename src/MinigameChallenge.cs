@@ -209,6 +209,10 @@ public class MinigameChallenge : UnityEngine.Object
 
 	protected virtual void WriteParameters(Dictionary<string, object> json_dictionary) { }
 
+	// A level's text among the values that ';' joins keeps its own ';' (and '%') as an escape, read back on load.
+	protected static string EscapeText(string text) { return text.Replace("%", "%25").Replace(";", "%3B"); }
+	protected static string UnescapeText(string text) { return text.Replace("%3B", ";").Replace("%25", "%"); }
+
 	public Dictionary<string, object> ExportMinigame()
 	{
 		Dictionary<string, object> data = new Dictionary<string, object>();

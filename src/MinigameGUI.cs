@@ -307,12 +307,15 @@ public class MinigameGUI : MonoBehaviour
 	
 	public void ShowLeftCurrentPanel(bool bShow)
     {
+		PROGRESS_PANEL_TYPE currentPanel = _currentProgressPanel;
 		switch(_currentProgressPanel)
 		{
 		case PROGRESS_PANEL_TYPE.LIVES: ShowLifePanel(bShow, false); break;
 		case PROGRESS_PANEL_TYPE.SHOTS: ShowShotsPanel(bShow, false); break;
 		case PROGRESS_PANEL_TYPE.RUSH:  ShowRushPanel(bShow); break;
 		}
+		// the panel hidden with the game GUI is the one that showing it brings back
+		_currentProgressPanel = currentPanel;
 		
 	}
 	

@@ -171,7 +171,7 @@ public class MinigamePassing : MinigameChallenge
 				case "levels_rounds": level._settings.rounds = int.Parse(v); break;
 				case "levels_round_targets": level._settings.roundTargets = int.Parse(v); break;
 				case "levels_success_hits": level._settings.successHits = int.Parse(v); break;
-				case "levels_success_text": level._settings.roundInformation = v; break;
+				case "levels_success_text": level._settings.roundInformation = UnescapeText(v); break;
 				case "levels_distance": level.bucketsSetup.distance = float.Parse(v, CultureInfo.InvariantCulture); break;
 				case "levels_area_width": level.bucketsSetup.areaWidth = int.Parse(v); break;
 				case "levels_area_depth": level.bucketsSetup.areaDepth = int.Parse(v); break;
@@ -190,7 +190,7 @@ public class MinigamePassing : MinigameChallenge
 		json_dictionary.Add("levels_rounds", Join(l => l._settings.rounds.ToString()));
 		json_dictionary.Add("levels_round_targets", Join(l => l._settings.roundTargets.ToString()));
 		json_dictionary.Add("levels_success_hits", Join(l => l._settings.successHits.ToString()));
-		json_dictionary.Add("levels_success_text", Join(l => l._settings.roundInformation));
+		json_dictionary.Add("levels_success_text", Join(l => EscapeText(l._settings.roundInformation)));
 		json_dictionary.Add("levels_distance", Join(l => l.bucketsSetup.distance.ToString(CultureInfo.InvariantCulture)));
 		json_dictionary.Add("levels_area_width", Join(l => l.bucketsSetup.areaWidth.ToString()));
 		json_dictionary.Add("levels_area_depth", Join(l => l.bucketsSetup.areaDepth.ToString()));

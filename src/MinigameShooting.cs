@@ -377,7 +377,7 @@ public class MinigameShooting : MinigameChallenge
                 }
                 for (int i = info_array.Length - 1; i >= 0; i--)
                 {
-                    _levels[i]._settings.roundInformation = info_array[i];
+                    _levels[i]._settings.roundInformation = UnescapeText(info_array[i]);
                 }
                 break;
 
@@ -552,7 +552,7 @@ public class MinigameShooting : MinigameChallenge
                 rounds_param += separator + level._settings.rounds;
                 roundtargets_param += separator + level._settings.roundTargets;
                 success_param += separator + level._settings.successHits;
-                info_param += separator + level._settings.roundInformation;
+                info_param += separator + EscapeText(level._settings.roundInformation);
                 startscore_param += separator + count;
                 endscore_param += separator + count;
                 speed_param += separator + count;

@@ -262,14 +262,14 @@ public class MinigameWall : MinigameChallenge{
 				levels_rounds     += break_ + game._settings.rounds;
 				levels_round_targets += break_ + game._settings.roundTargets;
 				levels_success_hits += break_ + game._settings.successHits;
-				levels_success_text += break_ + game._settings.roundInformation;
+				levels_success_text += break_ + EscapeText(game._settings.roundInformation);
 				levels_target_range += break_ + game.TargetsRange;
 
 				tutorials_type 		+= break_ + (int)game.tutorial.type;
-				tutorials_intro 	+= break_ + game.tutorial.introMessage;
-				tutorials_success 	+= break_ + game.tutorial.successMessage;
+				tutorials_intro 	+= break_ + EscapeText(game.tutorial.introMessage);
+				tutorials_success 	+= break_ + EscapeText(game.tutorial.successMessage);
 				tutorials_success_delay += break_ + game.tutorial.successHoldDelay;
-				tutorials_failure 	+= break_ + game.tutorial.failureMessage;
+				tutorials_failure 	+= break_ + EscapeText(game.tutorial.failureMessage);
 				tutorials_clock 	+= break_ + game.tutorial.clockTime;
 				tutorials_gesture_type 		+= break_ + (int)game.tutorial.visualGesture;
 				tutorials_gesture_time 		+= break_ + game.tutorial.trailTime;
@@ -464,7 +464,7 @@ public class MinigameWall : MinigameChallenge{
 					levels.Add(new WallLevel());
 				}
 				for (int i = (levels_success_text.Length - 1); i>=0; i--){
-					levels[i]._settings.roundInformation = levels_success_text[i];
+					levels[i]._settings.roundInformation = UnescapeText(levels_success_text[i]);
 				}
 				return;
 			case "levels_visual_bound_box":
@@ -491,7 +491,7 @@ public class MinigameWall : MinigameChallenge{
 					levels.Add(new WallLevel());
 				}
 				for (int i = (tutorials_intro.Length - 1); i>=0; i--){
-					levels[i].tutorial.introMessage = tutorials_intro[i];
+					levels[i].tutorial.introMessage = UnescapeText(tutorials_intro[i]);
 				}
 				return;
 			case "tutorials_success":
@@ -500,7 +500,7 @@ public class MinigameWall : MinigameChallenge{
 					levels.Add(new WallLevel());
 				}
 				for (int i = (tutorials_success.Length - 1); i>=0; i--){
-					levels[i].tutorial.successMessage = tutorials_success[i];
+					levels[i].tutorial.successMessage = UnescapeText(tutorials_success[i]);
 				}
 			return;
 			case "tutorials_success_delay":
@@ -518,7 +518,7 @@ public class MinigameWall : MinigameChallenge{
 					levels.Add(new WallLevel());
 				}
 				for (int i = (tutorials_failure.Length - 1); i>=0; i--){
-					levels[i].tutorial.failureMessage = tutorials_failure[i];
+					levels[i].tutorial.failureMessage = UnescapeText(tutorials_failure[i]);
 				}
 				return;
 			case "tutorials_clock":

@@ -256,7 +256,7 @@ public class PlayerManager : MonoBehaviour
     {
         get
         {
-            if (m_current_level < nextLevelTargetScores.Length - 1)
+            if (m_current_level < nextLevelTargetScores.Length)
             {
                 return nextLevelTargetScores[m_current_level];
             }
@@ -439,8 +439,7 @@ public class PlayerManager : MonoBehaviour
     {
         CalculateGlobalScore(); // just to make sure global_score is exactly equivalent to total of all minigames highscore
 
-        if (!PlayerPrefs.HasKey(PlayerManager.PLAYER_NAME_KEY))
-            PlayerPrefs.SetString(PlayerManager.PLAYER_NAME_KEY, m_player_name);
+        PlayerPrefs.SetString(PlayerManager.PLAYER_NAME_KEY, m_player_name);
         PlayerPrefs.SetFloat(PlayerManager.MUSIC_VOLUME_KEY, m_music_global_volume);
         PlayerPrefs.SetFloat(PlayerManager.SOUNDFX_VOLUME_KEY, m_soundfx_global_volume);
         PlayerPrefs.SetInt(PlayerManager.GLOBAL_SCORE_KEY, m_global_highscore);
@@ -584,9 +583,9 @@ public class PlayerManager : MonoBehaviour
 
     private bool CheckPowerupAllGold()
     {
-        foreach (Achievement ach in this._powerUpUnlocks)
+        foreach (Achievement ach in this._powerUpUpgrades)
         {
-            if (ach.Value != (int)MEDAL.GOLD)
+            if (ach.Value == (int)MEDAL.GOLD && !ach.Unlocked)
                 return false;
         }
 

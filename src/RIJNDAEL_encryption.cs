@@ -330,7 +330,7 @@ public class RIJNDAEL_encryption : MonoBehaviour
                     //Read the data out of the stream.
                     try
                     {
-                       plaintext = reader.ReadLine();
+                       plaintext = reader.ReadToEnd();
                     }
                     catch ( Exception exception )
                     {
@@ -372,7 +372,7 @@ public class RIJNDAEL_encryption : MonoBehaviour
 			rij_man.Clear();
         }
     
-		return string_to_byte_array(plaintext);
+		return plaintext == null ? null : string_to_byte_array(plaintext);
 	}
 
 	public string ConvertToHex(byte[] ascii_array, int byte_count)

@@ -9,9 +9,10 @@ public class SettingsManager : MonoBehaviour {
 	// Use this for initialization
 	void Start() {
 		// read the json file into an object
-		object json = Resources.Load("JSONFiles/Settings.json", typeof(Dictionary<string,object>));
+		TextAsset json = (TextAsset)Resources.Load("JSONFiles/Settings", typeof(TextAsset));
 		// convert it to a dictionary
-		jsonData = (Dictionary<string,object>)json;			
+		if(json != null)
+			jsonData = (Dictionary<string,object>)Json.Deserialize(json.text);			
 	}
 	
 	public Dictionary<string,object> GetJSONSettings(){

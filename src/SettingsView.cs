@@ -167,6 +167,8 @@ public class SettingsView : View {
 	
 	private void SetNotifactionLabel()
 	{
+		if(!notificationToggle)
+			return;
 		if(LocalNotifications.NotificationsEnabled == false)
 		{
 			notificationToggle.SetColor(Color.red);

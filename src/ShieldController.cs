@@ -46,7 +46,8 @@ public class ShieldController : MonoBehaviour
 		}
 		else
 		{
-			ActivateShield(currentShield, false); //Make it inactive
+			for( int i = currentShield; i < _shieldsActive; i++ ) //Make the lost ones inactive
+				ActivateShield(i, false);
 		}
 		
 		_shieldsActive = currentShield; //update the shields that are active

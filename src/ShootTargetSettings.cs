@@ -156,7 +156,7 @@ public class ShootTargetSettings : TargetSettings
         this._size.Start = TargetSettings.SIZE.LARGE;
         this._size.End = TargetSettings.SIZE.LARGE;
         this._speed = new Vector2(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 0.3f));
-        this._verticalPos = (ShootTargetSettings.VERTICAL)UnityEngine.Random.Range(0, 2);
-        this._horizontalPos = (ShootTargetSettings.HORIZONTAL)UnityEngine.Random.Range(0, 2);
+        this._verticalPos = (ShootTargetSettings.VERTICAL)UnityEngine.Random.Range(0, 3);
+        this._horizontalPos = (ShootTargetSettings.HORIZONTAL)UnityEngine.Random.Range(0, 3);
     }
 }

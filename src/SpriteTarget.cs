@@ -111,8 +111,6 @@ public class SpriteTarget : CircularTriggerOnHit
         SetSizeDefaults();
         SetSize(initialSize);
 
-        SetSizeDefaults();
-
         ScaleTo(endSize, time, loopType);
     }
 

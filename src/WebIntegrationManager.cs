@@ -63,7 +63,7 @@ public class WebIntegrationManager : MonoSingleton<WebIntegrationManager>
         if(www.error != null)
         {
             Debug.LogError(www.error);
-            yield return null;
+            yield break;
         }
 
         Dictionary<string, object> jsonData = GetJSONData(www.text);
@@ -175,7 +175,7 @@ public class WebIntegrationManager : MonoSingleton<WebIntegrationManager>
         if(www.error != null)
         {
             Debug.LogError(www.error);
-            yield return null;
+            yield break;
         }
 
         Dictionary<string, object> userData = GetJSONData(www.text);
@@ -306,7 +306,7 @@ public class WebIntegrationManager : MonoSingleton<WebIntegrationManager>
         if(www.error != null)
         {
             Debug.LogError(www.error);
-            yield return null;
+            yield break;
         }
     }
 

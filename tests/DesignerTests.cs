@@ -33,4 +33,33 @@ public class DesignerTests
 			foreach (string file in Directory.GetFiles(folder, name + "*")) File.Delete(file);
 		}
 	}
+
+	// A level's texts that hold the ';' that joins the levels' values come back whole, to the same levels.
+	[Fact]
+	public void TextsWithTheSeparatorComeBackWhole()
+	{
+		string folder = Path.Combine(Application.dataPath, "GameSourceFiles"), name = "designer_test_" + System.Guid.NewGuid().ToString("N");
+		JObject lifeline = JObject.Parse(File.ReadAllText(Path.Combine(folder, "lifeline_wall.txt")));
+		File.WriteAllText(Path.Combine(folder, name + "_in.txt"), new JObject { ["ItemData"] = lifeline["lifeline_wall"] }.ToString(Newtonsoft.Json.Formatting.None) + "\r\n");
+		try
+		{
+			using (HostRun host = new HostRun())
+			{
+				host.Save("string player_name=", "int FirstTimeBoot=0");
+				host.Boot().Do(GameTypeMenuTests.Join(WallDrillTests.ToCountdownWall, "import " + name + "_in"));
+				MinigameWall wall = (MinigameWall)GameData.MinigameObject.TestUnit.CurrentTest;
+				int levels = wall.levels.Count;
+				wall.levels[0]._settings.roundInformation = "Hit 1; then 2";
+				wall.levels[0].tutorial.introMessage = "Aim high; 100% power";
+				host.Do("export " + name, "import " + name);
+				Assert.Equal(levels, wall.levels.Count);
+				Assert.Equal("Hit 1; then 2", wall.levels[0]._settings.roundInformation);
+				Assert.Equal("Aim high; 100% power", wall.levels[0].tutorial.introMessage);
+			}
+		}
+		finally
+		{
+			foreach (string file in Directory.GetFiles(folder, name + "*")) File.Delete(file);
+		}
+	}
 }

@@ -30,11 +30,13 @@ public class MatchFitnessTests
 		using (HostRun host = WithClubServer("{ \"Week\": 1, \"MatchFitnessThreshold\": 40, \"HomeClub\": \"Hartlepool\", \"AwayClub\": \"Barnet\" }"))
 		{
 			string run = host.Run(GameTypeMenuTests.Join(LoggedIn, GameTypeMenuTests.Join(new[] { "press MatchFitness", "wait 2", "screen" },
-				GameTypeMenuTests.Join(FacebookTests.Drill, "press EndQuitButton", "wait 4", "screen"))));
+				GameTypeMenuTests.Join(FacebookTests.Drill, "press EndQuitButton", "wait 4", "screen", "prefs"))));
 			Assert.Contains("[screen] matchFitnessStatus: 0 / 40\n[screen] matchFitnessStatus: 0 / 40\n[screen] homeClubText: Hartlepool\n[screen] awayClubText: Barnet", run);
 			Assert.Matches("\\[ClubServer\\] decrypted MobileDrill: \\{\"MatchFitness\":1,\"checksum\":\"[0-9a-f]{32}\"\\}", run);
 			Assert.Contains("[ClubServer] match fitness now 1", run);
 			Assert.Contains("[screen] matchFitnessStatus: 1 / 40", run.Substring(run.IndexOf("> press EndQuitButton")));
+			// the match still locked, its popup is kept for when it unlocks
+			Assert.DoesNotContain("MatchUnlockedPopupShown", run);
 		}
 	}
 

@@ -40,6 +40,13 @@ public class PlayerRulesTests : IDisposable
 		Assert.Equal(1, m_player.CurrentLevel);
 		Assert.Equal(563, m_player.CoinsStock);
 		Assert.False(m_player.UseCoins(m_player.CoinsStock + 1));
+
+		// each level's target, the last one's too: 1,000 points do not make level 24
+		while (m_player.CurrentLevel < 23)
+			m_player.AwardLevel(m_player.NextLevelTargetScore);
+		Assert.Equal(975000, m_player.NextLevelTargetScore);
+		m_player.AwardLevel(1000);
+		Assert.Equal(23, m_player.CurrentLevel);
 	}
 
 	// A medal only ever goes up; a trophy is won once and saved.
