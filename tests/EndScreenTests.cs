@@ -28,6 +28,24 @@ public class EndScreenTests
 		}
 	}
 
+	// A first drill's score is the high score, which the end screen does not repeat; a lower score played
+	// again shows the high score beside it.
+	[Fact]
+	public void HighScoreShownBesideALowerScore()
+	{
+		using (HostRun host = WallDrillTests.LevelTwoPlayer())
+		{
+			string run = host.Run(GameTypeMenuTests.Join(WallDrillTests.ToCountdownWall, "flick 320 100 478 500 0.3", "wait 3",
+				"flick 320 100 162 500 0.3", "wait 3", "flick 320 100 320 480 0.3", "wait 60", "screen", "press HighscorePopupClose", "wait 1",
+				"press PlayAgainButton", "wait 2", "press StartButton", "wait 6", "flick 320 100 478 500 0.3", "wait 65", "screen"));
+			string[] screens = run.Split("> screen");
+			Assert.Contains("[screen] _scoreText: 655", screens[1]);
+			Assert.DoesNotContain("highScoreText", screens[1]);
+			Assert.Contains("[screen] _scoreText: 211", screens[2]);
+			Assert.Contains("[screen] highScoreText: Highscore\n655", screens[2]);
+		}
+	}
+
 	// Too few coins to play again: the coin store comes, and it takes no payment.
 	[Fact]
 	public void TooFewCoinsOpensTheStore()

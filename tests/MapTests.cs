@@ -1,3 +1,4 @@
+using System.Reflection;
 using Xunit;
 
 public class MapTests
@@ -29,6 +30,23 @@ public class MapTests
 			Assert.Contains("[screen] labelTitle: Shooting Drills", screens[1]);
 			Assert.Contains("[screen] FerrisWheel: playing", screens[2]);
 			Assert.DoesNotContain("FerrisWheel", screens[3]);
+		}
+	}
+
+	// Once the intro is over, the lock shows on the locked locations' labels only.
+	[Fact]
+	public void LockShownOnLockedLocationsOnly()
+	{
+		using (HostRun host = new HostRun())
+		{
+			host.Save("int FirstTimeBoot=0");
+			host.Boot().Do("wait 4", "tap 320 480", "wait 2");
+			FieldInfo lockSprite = typeof(MapLocation).GetField("lockSprite", BindingFlags.NonPublic | BindingFlags.Instance);
+			MapLocation[] locations = UnityEngine.Object.FindObjectsOfType<MapLocation>();
+			Assert.Contains(locations, location => location.IsLocked);
+			Assert.Contains(locations, location => !location.IsLocked);
+			foreach (MapLocation location in locations)
+				Assert.Equal(location.IsLocked, ((PackedSprite)lockSprite.GetValue(location)).renderer.enabled);
 		}
 	}
 }
