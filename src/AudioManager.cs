@@ -81,7 +81,7 @@ public class AudioManager : MonoBehaviour
         if (add_source) {
             if (source.loop == false) {
                 Instance.StartCoroutine(RemoveSourceWithDelay(
-                    source_go, source, clip.length / source.pitch));
+                    source_go, source, clip.length / Mathf.Abs(source.pitch)));
             }
             return source;
         } else
@@ -132,7 +132,7 @@ public class AudioManager : MonoBehaviour
         if (add_source) {
             if (source.loop == false) {
                 Instance.StartCoroutine(RemoveSourceWithDelay(
-                    source_go, source, soundFX.audioClip.length / source.pitch + delay));
+                    source_go, source, soundFX.audioClip.length / Mathf.Abs(source.pitch) + delay));
             }
             return source;
         } else

@@ -23,7 +23,7 @@ public class TrophyView : MonoBehaviour
 
     public PackedSprite TrophySprite { get { return _trophySprite; } }
 
-    private void OnDisable()
+    private void OnDestroy()
     {
         if (EndScreenManager.Instance != null)
         {

@@ -43,6 +43,15 @@ public class DrillRulesTests : IDisposable
 		drill.OnShootEnd();
 		Assert.Equal(2, drill.CurrentMultiplier);
 		Assert.Equal(0, drill.CurrentShield);
+
+		// the HUD's shields follow the count: a fourth keeps the three shown, a miss empties the last
+		for (int i = 0; i < 4; i++)
+			drill.AwardShield();
+		drill.GenerateNewAttempt();
+		drill.OnShootEnd();
+		Assert.Equal(2, drill.CurrentShield);
+		Assert.True(GameObject.Find("Shield2").GetComponent<ActiveSprite>().IsActive);
+		Assert.False(GameObject.Find("Shield3").GetComponent<ActiveSprite>().IsActive);
 	}
 
 	// In Lifeline each miss costs a life, and the drill ends when none is left.
