@@ -5,14 +5,20 @@ using Xunit;
 
 public class DesignerTests
 {
+	// The Lifeline wall's setup, as a file that the designer's import reads.
+	static void WriteLifelineImport(string folder, string file)
+	{
+		JObject lifeline = JObject.Parse(File.ReadAllText(Path.Combine(folder, "lifeline_wall.txt")));
+		File.WriteAllText(Path.Combine(folder, file + ".txt"), new JObject { ["ItemData"] = lifeline["lifeline_wall"] }.ToString(Newtonsoft.Json.Formatting.None) + "\r\n");
+	}
+
 	// The drill designer, from the host's two commands in the drill scene: a drill's setup imported into the
 	// test drill is exported whole, and imported again it exports the same; a shooting setup is refused.
 	[Fact]
 	public void ImportAndExportTheTestDrill()
 	{
 		string folder = Path.Combine(Application.dataPath, "GameSourceFiles"), name = "designer_test_" + System.Guid.NewGuid().ToString("N");
-		JObject lifeline = JObject.Parse(File.ReadAllText(Path.Combine(folder, "lifeline_wall.txt")));
-		File.WriteAllText(Path.Combine(folder, name + "_in.txt"), new JObject { ["ItemData"] = lifeline["lifeline_wall"] }.ToString(Newtonsoft.Json.Formatting.None) + "\r\n");
+		WriteLifelineImport(folder, name + "_in");
 		File.WriteAllText(Path.Combine(folder, name + "_shoot.txt"), "{\"ItemData\":{\"minigame_type\":\"shooting\",\"time_limit\":45}}\r\n");
 		try
 		{
@@ -39,8 +45,7 @@ public class DesignerTests
 	public void TextsWithTheSeparatorComeBackWhole()
 	{
 		string folder = Path.Combine(Application.dataPath, "GameSourceFiles"), name = "designer_test_" + System.Guid.NewGuid().ToString("N");
-		JObject lifeline = JObject.Parse(File.ReadAllText(Path.Combine(folder, "lifeline_wall.txt")));
-		File.WriteAllText(Path.Combine(folder, name + "_in.txt"), new JObject { ["ItemData"] = lifeline["lifeline_wall"] }.ToString(Newtonsoft.Json.Formatting.None) + "\r\n");
+		WriteLifelineImport(folder, name + "_in");
 		try
 		{
 			using (HostRun host = new HostRun())
