@@ -17,8 +17,8 @@ public class BeatenFriendPopup : ScreenPopup
     {
         int pos = GameData.m_CurrentPosition;
 
-        GameData.LeaderInfo leader = (GameData.LeaderInfo)GameData.m_Leaders[pos - 1];
-        GameData.LeaderInfo friend = (GameData.LeaderInfo)GameData.m_Leaders[pos];
+        GameData.LeaderInfo leader = GameData.m_Leaders[pos - 1];
+        GameData.LeaderInfo friend = GameData.m_Leaders[pos];
 
         SetupPlayers(
             new FacebookPlayer(leader.m_Id, leader.m_Name, (int)leader.m_Score, pos),

@@ -10,14 +10,14 @@ public class FacebookHandler : MonoSingleton<FacebookHandler>
     public string AppId{ get{return m_AppId;}}
 
     public string AppSecret{
-        get{return encryptionTool.byte_array_to_string(encryptionTool.decrypt(appS1));}
+        get{return encryptionTool.byte_array_to_string(encryptionTool.decrypt(encryptedAppSecret));}
     }
 
     const string m_AppId = "YOUR_FACEBOOK_APP_ID";
 
     [SerializeField] RIJNDAEL_encryption encryptionTool = null;
 
-    byte[] appS1;
+    byte[] encryptedAppSecret;
 
     public static event HandleFacebookLoggedOut FacebookLoggedOut;
     public delegate void HandleFacebookLoggedOut();
@@ -41,7 +41,7 @@ public class FacebookHandler : MonoSingleton<FacebookHandler>
             "PART_" + "TWO";
 
         //Set the encrypted app secret
-        appS1 = encryptionTool.encrypt(encryptionTool.string_to_byte_array(secretPart1 + secretPart2), true);
+        encryptedAppSecret = encryptionTool.encrypt(encryptionTool.string_to_byte_array(secretPart1 + secretPart2), true);
 
         encryptionTool.EncryptionToolInitialised -= HandleEncryptionToolInitialised;
 
@@ -145,9 +145,9 @@ public class FacebookHandler : MonoSingleton<FacebookHandler>
 
         bool bGotName = false;
 
-        Facebook.instance.graphRequest("me", HTTPVerb.GET, (string error1, object obj) => {
+        Facebook.instance.graphRequest("me", HTTPVerb.GET, (string error, object obj) => {
             bGotName = true;
-            if(error1 != null) { return; }
+            if(error != null) { return; }
             
             Hashtable result = obj as Hashtable;
 
@@ -245,7 +245,7 @@ public class FacebookHandler : MonoSingleton<FacebookHandler>
 			FillLeaderInfo();
 			for(int i = 0; i < GameData.m_Leaders.Count; i++)
 			{
-				GameData.LeaderInfo inf = (GameData.LeaderInfo)GameData.m_Leaders[i];
+				GameData.LeaderInfo inf = GameData.m_Leaders[i];
 				if(inf.m_Id.Equals(GameData.facebook_userID))
 				{
 					GameData.SetPosition(i + 1);
@@ -258,13 +258,13 @@ public class FacebookHandler : MonoSingleton<FacebookHandler>
 	{
 		GameData.m_Leaders.Clear();
 		Dictionary<string, object> json = (Dictionary<string, object>)Json.Deserialize(GameData.Scores);
-		List<object> item = (List<object>)json["data"];
+		List<object> data = (List<object>)json["data"];
 		
-		for(int i = 0; i < item.Count; i++)	{
-			Dictionary<string, object> val = (Dictionary<string, object>)item[i];
-			Dictionary<string, object> user = (Dictionary<string, object>)val["user"];
+		for(int i = 0; i < data.Count; i++)	{
+			Dictionary<string, object> scoreData = (Dictionary<string, object>)data[i];
+			Dictionary<string, object> user = (Dictionary<string, object>)scoreData["user"];
 			
-			long score = (long)val["score"];
+			long score = (long)scoreData["score"];
 			
 			string name = (string)user["name"];
 			int lastSpace = name.LastIndexOf(' ');
@@ -274,8 +274,8 @@ public class FacebookHandler : MonoSingleton<FacebookHandler>
 			int pos = GameData.isPresentInLeaderBoard((string)user["id"]);
 			if(pos != -1)
 			{
-				GameData.LeaderInfo inf = (GameData.LeaderInfo)GameData.m_Leaders[pos];
-				inf.m_Score = (long)val["score"];
+				GameData.LeaderInfo inf = GameData.m_Leaders[pos];
+				inf.m_Score = (long)scoreData["score"];
 				inf.m_ThumbnailLoaded = false;
 				GameData.m_Leaders.RemoveAt(pos);
 				GameData.m_Leaders.Insert(pos, inf);

@@ -91,7 +91,7 @@ public class LeaderBoardManager : MonoSingleton<LeaderBoardManager>
 			
 			if( existingLeaderIndex != -1 )
 			{
-				var leader = (GameData.LeaderInfo)GameData.m_Leaders[existingLeaderIndex];
+				var leader = GameData.m_Leaders[existingLeaderIndex];
 				leader.m_Score = (long)scoreData[ "score" ];
 				leader.m_ThumbnailLoaded = false;
 				
