@@ -520,10 +520,10 @@ public class AssetsManager : MonoBehaviour {
         }
 
 		// get random number for random selection
-        int id = (member_id == RPFC_MEMBER_ID.RANDOM) ? Random.Range(0, 3) : (int)member_id;
+        int id = (member_id == RPFC_MEMBER_ID.RANDOM) ? Random.Range(0, (int)RPFC_MEMBER_ID.GARY_MAC) : (int)member_id;
 
-		string asset_name = (id < 3) ? GameData.RpfcKitAssetName + "_" + RPC_MEMBER_NAME[id] : RPC_MEMBER_NAME[id];
-		ASSET_BUNDLE_ID bundle_id =  (id < 3) ? ASSET_BUNDLE_ID.TEAM_COLORS : ASSET_BUNDLE_ID.RPFC;
+		string asset_name = (id < (int)RPFC_MEMBER_ID.GARY_MAC) ? GameData.RpfcKitAssetName + "_" + RPC_MEMBER_NAME[id] : RPC_MEMBER_NAME[id];
+		ASSET_BUNDLE_ID bundle_id =  (id < (int)RPFC_MEMBER_ID.GARY_MAC) ? ASSET_BUNDLE_ID.TEAM_COLORS : ASSET_BUNDLE_ID.RPFC;
 		
 		// Dean, Extra, Laidlow has kit asset bundle
 		LoadSuperSprite(

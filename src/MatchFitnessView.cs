@@ -41,7 +41,7 @@ public class MatchFitnessView : View
 
 		if(MonoSingleton<WebIntegrationManager>.IsInitialized)
 		{
-			if(Application.loadedLevel != 3)
+			if(Application.loadedLevel != (int)SCENES.GAME_LEVEL)
 			{
 				MonoSingleton<WebIntegrationManager>.Instance.RefreshData();
 				MonoSingleton<WebIntegrationManager>.Instance.WebUserDataReceived += HandleWebUserDataReceived;
@@ -169,7 +169,7 @@ public class MatchFitnessView : View
 			float matchFitnessEarned = GameData.PlayerStats.MatchFitnessEarned;
 			float highestMatchAvailable = RewardManager.HighestMatchAvailableForLevel();
 			
-			matchFitnessBarView.AnimateBarToValue((float)matchFitnessEarned / highestMatchAvailable);
+			matchFitnessBarView.AnimateBarToValue(matchFitnessEarned / highestMatchAvailable);
 			matchFitnessStatus.Text = matchFitnessEarned + " / " + highestMatchAvailable;
 		}
 		else

@@ -84,7 +84,7 @@ public class RIJNDAEL_encryption : MonoBehaviour
 		for ( int i = 0; i < byte_count; i++ )
 		{
 			int ascii_code = (int)bytes[i];
-			hex_string += string.Format("{0:x2}", (uint)System.Convert.ToUInt32(ascii_code.ToString()));
+			hex_string += string.Format("{0:x2}", System.Convert.ToUInt32(ascii_code.ToString()));
 		}
 		
 		return hex_string;
@@ -172,8 +172,7 @@ public class RIJNDAEL_encryption : MonoBehaviour
 	{
 		byte[] encrypted_word = encrypt( string_to_byte_array( plaintext ), RANDOM_IV );
 
-		byte[] packaged_data = new byte[ m_initialization_vector_length + DEFAULT_DATA_SIZE_LENGTH + encrypted_word.Length ];
-		packaged_data = concatenate_byte_array( m_initialization_vector, string_to_byte_array( int_to_padded_string( data_length ) ) );
+		byte[] packaged_data = concatenate_byte_array( m_initialization_vector, string_to_byte_array( int_to_padded_string( data_length ) ) );
 		packaged_data = concatenate_byte_array( packaged_data, encrypted_word );
 		return base64_encode( packaged_data );
 	}
@@ -317,8 +316,7 @@ public class RIJNDAEL_encryption : MonoBehaviour
             // Create the streams used for decryption.
             MemoryStream memory_stream = new MemoryStream();
 
-			string test = byte_array_to_string( encoded );
-			memory_stream.Write( encoded, 0, test.Length );
+			memory_stream.Write( encoded, 0, encoded.Length );
 			memory_stream.Seek( 0, SeekOrigin.Begin );
 
 			dump_stream_characteristics( memory_stream );
@@ -381,7 +379,7 @@ public class RIJNDAEL_encryption : MonoBehaviour
 		for (int i = 0; i < byte_count; i++)
 		{
 			int ascii_code = (int)ascii_array[i];
-			hex_string += string.Format("{0:x2}", (uint)System.Convert.ToUInt32(ascii_code.ToString()));
+			hex_string += string.Format("{0:x2}", System.Convert.ToUInt32(ascii_code.ToString()));
 		}
 		return hex_string;
 	}
