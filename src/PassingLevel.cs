@@ -28,7 +28,7 @@ public class PassingLevel : GameLevel
     {
         get
         {
-            return this.bucketsSetup.distance + (float)this.bucketsSetup.areaDepth * 8f;
+            return this.bucketsSetup.distance + this.bucketsSetup.areaDepth * BUCKET_SPACING;
         }
     }
 
@@ -57,7 +57,7 @@ public class PassingLevel : GameLevel
             for (int j = 0; j < this.bucketsSetup.areaDepth; j++)
             {
                 GridSpawnPos gridSpawnPos = new GridSpawnPos();
-                gridSpawnPos.position = new Vector2(((float)i - (float)this.bucketsSetup.areaWidth / 2f) * 8f, (float)j * 8f + this.bucketsSetup.distance);
+                gridSpawnPos.position = new Vector2((i - this.bucketsSetup.areaWidth / 2f) * BUCKET_SPACING, j * BUCKET_SPACING + this.bucketsSetup.distance);
                 this._gridPositions.Add(gridSpawnPos);
             }
         }
@@ -88,15 +88,11 @@ public class PassingLevel : GameLevel
 
     public void RemoveTargets()
     {
-        using (List<PassingTarget>.Enumerator enumerator = this._activeTargets.GetEnumerator())
+        foreach (PassingTarget current in this._activeTargets)
         {
-            while (enumerator.MoveNext())
+            if (current != null)
             {
-                PassingTarget current = enumerator.Current;
-                if (current != null)
-                {
-                    current.RemoveFromView();
-                }
+                current.RemoveFromView();
             }
         }
         this._activeTargets.Clear();
@@ -165,15 +161,11 @@ public class PassingLevel : GameLevel
     {
         if (this._activePowerUps.Count > 0)
         {
-            using (List<FlyingTarget>.Enumerator enumerator = this._activePowerUps.GetEnumerator())
+            foreach (FlyingTarget current in this._activePowerUps)
             {
-                while (enumerator.MoveNext())
+                if (current != null)
                 {
-                    FlyingTarget current = enumerator.Current;
-                    if (current != null)
-                    {
-                        UnityEngine.Object.Destroy(current.gameObject);
-                    }
+                    UnityEngine.Object.Destroy(current.gameObject);
                 }
             }
             this._activePowerUps.Clear();
@@ -184,9 +176,9 @@ public class PassingLevel : GameLevel
     {
         this.PowerUpCleanUp();
         Array values = Enum.GetValues(typeof(SCORE_TYPE));
-        foreach (SCORE_TYPE sCORE_TYPE in values)
+        foreach (SCORE_TYPE scoreType in values)
         {
-            switch (sCORE_TYPE)
+            switch (scoreType)
             {
                 case SCORE_TYPE.MULTIPLIER:
                     if (GameData.ProbabilityTest(this.bucketsSetup.multiplierChance + GameData.MinigameObject.CurrentMinigame.GetBonusProbabiltyForType(POWER_UP.MULTIPLIER_BONUS)))
@@ -231,18 +223,14 @@ public class PassingLevel : GameLevel
 
     private PassingTarget RandomActiveBucket()
     {
-        IOrderedEnumerable<PassingTarget> orderedEnumerable = from _ in this._activeTargets
-                                                              orderby Guid.NewGuid()
-                                                              select _;
-        using (IEnumerator<PassingTarget> enumerator = orderedEnumerable.GetEnumerator())
+        IOrderedEnumerable<PassingTarget> shuffledTargets = from target in this._activeTargets
+                                                            orderby Guid.NewGuid()
+                                                            select target;
+        foreach (PassingTarget current in shuffledTargets)
         {
-            while (enumerator.MoveNext())
+            if (current.IsActive && !current.PowerUpAssigned)
             {
-                PassingTarget current = enumerator.Current;
-                if (current.IsActive && !current.PowerUpAssigned)
-                {
-                    return current;
-                }
+                return current;
             }
         }
         return null;

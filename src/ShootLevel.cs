@@ -177,9 +177,9 @@ public class ShootLevel : GameLevel
     {
         Array values = Enum.GetValues(typeof(SCORE_TYPE));
 
-        foreach (SCORE_TYPE sCORE_TYPE in values)
+        foreach (SCORE_TYPE scoreType in values)
         {
-            switch (sCORE_TYPE)
+            switch (scoreType)
             {
                 case SCORE_TYPE.SECONDS:
                     if (GameData.ProbabilityTest(GameData.MinigameObject.CurrentMinigame.GetBonusProbabiltyForType(POWER_UP.TIME_BONUS)))
