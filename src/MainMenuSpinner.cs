@@ -11,7 +11,7 @@ public class MainMenuSpinner : MonoBehaviour
     private int _initialValue;
     private int _speed;
 
-	private bool _flag;
+	private bool _isRunning;
 		
     private int _nextScore; 
     private float _countTime;
@@ -64,7 +64,7 @@ public class MainMenuSpinner : MonoBehaviour
 	public void StopRunning()
 	{
 		_hasStopped = true;
-		_flag = false; 
+		_isRunning = false; 
 		_currentValue = _targetValue;
 		
 	}
@@ -72,7 +72,7 @@ public class MainMenuSpinner : MonoBehaviour
 	public void StartRunning()
 	{
 		_hasStopped = false;
-		_flag = true;
+		_isRunning = true;
 		_currentValue = _initialValue;
 	}
 	
@@ -89,7 +89,7 @@ public class MainMenuSpinner : MonoBehaviour
             _currentValue = _targetValue;
 		    _target.Text = _currentValue.ToString("#,##0");
 			
-			_flag = false;
+			_isRunning = false;
 			_hasStopped = true;
 		}
 		
@@ -99,7 +99,7 @@ public class MainMenuSpinner : MonoBehaviour
 	
 	void Update () 
 	{
-		if(_flag)
+		if(_isRunning)
 			ScoreCounter();
 	}
 }

@@ -473,9 +473,9 @@ public class MinigameShooting : MinigameChallenge
                         level.Targets[i].SizeSettings.End = (TargetSettings.SIZE)int.Parse(str_list[index + 1 + i]);
                         break;
                     case "targets_duration":
-                        float temp;
-                        float.TryParse(str_list[index + 1 + i], out temp);
-                        level.Targets[i].SizeSettings.Duration = temp;
+                        float duration;
+                        float.TryParse(str_list[index + 1 + i], out duration);
+                        level.Targets[i].SizeSettings.Duration = duration;
                         break;
                     case "targets_loop":
                         level.Targets[i].SizeSettings.LoopType = (LOOP_TYPE)int.Parse(str_list[index + 1 + i]);
@@ -490,9 +490,9 @@ public class MinigameShooting : MinigameChallenge
                         level.Targets[i].HorizontalPosition = (ShootTargetSettings.HORIZONTAL)int.Parse(str_list[index + 1 + i]);
                         break;
                     case "targets_xboundaries":
-                        float temp2;
-                        float.TryParse(str_list[index + 1 + i], out temp2);
-                        level.Targets[i].XBoundaries = temp2;
+                        float xBoundaries;
+                        float.TryParse(str_list[index + 1 + i], out xBoundaries);
+                        level.Targets[i].XBoundaries = xBoundaries;
                         break;
                     default:
                         Debug.LogError("Unrecognize parameter: " + key);

@@ -19,14 +19,12 @@ public class ShootControlSystem : ControlMechanism
 
     private Vector2 TouchAreaMinimum()
     {
-        Vector2 result = new Vector2((float)(Screen.width / 2) - TOUCH_HORIZONTAL_RANGE, 0f);
-        return result;
+        return new Vector2(Screen.width / 2 - TOUCH_HORIZONTAL_RANGE, 0f);
     }
 
     private Vector2 TouchAreaMaximum()
     {
-        Vector2 result = new Vector2((float)(Screen.width / 2) + TOUCH_HORIZONTAL_RANGE, TOUCH_VERTICAL_LIMIT);
-        return result;
+        return new Vector2(Screen.width / 2 + TOUCH_HORIZONTAL_RANGE, TOUCH_VERTICAL_LIMIT);
     }
 
     private bool IsValidTouch(Vector2 touchPosition)

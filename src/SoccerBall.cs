@@ -89,23 +89,23 @@ public class SoccerBall : MonoBehaviour
 
 	public void ShootBall(Vector2 touchStart, Vector2 touchEnd)
 	{
-		Ray ray = Camera.mainCamera.ScreenPointToRay(new Vector3((float)(Screen.width / 2), (float)(Screen.height / 2), 0f));
+		Ray ray = Camera.mainCamera.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0f));
 		float magnitude = (touchEnd - touchStart).magnitude;
-		float num = Vector2.Angle(Vector2.up, touchEnd - touchStart);
-		num = Mathf.LerpAngle(0f, GameData.MinigameObject.CurrentMinigame.MaxShootAngle(), Mathf.InverseLerp(0f, 45f, num));
-		num = ((Vector3.Cross(Vector2.up, touchEnd - touchStart).z > 0f) ? (-num) : num);
-		num *= ANGLE_COMPENSATION;
-		float num2 = GameData.MinigameObject.CurrentMinigame.BallShootingHeight(magnitude);
-		float num3 = GameData.MinigameObject.CurrentMinigame.BallShootingSpeed(magnitude, num2);
+		float angle = Vector2.Angle(Vector2.up, touchEnd - touchStart);
+		angle = Mathf.LerpAngle(0f, GameData.MinigameObject.CurrentMinigame.MaxShootAngle(), Mathf.InverseLerp(0f, 45f, angle));
+		angle = ((Vector3.Cross(Vector2.up, touchEnd - touchStart).z > 0f) ? (-angle) : angle);
+		angle *= ANGLE_COMPENSATION;
+		float height = GameData.MinigameObject.CurrentMinigame.BallShootingHeight(magnitude);
+		float speed = GameData.MinigameObject.CurrentMinigame.BallShootingSpeed(magnitude, height);
 		if (this._currentTrail != null)
 		{
 			this._currentTrail.enabled = true;
 		}
-		Quaternion rotation = Quaternion.AngleAxis(num, Vector3.up);
+		Quaternion rotation = Quaternion.AngleAxis(angle, Vector3.up);
 		Vector3 vector = ray.direction;
 		vector = rotation * vector;
-		vector.y = num2;
-		base.rigidbody.velocity = vector * num3;
+		vector.y = height;
+		base.rigidbody.velocity = vector * speed;
 		this.PlayShotSound();
 		this._isKicked = true;
 	}
@@ -214,17 +214,17 @@ public class SoccerBall : MonoBehaviour
 	{
 		float magnitude = base.rigidbody.velocity.magnitude;
 		float f = Mathf.Sin(base.rigidbody.velocity.y / base.rigidbody.velocity.magnitude);
-		float num = magnitude * Mathf.Cos(f);
-		float num2 = magnitude * Mathf.Sin(f);
-		float num3 = 2f * num2 / 9.81f;
-		float num4 = num * num3 * 0.63f;
-		MonoBehaviour.print(" --- distance = " + num4);
-		float num5 = magnitude * magnitude * Mathf.Sin(2f * f);
-		num5 /= 9.81f;
-		float num6 = Mathf.Cos(shootingAngle * 0.0174532924f) * num4;
-		float num7 = -Mathf.Sin(shootingAngle * 0.0174532924f) * num4;
-		num6 += GameData.MinigameObject.CurrentMinigame.BallOffset.x;
-		num7 += GameData.MinigameObject.CurrentMinigame.BallOffset.z;
+		float horizontalSpeed = magnitude * Mathf.Cos(f);
+		float verticalSpeed = magnitude * Mathf.Sin(f);
+		float flightTime = 2f * verticalSpeed / 9.81f;
+		float distance = horizontalSpeed * flightTime * 0.63f;
+		MonoBehaviour.print(" --- distance = " + distance);
+		float range = magnitude * magnitude * Mathf.Sin(2f * f);
+		range /= 9.81f;
+		float hitX = Mathf.Cos(shootingAngle * Mathf.Deg2Rad) * distance;
+		float hitZ = -Mathf.Sin(shootingAngle * Mathf.Deg2Rad) * distance;
+		hitX += GameData.MinigameObject.CurrentMinigame.BallOffset.x;
+		hitZ += GameData.MinigameObject.CurrentMinigame.BallOffset.z;
 	}
 
 	private void OnCollisionEnter(Collision collision)

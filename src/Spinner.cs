@@ -77,14 +77,14 @@ public class Spinner : MonoBehaviour
 			this._target = base.transform.GetComponent<SpriteText>();
 		}
 		this._countTime = 0.05f;
-		this._speed = (int)Mathf.Ceil(0.0333333351f / this._countTime);
+		this._speed = (int)Mathf.Ceil(1f / 30f / this._countTime);
 		this._target.Text = "0";
 	}
 
 	public void StartRunning(SFX audioEffect)
 	{
 		this._hasStopped = false;
-		this._flag = true;
+		this._isRunning = true;
 		this._currentValue = this._initialValue;
 		if (!this._soundEnabled)
 		{
@@ -101,14 +101,14 @@ public class Spinner : MonoBehaviour
 	{
 		if (this._currentValue < this._targetValue)
 		{
-			this._currentValue += (int)Mathf.Ceil((float)(this._targetValue - this._initialValue) * this._speedRate) * this._speed;
+			this._currentValue += (int)Mathf.Ceil((this._targetValue - this._initialValue) * this._speedRate) * this._speed;
 			this._target.Text = this._currentValue.ToString("#,##0");
 		}
 		else
 		{
 			this._currentValue = this._targetValue;
 			this._target.Text = this._currentValue.ToString("#,##0");
-			this._flag = false;
+			this._isRunning = false;
 			this._hasStopped = true;
 			if (this._soundEnabled)
 			{
@@ -120,7 +120,7 @@ public class Spinner : MonoBehaviour
 
 	private void Update()
 	{
-		if (this._flag)
+		if (this._isRunning)
 		{
 			this.ScoreCounter();
 		}
@@ -131,7 +131,7 @@ public class Spinner : MonoBehaviour
 	private int _currentValue;
 	private int _initialValue;
 	private int _speed;
-	private bool _flag;
+	private bool _isRunning;
 	private int _nextScore;
 	private float _countTime;
 	private int _timeSpinning;

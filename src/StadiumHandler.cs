@@ -159,23 +159,23 @@ public class StadiumHandler : MonoBehaviour
     public void SetStadium(GameObject stadium_obj)
     {
         stadium_obj.transform.parent = base.transform;
-        CrowdHandler component = stadium_obj.GetComponent<CrowdHandler>();
-        if (component != null)
+        CrowdHandler crowd = stadium_obj.GetComponent<CrowdHandler>();
+        if (crowd != null)
         {
             if (this.IsEmpty)
             {
-                component.DestroyCrowd();
+                crowd.DestroyCrowd();
             }
             else
             {
-                component.SetCameraFlash(this.m_camera_flash, this.m_camera_flash_delay);
+                crowd.SetCameraFlash(this.m_camera_flash, this.m_camera_flash_delay);
             }
         }
-        AdvertsAnimator component2 = stadium_obj.GetComponent<AdvertsAnimator>();
-        if (component2 != null)
+        AdvertsAnimator adverts = stadium_obj.GetComponent<AdvertsAnimator>();
+        if (adverts != null)
         {
-            component2.SetTexture((!GameData.IsHomeMatch) ? this.m_hoarding_away : this.m_hoarding_home);
-            component2.m_anim_length = new Vector2(4f, 1f);
+            adverts.SetTexture((!GameData.IsHomeMatch) ? this.m_hoarding_away : this.m_hoarding_home);
+            adverts.m_anim_length = new Vector2(4f, 1f);
         }
         this.m_stadium = stadium_obj;
     }
