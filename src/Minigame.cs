@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CustomJson = JsonFx.Json;
 using System.IO;
 
 public class Minigame : MonoBehaviour
@@ -252,12 +251,12 @@ public class Minigame : MonoBehaviour
 		
 		MinigameChallenge current_minigame = TestUnit.CurrentTest;
 		
-		var readerSettings = new CustomJson.JsonReaderSettings();
+		var readerSettings = new JsonFx.Json.JsonReaderSettings();
 		readerSettings.TypeHintName = "__type";
 		readerSettings.AllowNullValueTypes = true;
 		readerSettings.AllowUnquotedObjectKeys = true;
 		
-		var reader = new CustomJson.JsonReader(json, readerSettings);
+		var reader = new JsonFx.Json.JsonReader(json, readerSettings);
 		var obj = reader.Deserialize();
 		#if !NETFX_CORE
 		Dictionary<string, object> dict = null;
@@ -339,7 +338,7 @@ public class Minigame : MonoBehaviour
 		allData.Add( "ItemData", minigameData );
 		
 		FileStream fs = File.Create(file_path);
-		string json = CustomJson.JsonWriter.Serialize(allData);
+		string json = JsonFx.Json.JsonWriter.Serialize(allData);
 		Debug.Log("writing json = "+json);
 		AddText(fs, json+ "\r\n");
 		fs.Close();
@@ -369,12 +368,12 @@ public class Minigame : MonoBehaviour
 	{
 		if (json != null && json != string.Empty)
 		{
-			var readerSettings = new CustomJson.JsonReaderSettings();
+			var readerSettings = new JsonFx.Json.JsonReaderSettings();
 			readerSettings.TypeHintName = "__type";
 			readerSettings.AllowNullValueTypes = true;
 			readerSettings.AllowUnquotedObjectKeys = true;
 			
-			var reader = new CustomJson.JsonReader(json, readerSettings);
+			var reader = new JsonFx.Json.JsonReader(json, readerSettings);
 			var dict = (Dictionary<string, object>)reader.Deserialize();
 			
 			if (dict == null)
