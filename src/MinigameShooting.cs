@@ -274,9 +274,9 @@ public class MinigameShooting : MinigameChallenge
                 }
                 for (int i = offset_array.Length - 1; i >= 0; i--)
                 {
-                    float temp;
-                    float.TryParse(offset_array[i], out temp);
-                    _levels[i].WallOffset = temp;
+                    float offset;
+                    float.TryParse(offset_array[i], out offset);
+                    _levels[i].WallOffset = offset;
                 }
                 break;
             case "levels_accuracy":
@@ -287,9 +287,9 @@ public class MinigameShooting : MinigameChallenge
                 }
                 for (int i = accuracy_array.Length - 1; i >= 0; i--)
                 {
-                    float temp;
-                    float.TryParse(accuracy_array[i], out temp);
-                    _levels[i].Accuracy = temp;
+                    float accuracy;
+                    float.TryParse(accuracy_array[i], out accuracy);
+                    _levels[i].Accuracy = accuracy;
                 }
                 break;
             case "levels_distance":

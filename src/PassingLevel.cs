@@ -151,8 +151,8 @@ public class PassingLevel : GameLevel
             PassingTarget passingTarget = this.RandomActiveBucket();
             if (passingTarget != null)
             {
-                Vector3 vector = (GameData.MinigameObject.CurrentMinigame.PlayerPosition - GameData.Ball.transform.position) / 2f;
-                this._currentMultiplier.transform.position = new Vector3(vector.x, this._currentMultiplier.transform.position.y, vector.z + 2.5f);
+                Vector3 halfOffset = (GameData.MinigameObject.CurrentMinigame.PlayerPosition - GameData.Ball.transform.position) / 2f;
+                this._currentMultiplier.transform.position = new Vector3(halfOffset.x, this._currentMultiplier.transform.position.y, halfOffset.z + 2.5f);
             }
         }
     }
@@ -211,8 +211,8 @@ public class PassingLevel : GameLevel
         if (passingTarget != null)
         {
             passingTarget.PowerUpAssigned = true;
-            Vector3 vector = (passingTarget.transform.position + GameData.Ball.transform.position) / 2f;
-            flyingTarget.transform.position = new Vector3(vector.x, flyingTarget.transform.position.y, vector.z + 2.5f);
+            Vector3 midpoint = (passingTarget.transform.position + GameData.Ball.transform.position) / 2f;
+            flyingTarget.transform.position = new Vector3(midpoint.x, flyingTarget.transform.position.y, midpoint.z + 2.5f);
         }
         return flyingTarget;
     }

@@ -102,10 +102,10 @@ public class SoccerBall : MonoBehaviour
 			this._currentTrail.enabled = true;
 		}
 		Quaternion rotation = Quaternion.AngleAxis(angle, Vector3.up);
-		Vector3 vector = ray.direction;
-		vector = rotation * vector;
-		vector.y = height;
-		base.rigidbody.velocity = vector * speed;
+		Vector3 direction = ray.direction;
+		direction = rotation * direction;
+		direction.y = height;
+		base.rigidbody.velocity = direction * speed;
 		this.PlayShotSound();
 		this._isKicked = true;
 	}
@@ -130,9 +130,9 @@ public class SoccerBall : MonoBehaviour
 
 	public void ApplyBooster(float deltaBooster)
 	{
-		Vector3 vector = base.rigidbody.velocity.normalized * GameData.MinigameObject.CurrentMinigame.FlickBoosterFactor * Mathf.Sign(deltaBooster);
-		vector.y = 0f;
-		base.rigidbody.AddForce(vector, ForceMode.Impulse);
+		Vector3 boost = base.rigidbody.velocity.normalized * GameData.MinigameObject.CurrentMinigame.FlickBoosterFactor * Mathf.Sign(deltaBooster);
+		boost.y = 0f;
+		base.rigidbody.AddForce(boost, ForceMode.Impulse);
 		if (deltaBooster > 0f)
 		{
 			this.BoosterEvents();
