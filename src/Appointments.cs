@@ -286,8 +286,7 @@ public class Appointment : MonoBehaviour
     /// </summary>
     void TimerCarouselTransition()
     {
-        bool tmp = true;
-        isCarouselSpinning = isCarouselSpinning ^ tmp;
+        isCarouselSpinning = !isCarouselSpinning;
     }
 
     /// <summary>
