@@ -59,6 +59,5 @@ public class RushNotification : MonoBehaviour
             yield return null;
         }
         this._rushPanel.Dismiss();
-        yield break;
     }
 }

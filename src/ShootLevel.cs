@@ -106,8 +106,8 @@ public class ShootLevel : GameLevel
 
     private void CreateTarget(ShootTargetSettings settings)
     {
-        GameObject prefab = GameData.MinigameObject.ShootingData.InstantiateTarget(settings.Identifier);
-        ShootingTarget shootingTarget = prefab.GetComponent<ShootingTarget>();
+        GameObject targetObject = GameData.MinigameObject.ShootingData.InstantiateTarget(settings.Identifier);
+        ShootingTarget shootingTarget = targetObject.GetComponent<ShootingTarget>();
         shootingTarget.Setup(settings);
         this._activeTargets.Add(shootingTarget);
     }

@@ -40,16 +40,14 @@ public class ShootTargetSettings : TargetSettings
         this._id = ShootingTarget.ID.ARCHERY;
         this._verticalPos = ShootTargetSettings.VERTICAL.CENTER;
         this._horizontalPos = ShootTargetSettings.HORIZONTAL.CENTER;
-        Dictionary<ShootTargetSettings.HORIZONTAL, float> dictionary = new Dictionary<ShootTargetSettings.HORIZONTAL, float>();
-        dictionary.Add(ShootTargetSettings.HORIZONTAL.LEFT, -3.5f);
-        dictionary.Add(ShootTargetSettings.HORIZONTAL.CENTER, 0f);
-        dictionary.Add(ShootTargetSettings.HORIZONTAL.RIGHT, 3.5f);
-        this._xPosition = dictionary;
-        Dictionary<ShootTargetSettings.VERTICAL, float> dictionary2 = new Dictionary<ShootTargetSettings.VERTICAL, float>();
-        dictionary2.Add(ShootTargetSettings.VERTICAL.TOP, 1.8f);
-        dictionary2.Add(ShootTargetSettings.VERTICAL.CENTER, 1.2f);
-        dictionary2.Add(ShootTargetSettings.VERTICAL.BOTTOM, 0.6f);
-        this._yPosition = dictionary2;
+        this._xPosition = new Dictionary<ShootTargetSettings.HORIZONTAL, float>();
+        this._xPosition.Add(ShootTargetSettings.HORIZONTAL.LEFT, -3.5f);
+        this._xPosition.Add(ShootTargetSettings.HORIZONTAL.CENTER, 0f);
+        this._xPosition.Add(ShootTargetSettings.HORIZONTAL.RIGHT, 3.5f);
+        this._yPosition = new Dictionary<ShootTargetSettings.VERTICAL, float>();
+        this._yPosition.Add(ShootTargetSettings.VERTICAL.TOP, 1.8f);
+        this._yPosition.Add(ShootTargetSettings.VERTICAL.CENTER, ShootLevel.GOAL_MID_HEIGHT);
+        this._yPosition.Add(ShootTargetSettings.VERTICAL.BOTTOM, 0.6f);
     }
 
     public ShootTargetSettings.VERTICAL VerticalPosition

@@ -41,8 +41,8 @@ public class ShootingTarget : SpriteTarget
 
         SizeSettings(settings.StartSize, settings.EndSize, settings.SizeSettings.Duration, settings.SizeSettings.LoopType); //Sets the sprite sizes
         
-        float boundsSize = settings.XBoundaries > 0 ? Mathf.Clamp(settings.XBoundaries, 0, 7.5f) : 7.5f;
-        this.SetBounds(new Rect(0, 1.2f, boundsSize, 2.4f)); //Sets the moving bounds
+        float boundsSize = settings.XBoundaries > 0 ? Mathf.Clamp(settings.XBoundaries, 0, ShootLevel.GOAL_X_BOUNDARIES) : ShootLevel.GOAL_X_BOUNDARIES;
+        this.SetBounds(new Rect(0, ShootLevel.GOAL_MID_HEIGHT, boundsSize, 2.4f)); //Sets the moving bounds
         SetPosition(settings.Position);//This is where the target will start from
 
         UpdateColor();

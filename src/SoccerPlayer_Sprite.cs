@@ -75,7 +75,6 @@ public class SoccerPlayer_Sprite : MonoBehaviour
 			go.transform.localPosition = new Vector3(this.m_shadow_center.x, this.m_shadow_center.y + go.transform.localPosition.y, this.m_shadow_center.z);
 		}
 		yield return true;
-		yield break;
 	}
 
 	public virtual void Start()
@@ -104,7 +103,6 @@ public class SoccerPlayer_Sprite : MonoBehaviour
 			this.m_sprite.SetColor(this.m_shading);
 		}
 		yield return true;
-		yield break;
 	}
 
 	public virtual void SetSuperSprite(SuperSprite sprite)
