@@ -155,65 +155,65 @@ public class GameInfo
 	#region 	functions
 
 	private string getFullName(string name){
-		string tmp = string.Empty;
+		string fullName = string.Empty;
 		switch(name){
 			case "Henderson":
-				tmp = "Jordan Henderson";
+				fullName = "Jordan Henderson";
 				break;
 			case "Carragher":
-				tmp = "Jamie Carragher";
+				fullName = "Jamie Carragher";
 				break;
 			case "Downing":
-				tmp = "Stewart Downing";
+				fullName = "Stewart Downing";
 				break;
 			case "Gerrard":
-				tmp = "Steven Gerrard";
+				fullName = "Steven Gerrard";
 				break;
 			case "Pumpkin":
-				tmp = "Pumpkin Game";
+				fullName = "Pumpkin Game";
 				break;
 			case "Parker":
-				tmp = "Scott Parker";
+				fullName = "Scott Parker";
 				break;
 			case "Christmas":
-				tmp = "The Christmas Challenge";
+				fullName = "The Christmas Challenge";
 				break;
 			default:
-				tmp = name;
+				fullName = name;
 				break;		
 		};
-		return tmp;
+		return fullName;
 	}
 	
 	private string getFirstName(string name){
-		string tmp = string.Empty;
+		string firstName = string.Empty;
 		switch(name){
 			case "Henderson":
-				tmp = "Jordan";
+				firstName = "Jordan";
 				break;
 			case "Carragher":
-				tmp = "Jamie";
+				firstName = "Jamie";
 				break;
 			case "Downing":
-				tmp = "Stewart";
+				firstName = "Stewart";
 				break;
 			case "Gerrard":
-				tmp = "Steven";
+				firstName = "Steven";
 				break;
 			case "Pumpkin":
-				tmp = "Pumpkin";
+				firstName = "Pumpkin";
 				break;
 			case "Parker":
-				tmp = "Scott";
+				firstName = "Scott";
 				break;
 			case "Christmas":
-				tmp = "Christmas";
+				firstName = "Christmas";
 				break;
 			default:
-				tmp = name;
+				firstName = name;
 				break;		
 		};
-		return tmp;
+		return firstName;
 	}
 	
 	public	void	CreateWithName(GameData.GAME_TYPE gameType,GameData.GAME_LOCATION gameLocation)
