@@ -41,23 +41,23 @@ public static class Program
 		Execute(line.Split(new[] { ' ' }, 2)[0], line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray(), line);
 	}
 
-	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	static float ParseFloat(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
 
-	static void Execute(string command, string[] a, string line)
+	static void Execute(string command, string[] args, string line)
 	{
 		switch (command)
 		{
 			case "wait":
-				RunFrames(Math.Max(1, (int)Math.Round(F(a[0]) / FrameTime)));
+				RunFrames(Math.Max(1, (int)Math.Round(ParseFloat(args[0]) / FrameTime)));
 				break;
 			case "tap":
-				Vector2 p = new Vector2(F(a[0]), F(a[1]));
+				Vector2 p = new Vector2(ParseFloat(args[0]), ParseFloat(args[1]));
 				Input.QueueFrame(new Touch { position = p, phase = TouchPhase.Began, tapCount = 1 });
 				Input.QueueFrame(new Touch { position = p, phase = TouchPhase.Ended, tapCount = 1 });
 				RunFrames(2);
 				break;
 			case "flick":
-				Flick(new Vector2(F(a[0]), F(a[1])), new Vector2(F(a[2]), F(a[3])), F(a[4]));
+				Flick(new Vector2(ParseFloat(args[0]), ParseFloat(args[1])), new Vector2(ParseFloat(args[2]), ParseFloat(args[3])), ParseFloat(args[4]));
 				break;
 			case "press":
 				Controls.Press(line.Substring(command.Length).Trim());
@@ -75,8 +75,8 @@ public static class Program
 			case "export":
 				Minigame minigame = UnityEngine.Object.FindObjectOfType<Minigame>();
 				if (minigame == null) Console.WriteLine("[Host] " + command + ": no Minigame in this scene");
-				else if (command == "import") minigame.ImportFromFile(a[0]);
-				else minigame.ExportToFile(a[0]);
+				else if (command == "import") minigame.ImportFromFile(args[0]);
+				else minigame.ExportToFile(args[0]);
 				break;
 			default:
 				Console.WriteLine("[Host] unknown command: " + command);
