@@ -321,7 +321,7 @@ public class PlayerManager : MonoBehaviour
             {
                 return 0;
             }
-            return Mathf.Round(Mathf.Clamp01((float)_hitCounter / (float)_totalShots) * 100f);
+            return Mathf.Round(Mathf.Clamp01((float)_hitCounter / _totalShots) * 100f);
         }
     }
 
@@ -352,7 +352,7 @@ public class PlayerManager : MonoBehaviour
             int levelBonus = 0;
             if (m_current_level < 11)
             {
-                levelBonus = TIME_LEVEL_4;
+                levelBonus = 10;
             }
             else if (m_current_level >= 11 && m_current_level < 21)
             {
