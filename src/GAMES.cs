@@ -5,7 +5,7 @@ public class GAMES
     public const string DOWNING    = "Downing";
     public const string HENDERSON  = "Henderson";
     public const string CARRAGHER  = "Carragher";
-    public const string GERRRARD   = "Gerrard";    
+    public const string GERRARD    = "Gerrard";    
     public const string HALLOWEEN = "Pumpkin";    
     public const string PARKER    = "Parker";
     public const string TUTORIAL = "Tutorial";
