@@ -976,7 +976,7 @@ public class MinigameWall : MinigameChallenge{
 		distanceFromWall += StepBackwards;
 
 		if(CurrentWallLevel()._settings.resetDirection){
-			GameData.GameCamera.LookAt(new Vector3(15.8f, 1.5f, 0));
+			GameData.GameCamera.LookAt(new Vector3(WALL_POSITION, 1.5f, 0));
 		}
 
 		bool firstTime = false;
