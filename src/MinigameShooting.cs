@@ -793,7 +793,7 @@ public class MinigameShooting : MinigameChallenge
             case SCORE_TYPE.POINTS:
                 _celebPosition = target.HitPosition;
                 int score = target.Score * CurrentMultiplier * CurrentBlastPhaseMultiplier();
-                score = Mathf.RoundToInt((float)score * target.Accuracy);
+                score = Mathf.RoundToInt(score * target.Accuracy);
                 _acumulatedScore += score;
                 _accuracy = target.Accuracy;
                 _bonusHit = false;

@@ -38,7 +38,7 @@ public class PassingTarget : CircularTriggerOnHit
     {
         get
         {
-            return Mathf.RoundToInt((float)_score * Accuracy);
+            return Mathf.RoundToInt(_score * Accuracy);
         }
     }
 

@@ -37,27 +37,26 @@ public class SpinnerSequence : MonoBehaviour
 		{
 			if (sp.targetVal != 0)
 			{
-				Spinner tempSpinner = this.CountUpText(sp.sprite, sp.currentVal, sp.targetVal, sp.speedVal);
-				while (!tempSpinner.HasStopped)
+				Spinner spinner = this.CountUpText(sp.sprite, sp.currentVal, sp.targetVal, sp.speedVal);
+				while (!spinner.HasStopped)
 				{
 					if (this.useTotalizer)
 					{
-						if (tempSpinner.CurrentValue > tempSpinner.TargetValue)
+						if (spinner.CurrentValue > spinner.TargetValue)
 						{
-							this.totalizer.Text = string.Empty + (this.currentTotal + tempSpinner.TargetValue);
+							this.totalizer.Text = string.Empty + (this.currentTotal + spinner.TargetValue);
 						}
 						else
 						{
-							this.totalizer.Text = string.Empty + (this.currentTotal + tempSpinner.CurrentValue);
+							this.totalizer.Text = string.Empty + (this.currentTotal + spinner.CurrentValue);
 						}
 					}
 					yield return null;
 				}
-				this.currentTotal += tempSpinner.TargetValue;
+				this.currentTotal += spinner.TargetValue;
 			}
 		}
 		this.totalSpinnerFinished = true;
-		yield break;
 	}
 
 	private Spinner CountUpText(SpriteText spriteText, int currentValue, int targetValue, float speed = 3f)
