@@ -262,8 +262,7 @@ public class GameInfo
 	
 	public Trophy GetTrophy(int index)
 	{
-		Trophy tmp = _trophies.Find(obj => obj.Type == GetTrophyTypeAtIndex(index));
-		return tmp;
+		return _trophies.Find(trophy => trophy.Type == GetTrophyTypeAtIndex(index));
 	}
 	
 	public void ClearNewTrophiesList()
